@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public sealed class DefaultLanguageReceiver : ILanguageReceiver
+{
+    // ILanguageReceiver
+    public SystemLanguage Language => Application.systemLanguage;
+};
