@@ -1,5 +1,4 @@
 using Unity.Collections;
-using Unity.Entities;
 using UnityEngine;
 
 namespace VELTENOR.Entities

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Jobs;
-using Unity.Entities;
 using Unity.Collections;
 
 namespace VELTENOR.Entities

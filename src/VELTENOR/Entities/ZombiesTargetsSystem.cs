@@ -1,4 +1,3 @@
-using Unity.Entities;
 using Unity.Collections;
 using Unity.Jobs;
 using UnityEngine;

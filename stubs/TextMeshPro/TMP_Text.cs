@@ -1,0 +1,15 @@
+// Stands in for TextMesh Pro's TMP_Text and TextMeshProUGUI: text held as a value, no rendering.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        [SerializeField] private string m_text = "";
+
+        public virtual string text { get => m_text; set => m_text = value ?? ""; }
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+}

@@ -1,0 +1,64 @@
+// Stands in for UnityEngine.EventSystems' EventSystem, UIBehaviour and input module bases.
+using System.Linq;
+
+namespace UnityEngine.EventSystems
+{
+    public class UIBehaviour : MonoBehaviour { }
+
+    public class EventSystem : UIBehaviour
+    {
+        private GameObject selected;
+        private bool selecting;
+
+        /// <summary>Set when an event system is enabled, cleared when it is disabled.</summary>
+        public static EventSystem current { get; set; }
+
+        public GameObject currentSelectedGameObject => selected;
+
+        public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
+
+        /// <summary>Sends a deselect to the old selection and a select to the new one.</summary>
+        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
+        {
+            if (selecting)
+            {
+                Debug.LogError($"Attempting to select {selected} while already selecting an object.");
+                return;
+            }
+            if (selected == this.selected) return;
+            selecting = true;
+            try
+            {
+                ExecuteEvents.Execute(this.selected, pointer, ExecuteEvents.deselectHandler);
+                this.selected = selected;
+                ExecuteEvents.Execute(selected, pointer, ExecuteEvents.selectHandler);
+            }
+            finally { selecting = false; }
+        }
+
+        protected virtual void OnEnable() => current = this;
+
+        protected virtual void OnDisable()
+        {
+            if (current == this) current = null;
+        }
+
+        /// <summary>The current event system runs the first enabled input module on its object.</summary>
+        protected virtual void Update()
+        {
+            if (current != this) return;
+            GetComponents<BaseInputModule>().FirstOrDefault(m => m.isActiveAndEnabled)?.Process();
+        }
+    }
+
+    public class BaseInput : UIBehaviour
+    {
+        public virtual bool GetButtonDown(string buttonName) => Input.GetButtonDown(buttonName);
+        public virtual float GetAxisRaw(string axisName) => Input.GetAxisRaw(axisName);
+    }
+
+    public abstract class BaseInputModule : UIBehaviour
+    {
+        public abstract void Process();
+    }
+}

@@ -1,0 +1,84 @@
+// Stands in for UnityEngine.UI's Selectable, Navigation and Button.
+using System;
+using System.Linq;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [Serializable]
+    public struct Navigation
+    {
+        public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+
+        public Mode mode;
+        public Selectable selectOnUp, selectOnDown, selectOnLeft, selectOnRight;
+
+        public static Navigation defaultNavigation => new Navigation { mode = Mode.Automatic };
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        [SerializeField] private bool m_Interactable = true;
+        [SerializeField] private Navigation m_Navigation = Navigation.defaultNavigation;
+
+        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
+        public Navigation navigation { get => m_Navigation; set => m_Navigation = value; }
+
+        /// <summary>False when it, or an enabled CanvasGroup on it or above it, is not interactable; a group that ignores parent groups ends the walk.</summary>
+        public virtual bool IsInteractable()
+        {
+            if (!m_Interactable) return false;
+            for (var t = transform; t != null; t = t.parent)
+            {
+                var groups = t.GetComponents<CanvasGroup>().Where(g => g.enabled).ToArray();
+                if (groups.Any(g => !g.interactable)) return false;
+                if (groups.Any(g => g.ignoreParentGroups)) break;
+            }
+            return true;
+        }
+
+        public virtual Selectable FindSelectableOnLeft() => Find(m_Navigation.selectOnLeft, Navigation.Mode.Horizontal, -1);
+        public virtual Selectable FindSelectableOnRight() => Find(m_Navigation.selectOnRight, Navigation.Mode.Horizontal, 1);
+        public virtual Selectable FindSelectableOnUp() => Find(m_Navigation.selectOnUp, Navigation.Mode.Vertical, -1);
+        public virtual Selectable FindSelectableOnDown() => Find(m_Navigation.selectOnDown, Navigation.Mode.Vertical, 1);
+
+        /// <summary>
+        /// Explicit: the set target. Automatic, or the mode of this axis: the next (down/right) or previous (up/left)
+        /// active, interactable, navigable selectable among the siblings, in sibling order.
+        /// </summary>
+        private Selectable Find(Selectable explicitTarget, Navigation.Mode axisMode, int step)
+        {
+            var mode = m_Navigation.mode;
+            if (mode == Navigation.Mode.Explicit) return explicitTarget;
+            if (mode != Navigation.Mode.Automatic && mode != axisMode) return null;
+            var parent = transform.parent;
+            if (parent == null) return null;
+            var siblings = Enumerable.Range(0, parent.childCount).Select(i => parent.GetChild(i)).ToList();
+            for (int i = siblings.IndexOf(transform) + step; i >= 0 && i < siblings.Count; i += step)
+            {
+                var s = siblings[i].GetComponent<Selectable>();
+                if (s != null && s.isActiveAndEnabled && s.IsInteractable() && s.navigation.mode != Navigation.Mode.None) return s;
+            }
+            return null;
+        }
+    }
+
+    public class Button : Selectable, ISubmitHandler, IPointerClickHandler
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent { }
+
+        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+
+        public virtual void OnSubmit(BaseEventData eventData) => Press();
+        public virtual void OnPointerClick(PointerEventData eventData) => Press();
+
+        private void Press()
+        {
+            if (isActiveAndEnabled && IsInteractable()) m_OnClick.Invoke();
+        }
+    }
+}

@@ -1,0 +1,192 @@
+// Stands in for the Unity player's own side. Host-only: the start program (and tests) drive the stand-ins through this class.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using TiltFive;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    /// <summary>The host's controls: scenes, prefabs, frames, start-up methods, devices, animator tables and scene wiring.</summary>
+    public static class HostPlayer
+    {
+        public const float FrameTime = 1f / 60f;
+        private static readonly HashSet<MethodInfo> initialized = new HashSet<MethodInfo>();
+
+        /// <summary>The build callback creates the scene's objects; their Awake/OnEnable run when it returns.</summary>
+        public static void RegisterScene(string path, Action build) => Engine.registry[path] = build;
+
+        /// <summary>Builds the scene at once (single mode) and makes it the active scene.</summary>
+        public static Scene LoadFirstScene(string path) => new Scene(Engine.LoadScene(path, true));
+
+        /// <summary>Objects created inside the scope are prefabs: in no scene, never found, nothing runs on them.</summary>
+        public static IDisposable PrefabScope()
+        {
+            Engine.prefabDepth++;
+            return new Scope();
+        }
+
+        private sealed class Scope : IDisposable
+        {
+            private bool closed;
+
+            public void Dispose()
+            {
+                if (!closed) Engine.prefabDepth--;
+                closed = true;
+            }
+        }
+
+        /// <summary>One frame: time, pending loads, Start, Update, coroutines, tweens, animators, LateUpdate, destroys.</summary>
+        public static void Step(float dt = FrameTime) => Engine.Step(dt);
+
+        /// <summary>Runs each [RuntimeInitializeOnLoadMethod(BeforeSceneLoad)] static method of the assemblies once.</summary>
+        public static void RunBeforeSceneLoad(params Assembly[] assemblies)
+        {
+            foreach (var method in assemblies.SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters)
+                         .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
+            {
+                if (method.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()?.loadType != RuntimeInitializeLoadType.BeforeSceneLoad) continue;
+                if (!initialized.Add(method)) continue;
+                try { method.Invoke(null, null); }
+                catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+            }
+        }
+
+        public static void SetSystemLanguage(SystemLanguage language) => Application.language = language;
+
+        /// <summary>Set once the game called Application.Quit.</summary>
+        public static bool QuitRequested => Application.quitRequested;
+
+        /// <summary>What the player does on exit: saves PlayerPrefs.</summary>
+        public static void Shutdown() => PlayerPrefs.Save();
+
+        /// <summary>Sends OnApplicationPause(paused) to every behaviour on an active object.</summary>
+        public static void ApplicationPause(bool paused)
+        {
+            foreach (var b in Engine.behaviours.ToArray())
+                if (b.awoken && !b.destroyed && b.gameObject.activeInHierarchy) Engine.Send(b, "OnApplicationPause", paused);
+        }
+
+        /// <summary>The input manager's virtual axes; each name serves both GetAxis and GetButton.</summary>
+        public static void RegisterInputNames(params string[] names)
+        {
+            foreach (var name in names) Input.axes.TryAdd(name, 0);
+        }
+
+        public static void SetAxis(string name, float value)
+        {
+            Input.GetAxis(name);
+            Input.axes[name] = value;
+        }
+
+        /// <summary>A tap: GetButtonDown is true for the whole next frame.</summary>
+        public static void PressButton(string name)
+        {
+            Input.GetButton(name);
+            Input.pressed.Add(name);
+        }
+
+        public static void HoldButton(string name, bool held)
+        {
+            Input.GetButton(name);
+            if (!held) Input.held.Remove(name);
+            else if (Input.held.Add(name)) Input.pressed.Add(name);
+        }
+
+        public static void SetMousePosition(Vector3 position) => Input.mousePosition = position;
+
+        public static void SetGlassesConnected(PlayerIndex player, bool connected) => TiltFive.Input.Player(player).glasses = connected;
+
+        public static void SetWandConnected(PlayerIndex player, bool connected, ControllerIndex wand = ControllerIndex.Right) => TiltFive.Input.Wand(player, wand).connected = connected;
+
+        public static void SetWandStick(PlayerIndex player, Vector2 tilt, ControllerIndex wand = ControllerIndex.Right) => TiltFive.Input.Wand(player, wand).stick = tilt;
+
+        public static void SetWandTrigger(PlayerIndex player, float value, ControllerIndex wand = ControllerIndex.Right) => TiltFive.Input.Wand(player, wand).trigger = value;
+
+        /// <summary>A tap of a wand button: down for the whole next frame.</summary>
+        public static void PressWandButton(PlayerIndex player, TiltFive.Input.WandButton button, ControllerIndex wand = ControllerIndex.Right) =>
+            TiltFive.Input.Wand(player, wand).pressed.Add(button);
+
+        /// <summary>Gives the animator its states; an enabled animator restarts at the default state.</summary>
+        public static void SetAnimatorTable(Animator animator, AnimatorTable table)
+        {
+            animator.table = table;
+            if (animator.isActiveAndEnabled) Engine.Send(animator, "OnEnable");
+        }
+
+        /// <summary>The blank asset of that type and name, the same one Resources gives for that name.</summary>
+        public static T Asset<T>(string name) where T : Object => (T)Resources.Placeholder(typeof(T), name);
+
+        public static AudioClip Clip(string name, float length)
+        {
+            var clip = Asset<AudioClip>(name);
+            clip.clipLength = length;
+            return clip;
+        }
+
+        /// <summary>Wires an event as a scene does: target.method(), or target.method(argument) for an int, float, string, bool or object argument.</summary>
+        public static void AddPersistentListener(UnityEventBase unityEvent, Object target, string method, object argument = null)
+        {
+            var call = new PersistentCall { target = target, methodName = method };
+            switch (argument)
+            {
+                case null: break;
+                case int i: (call.kind, call.intArgument) = (ArgumentKind.Int, i); break;
+                case float f: (call.kind, call.floatArgument) = (ArgumentKind.Float, f); break;
+                case string s: (call.kind, call.stringArgument) = (ArgumentKind.String, s); break;
+                case bool b: (call.kind, call.boolArgument) = (ArgumentKind.Bool, b); break;
+                case Object o: (call.kind, call.objectArgument) = (ArgumentKind.Object, o); break;
+                default: throw new ArgumentException($"A persistent call cannot take a {argument.GetType().Name}.");
+            }
+            unityEvent.persistentCalls.Add(call);
+        }
+
+        /// <summary>An animator's states (name, length in seconds, loop or next state, events) and triggers (name to state).</summary>
+        [Serializable]
+        public sealed class AnimatorTable
+        {
+            public string defaultState;
+            public List<AnimatorState> states = new List<AnimatorState>();
+            public List<AnimatorTrigger> triggers = new List<AnimatorTrigger>();
+
+            public AnimatorTable(string defaultState) { this.defaultState = defaultState; }
+
+            public AnimatorTable State(string name, float length, string next = null, bool loop = false, params (float time, string method)[] events)
+            {
+                states.Add(new AnimatorState { name = name, length = length, next = next, loop = loop, events = events.Select(e => new AnimatorEvent { time = e.time, method = e.method }).ToList() });
+                return this;
+            }
+
+            public AnimatorTable Trigger(string trigger, string state)
+            {
+                triggers.Add(new AnimatorTrigger { trigger = trigger, state = state });
+                return this;
+            }
+        }
+
+        [Serializable]
+        public sealed class AnimatorState
+        {
+            public string name, next;
+            public float length;
+            public bool loop;
+            public List<AnimatorEvent> events = new List<AnimatorEvent>();
+        }
+
+        [Serializable]
+        public sealed class AnimatorEvent
+        {
+            public float time;
+            public string method;
+        }
+
+        [Serializable]
+        public sealed class AnimatorTrigger
+        {
+            public string trigger, state;
+        }
+    }
+}
