@@ -700,6 +700,8 @@ public sealed class PerksController
                 return new PerkHandlers.WaveWest();
             case PerkType.WaveEast:
                 return new PerkHandlers.WaveEast();
+            case PerkType.Timelapse:
+                return new PerkHandlers.Timelapse();
             default:
                 Debug.Log("Perk handler not found for " + type);
                 return new EmptyHandler();

@@ -196,8 +196,7 @@ namespace VELTENOR
                 if (wandAimDirection == previousWandAimDirection)
                 {
                     previousWandAimDirection = wandAimDirection;
-                    previousAimDirection = SpreadRandomly(previousAimDirection, false);
-                    return previousAimDirection;
+                    return SpreadRandomly(previousAimDirection, false);
                 }
                 Vector2 finalAimDirection = wandAimDirection;
                 Vector2 playerPosition = hero.transform.localPosition.XZ();
@@ -212,8 +211,8 @@ namespace VELTENOR
                     !TryGetTargetZombie(playerPosition, wandAimDirection, distanceThreshold, observationAngleThreshold * 3, out zombiePosition))
                 {
                     previousWandAimDirection = wandAimDirection;
-                    previousAimDirection = SpreadRandomly(finalAimDirection, false);
-                    return previousAimDirection;
+                    previousAimDirection = finalAimDirection;
+                    return SpreadRandomly(finalAimDirection, false);
                 }
 
                 Vector2 zombieDirection = zombiePosition - playerPosition;
@@ -238,8 +237,8 @@ namespace VELTENOR
                 }
 
                 previousWandAimDirection = wandAimDirection;
-                previousAimDirection = SpreadRandomly(finalAimDirection, false);
-                return previousAimDirection;
+                previousAimDirection = finalAimDirection;
+                return SpreadRandomly(finalAimDirection, false);
             }
 
             Vector2 previousWandAimDirection = Vector2.zero;

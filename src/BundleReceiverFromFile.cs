@@ -1,0 +1,32 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Loads a bundle of assets from its file.
+/// </summary>
+public class BundleReceiverFromFile : IBundleReceiver
+{
+    public BundleReceiverLoadFinishedDelegate OnLoadBundleFinished { get; set; }
+
+    protected virtual AssetBundleTypes BundleType => AssetBundleTypes.Assets;
+
+    /// <summary>
+    /// Logs an error, and reports nothing, when the file is missing or holds the other kind of
+    /// bundle.
+    /// </summary>
+    public IEnumerator Receive(string path, Action<string> setPath)
+    {
+        AssetBundleCreateRequest request = AssetBundle.LoadFromFileAsync(path);
+        yield return request;
+
+        AssetBundle bundle = request.assetBundle;
+        if (bundle == null || bundle.isStreamedSceneAssetBundle != (BundleType == AssetBundleTypes.Scenes))
+        {
+            Debug.LogError($"Failed to load {BundleType} bundle '{path}'");
+            yield break;
+        }
+
+        OnLoadBundleFinished?.Invoke(bundle, path, BundleType);
+    }
+}

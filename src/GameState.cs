@@ -1,0 +1,8 @@
+public enum GameState
+{
+    None,
+    Menu,
+    Prepare,
+    Started,
+    Finished
+}

@@ -1,0 +1,152 @@
+using CustomAttributes;
+using UnityEngine;
+
+/// <summary>
+/// Counts a round's results (xp and levels, kills, shots and hits, time, distance, perks, turrets,
+/// revives), turns them into the scores the result menu shows, and saves the statistics.
+/// </summary>
+public class GameStatisticManager : SceneSingletonBehaviour<GameStatisticManager>
+{
+    [Header("Config")]
+    [SerializeField]
+    private GameStatisticConfig config;
+
+    [Header("Dev")]
+    [SerializeField]
+    [ReadOnly]
+    private bool paused = true;
+
+    private XpStateInfo xpStateInfo;
+    private ModeType gameMode;
+    private float gameTime;
+    private int shots;
+    private int hits;
+    private int kills;
+    private int healthBoxes;
+    private int perksUsed;
+    private int turretSpawns;
+    private int revives;
+
+    protected override void Init()
+    {
+        xpStateInfo = new XpStateInfo(config.LevelThresholds);
+        Reset();
+    }
+
+    public XpStateInfo XpStateInfo => xpStateInfo;
+    public ModeType GameMode { set { gameMode = value; } }
+
+    /// <summary>
+    /// Whole seconds the round has run while resumed.
+    /// </summary>
+    public int GameTime => Mathf.FloorToInt(gameTime);
+    public float Accuracy => shots > 0 ? Mathf.Clamp01((float)hits / shots) : 0;
+    public float DistanceMoved { get; set; }
+
+    #region Scores
+    public int WavesScore => ZombiesWavesManager.Instance.ClampedPassedWavesCount * config.ScorePerWave;
+    public int LevelScore => xpStateInfo.Level * config.ScorePerLevel;
+    public int GameTimeScore => GameTime * config.ScorePerSecond;
+    public int AccuracyScore => Mathf.FloorToInt(Accuracy * 100) * config.ScorePerAccuracyPercent;
+    public int XpScore => Mathf.FloorToInt(xpStateInfo.Xp * config.ScorePerXp);
+    public int TotalScore => WavesScore + LevelScore + GameTimeScore + AccuracyScore + XpScore;
+    #endregion
+
+    #region Counters
+    public void AddKill(float xp)
+    {
+        kills++;
+        xpStateInfo.AddXp(xp, false);
+    }
+
+    public void AddShots(int count)
+    {
+        shots += count;
+    }
+
+    public void AddHits(int count)
+    {
+        hits += count;
+    }
+
+    public void AddHealthBoxes(int count)
+    {
+        healthBoxes += count;
+    }
+
+    public void AddUsingPerks(PerkType type, int count)
+    {
+        perksUsed += count;
+    }
+
+    public void AddTurretSpawns(int count)
+    {
+        turretSpawns += count;
+    }
+
+    public void AddRevives(int count)
+    {
+        revives += count;
+    }
+    #endregion
+
+    public void Pause()
+    {
+        paused = true;
+    }
+
+    public void Resume()
+    {
+        paused = false;
+    }
+
+    public void Reset()
+    {
+        xpStateInfo.Reset();
+        gameTime = 0;
+        DistanceMoved = 0;
+        shots = 0;
+        hits = 0;
+        kills = 0;
+        healthBoxes = 0;
+        perksUsed = 0;
+        turretSpawns = 0;
+        revives = 0;
+    }
+
+    /// <summary>
+    /// Adds the round's counts to the saved totals, keeps the best time and level, and the mode's
+    /// high score and waves only when this round beat them.
+    /// </summary>
+    public void SaveStatistic()
+    {
+        SaveTools.AddInt(PrefsKey.Stats_TotalTime, GameTime);
+        SaveTools.AddInt(PrefsKey.Stats_Travelled, Mathf.RoundToInt(DistanceMoved));
+        SaveTools.AddInt(PrefsKey.Stats_ZombieKills, kills);
+        SaveTools.AddInt(PrefsKey.Stats_HealthBoxes, healthBoxes);
+        SaveTools.AddInt(PrefsKey.Stats_PerksUsage, perksUsed);
+        SaveTools.AddInt(PrefsKey.Stats_TurretSpawns, turretSpawns);
+        SaveTools.AddInt(PrefsKey.Stats_Revives, revives);
+        SetIntIfGreater(PrefsKey.Stats_BestTime, GameTime);
+        SetIntIfGreater(PrefsKey.Stats_MaxLevel, xpStateInfo.Level);
+        SetIntIfGreater(SaveTools.HiscoreToPrefsKey(gameMode), TotalScore);
+        SetIntIfGreater(SaveTools.WavesToPrefsKey(gameMode), ZombiesWavesManager.Instance.ClampedPassedWavesCount);
+        SaveTools.Save();
+    }
+
+    private static void SetIntIfGreater(PrefsKey key, int value)
+    {
+        if (value > SaveTools.GetInt(key, 0))
+        {
+            SaveTools.SetInt(key, value);
+        }
+    }
+
+    private void Update()
+    {
+        if (!paused)
+        {
+            gameTime += Time.deltaTime;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+/// <summary>
+/// Network availability.
+/// </summary>
+public interface INetworkService
+{
+    bool IsNetworkAvailable { get; }
+    bool IsNetworkWifi { get; }
+
+    void Update(float deltaTime);
+
+    event Action<bool> OnNetworkStateChanged;
+}

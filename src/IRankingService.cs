@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Leaderboards by category (the game mode). Requests answer through their handlers; a list
+/// handler also gets the total number of ranks.
+/// </summary>
+public interface IRankingService
+{
+    void SendRank(int category, IRank rank, Action<bool> requestFinishHandler);
+    void RequestFriendRanks(int category, uint offset, uint count, Action<IEnumerable<IRank>, uint> requestFinishHandler);
+    void RequestGlobalRanks(int category, uint offset, uint count, Action<IEnumerable<IRank>, uint> requestFinishHandler);
+    void RequestOwnRank(int category, Action<IRank> requestFinishHandler);
+    void Update(float deltaTime);
+}

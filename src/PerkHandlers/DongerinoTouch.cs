@@ -1,0 +1,32 @@
+using VELTENOR.Entities;
+
+namespace PerkHandlers
+{
+    /// <summary>
+    /// Turns the hero into a dongerino; zombies that touch it die while active.
+    /// </summary>
+    public class DongerinoTouch : IPerkHandler
+    {
+        /// <summary>
+        /// Kills any zombie.
+        /// </summary>
+        private const float damage = 10000f;
+
+        public bool IsActive { get { return true; } }
+
+        public void OnStart(HeroController hero, PerkConfig info)
+        {
+            hero.PolymorphicEnambled = true;
+        }
+
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
+        {
+            ProjectilesManager.Instance.DamageArea(hero.Position, hero.Config.Radius * 2, damage, CollisionLayer.Zombie);
+        }
+
+        public void OnFinish(HeroController hero, PerkConfig info)
+        {
+            hero.PolymorphicEnambled = false;
+        }
+    }
+}

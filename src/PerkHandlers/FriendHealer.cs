@@ -1,0 +1,29 @@
+namespace PerkHandlers
+{
+    /// <summary>
+    /// Heals the living teammates by 5 percent of their maximum health a second while active.
+    /// </summary>
+    public class FriendHealer : IPerkHandler
+    {
+        private const float healPerSecond = 0.05f;
+
+        public bool IsActive { get { return true; } }
+
+        public void OnStart(HeroController hero, PerkConfig info)
+        {
+        }
+
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
+        {
+            foreach (HeroController coopHero in HeroesManager.Instance.AlivePlayerHeroes)
+            {
+                if (coopHero != hero)
+                    coopHero.Heal(coopHero.HeroStateInfo.MaxHealth * healPerSecond * deltaTime);
+            }
+        }
+
+        public void OnFinish(HeroController hero, PerkConfig info)
+        {
+        }
+    }
+}

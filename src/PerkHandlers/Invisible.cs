@@ -1,0 +1,26 @@
+namespace PerkHandlers
+{
+    /// <summary>
+    /// Night falls and zombies lose sight of the heroes while active.
+    /// </summary>
+    public class Invisible : IPerkHandler
+    {
+        public bool IsActive { get { return true; } }
+
+        public void OnStart(HeroController hero, PerkConfig info)
+        {
+            ZombiesManager.Instance.AbleSee = false;
+            EffectsManager.Instance.Effect = GamePostEffect.EffectType.NightMode;
+        }
+
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
+        {
+        }
+
+        public void OnFinish(HeroController hero, PerkConfig info)
+        {
+            ZombiesManager.Instance.AbleSee = true;
+            EffectsManager.Instance.Effect = GamePostEffect.EffectType.None;
+        }
+    }
+}

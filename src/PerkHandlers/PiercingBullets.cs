@@ -1,0 +1,24 @@
+namespace PerkHandlers
+{
+    /// <summary>
+    /// The hero's shots fly through zombies while active.
+    /// </summary>
+    public class PiercingBullets : IPerkHandler
+    {
+        public bool IsActive { get { return true; } }
+
+        public void OnStart(HeroController hero, PerkConfig info)
+        {
+            hero.PiercingShots = true;
+        }
+
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
+        {
+        }
+
+        public void OnFinish(HeroController hero, PerkConfig info)
+        {
+            hero.PiercingShots = false;
+        }
+    }
+}

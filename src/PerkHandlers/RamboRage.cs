@@ -1,0 +1,28 @@
+namespace PerkHandlers
+{
+    /// <summary>
+    /// The hero fires twice as fast from an endless magazine while active.
+    /// </summary>
+    public class RamboRage : IPerkHandler
+    {
+        private const float fireRateMultiplier = 2f;
+
+        public bool IsActive { get { return true; } }
+
+        public void OnStart(HeroController hero, PerkConfig info)
+        {
+            hero.InfiniteAmmo = true;
+            hero.FireRateMultiplier *= fireRateMultiplier;
+        }
+
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
+        {
+        }
+
+        public void OnFinish(HeroController hero, PerkConfig info)
+        {
+            hero.InfiniteAmmo = false;
+            hero.FireRateMultiplier /= fireRateMultiplier;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+namespace PerkHandlers
+{
+    /// <summary>
+    /// The hero stands still and fires twice as fast while active.
+    /// </summary>
+    public class StandingGun : IPerkHandler
+    {
+        private const float fireRateMultiplier = 2f;
+
+        private bool movingEnabled;
+
+        public bool IsActive { get { return true; } }
+
+        public void OnStart(HeroController hero, PerkConfig info)
+        {
+            movingEnabled = hero.MovingEnabled;
+            hero.MovingEnabled = false;
+            hero.FireRateMultiplier *= fireRateMultiplier;
+        }
+
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
+        {
+        }
+
+        public void OnFinish(HeroController hero, PerkConfig info)
+        {
+            hero.MovingEnabled = movingEnabled;
+            hero.FireRateMultiplier /= fireRateMultiplier;
+        }
+    }
+}

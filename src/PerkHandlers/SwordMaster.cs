@@ -1,0 +1,26 @@
+namespace PerkHandlers
+{
+    /// <summary>
+    /// Melee hits deal triple damage while active.
+    /// </summary>
+    public class SwordMaster : IPerkHandler
+    {
+        private const float meleeDamageMultiplier = 3f;
+
+        public bool IsActive { get { return true; } }
+
+        public void OnStart(HeroController hero, PerkConfig info)
+        {
+            hero.MeleeDamageMultiplier *= meleeDamageMultiplier;
+        }
+
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
+        {
+        }
+
+        public void OnFinish(HeroController hero, PerkConfig info)
+        {
+            hero.MeleeDamageMultiplier /= meleeDamageMultiplier;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Darkened screen edges of a camera, shown while the component is enabled.
+/// </summary>
+public class PostVignette : MonoBehaviour
+{
+}

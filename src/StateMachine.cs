@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// States with enter, update and exit actions. A state is entered only when its condition is
+/// missing or true; adding a state again replaces it.
+/// </summary>
+public class StateMachine<T>
+{
+    private class State
+    {
+        public Action onEnter;
+        public Action onUpdate;
+        public Action onExit;
+        public Func<bool> canEnter;
+    }
+
+    private readonly Dictionary<T, State> states = new Dictionary<T, State>();
+    private T currentState;
+
+    /// <summary>
+    /// Setting runs the new state's condition while the old state is still current, then the old
+    /// state's exit and the new state's enter. Setting the current state again re-enters it.
+    /// </summary>
+    public T CurrentState
+    {
+        get => currentState;
+        set
+        {
+            states.TryGetValue(value, out State next);
+            if (next != null && next.canEnter != null && !next.canEnter())
+            {
+                return;
+            }
+
+            if (states.TryGetValue(currentState, out State previous))
+            {
+                previous.onExit?.Invoke();
+            }
+
+            currentState = value;
+            next?.onEnter?.Invoke();
+        }
+    }
+
+    public void AddState(T state, Action onEnter, Action onUpdate, Action onExit, Func<bool> canEnter)
+    {
+        states[state] = new State { onEnter = onEnter, onUpdate = onUpdate, onExit = onExit, canEnter = canEnter };
+    }
+
+    public void Update()
+    {
+        if (states.TryGetValue(currentState, out State state))
+        {
+            state.onUpdate?.Invoke();
+        }
+    }
+}

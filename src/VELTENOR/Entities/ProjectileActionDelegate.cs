@@ -1,0 +1,4 @@
+namespace VELTENOR.Entities
+{
+    public delegate void ProjectileActionDelegate(ref ProjectileArrayData data, int index);
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+namespace VELTENOR.Entities
+{
+    public struct ProjectileEntityData
+    {
+        public Vector2 position;
+        public Vector2 direction;
+        public float speed;
+        public float acceleration;
+        public float radius;
+        public float damage;
+        /// <summary>
+        /// Speed factor a hit leaves on flesh (1 = none), see DamageData.freezing.
+        /// </summary>
+        public float freezing;
+        public float duration;
+        /// <summary>
+        /// Layers the projectile can hit.
+        /// </summary>
+        public CollisionLayer targetsLayer;
+        public ProjectileConfig config;
+        public ProjectileMoveDelegate move;
+        public ProjectileActionDelegate hitFlesh;
+        public ProjectileActionDelegate hitObstacle;
+        public ProjectileActionDelegate destroy;
+    }
+}

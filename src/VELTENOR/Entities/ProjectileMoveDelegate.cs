@@ -1,0 +1,4 @@
+namespace VELTENOR.Entities
+{
+    public delegate void ProjectileMoveDelegate(ref ProjectileArrayData data, int index, float deltaTime);
+}

@@ -1,0 +1,9 @@
+namespace VELTENOR.Entities
+{
+    public enum ProjectileState
+    {
+        Flying,
+        Collided,
+        Destroyed
+    }
+}

@@ -1,0 +1,37 @@
+using Unity.Collections;
+using UnityEngine;
+using UnityEngine.Jobs;
+
+namespace VELTENOR.Entities
+{
+    public struct RhinoArrayData : IDamageReceiverArrayData
+    {
+        public int count;
+        public NativeArray<Vector2> positions;
+        public NativeArray<Vector2> headings;
+        public NativeArray<Vector2> headPositions;
+        public NativeArray<float> speeds;
+        public NativeArray<float> radiuses;
+        public NativeArray<float> preferSpeeds;
+        public NativeArray<float> freezings;
+        public NativeArray<float> distancesToTargetSqr;
+        public NativeArray<float> maxRotationSpeeds;
+        public NativeArray<float> rotationSpeedMultipliers;
+        public NativeArray<float> rotationSpeeds;
+        public NativeArray<Bool> lastRotationsLefts;
+        public NativeArray<Bool> impacts;
+        public NativeArray<Bool> impactsArenaBorder;
+        public NativeArray<CollisionLayer> collisionsLayers;
+        public NativeArray<int> hashes;
+        public NativeArray<DamageData> damageDatas;
+        public TransformAccessArray transforms;
+        public RhinoBossZombieController[] rhinos;
+
+        public int Count { get { return count; } }
+        public NativeArray<Vector2> Positions { get { return positions; } }
+        public NativeArray<float> Radiuses { get { return radiuses; } }
+        public NativeArray<CollisionLayer> CollisionsLayers { get { return collisionsLayers; } }
+        public NativeArray<int> Hashes { get { return hashes; } }
+        public NativeArray<DamageData> DamageDatas { get { return damageDatas; } }
+    }
+}
