@@ -8,14 +8,19 @@ namespace UnityEngine.EventSystems
     public class BaseEventData : AbstractEventData
     {
         private readonly EventSystem eventSystem;
+        private GameObject selected;
+        private bool selectedSet;
 
         public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
 
-        /// <summary>The event system's selection; setting it selects through the event system.</summary>
+        /// <summary>
+        /// The selection this event is about: the event system's one until the sender sets its own
+        /// (the Tilt Five event data fill in their player's selection).
+        /// </summary>
         public GameObject selectedObject
         {
-            get => eventSystem?.currentSelectedGameObject;
-            set => eventSystem?.SetSelectedGameObject(value, this);
+            get => selectedSet ? selected : eventSystem?.currentSelectedGameObject;
+            set { selected = value; selectedSet = true; }
         }
     }
 

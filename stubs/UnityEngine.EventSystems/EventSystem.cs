@@ -7,6 +7,7 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : UIBehaviour
     {
+        [SerializeField] private GameObject m_FirstSelected;
         private GameObject selected;
         private bool selecting;
 
@@ -36,7 +37,11 @@ namespace UnityEngine.EventSystems
             finally { selecting = false; }
         }
 
-        protected virtual void OnEnable() => current = this;
+        protected virtual void OnEnable()
+        {
+            current = this;
+            if (selected == null && m_FirstSelected != null) SetSelectedGameObject(m_FirstSelected);
+        }
 
         protected virtual void OnDisable()
         {
@@ -60,5 +65,17 @@ namespace UnityEngine.EventSystems
     public abstract class BaseInputModule : UIBehaviour
     {
         public abstract void Process();
+    }
+
+    /// <summary>Unity's standard module, as far as the Loading scene uses it: the submit button submits the first selected object.</summary>
+    public class StandaloneInputModule : BaseInputModule
+    {
+        [SerializeField] private string m_SubmitButton = "Submit";
+
+        public override void Process()
+        {
+            var target = EventSystem.current.currentSelectedGameObject;
+            if (target != null && Input.GetButtonDown(m_SubmitButton)) ExecuteEvents.Execute(target, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
+        }
     }
 }

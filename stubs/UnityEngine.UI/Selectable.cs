@@ -1,5 +1,6 @@
 // Stands in for UnityEngine.UI's Selectable, Navigation and Button.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -17,18 +18,38 @@ namespace UnityEngine.UI
         public static Navigation defaultNavigation => new Navigation { mode = Mode.Automatic };
     }
 
-    public class Selectable : UIBehaviour
+    public class Selectable : UIBehaviour, IMoveHandler
     {
+        private static readonly List<Selectable> enabledSelectables = new List<Selectable>();
+
         [SerializeField] private bool m_Interactable = true;
         [SerializeField] private Navigation m_Navigation = Navigation.defaultNavigation;
+        private bool groupsAllowInteraction = true;
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         public Navigation navigation { get => m_Navigation; set => m_Navigation = value; }
 
-        /// <summary>False when it, or an enabled CanvasGroup on it or above it, is not interactable; a group that ignores parent groups ends the walk.</summary>
-        public virtual bool IsInteractable()
+        /// <summary>
+        /// False when it, or an enabled CanvasGroup on it or above it, is not interactable. As in Unity the groups'
+        /// state is taken when the selectable is enabled and at each canvas update (the end of a frame).
+        /// </summary>
+        public virtual bool IsInteractable() => m_Interactable && groupsAllowInteraction;
+
+        protected virtual void OnEnable()
         {
-            if (!m_Interactable) return false;
+            groupsAllowInteraction = GroupsAllowInteraction();
+            enabledSelectables.Add(this);
+        }
+
+        protected virtual void OnDisable() => enabledSelectables.Remove(this);
+
+        internal static void UpdateCanvasGroups()
+        {
+            foreach (var s in enabledSelectables) s.groupsAllowInteraction = s.GroupsAllowInteraction();
+        }
+
+        private bool GroupsAllowInteraction()
+        {
             for (var t = transform; t != null; t = t.parent)
             {
                 var groups = t.GetComponents<CanvasGroup>().Where(g => g.enabled).ToArray();
@@ -36,6 +57,23 @@ namespace UnityEngine.UI
                 if (groups.Any(g => g.ignoreParentGroups)) break;
             }
             return true;
+        }
+
+        /// <summary>Moves the selection the event is about to the selectable in its direction: deselect here, select there.</summary>
+        public virtual void OnMove(AxisEventData eventData)
+        {
+            var next = eventData.moveDir switch
+            {
+                MoveDirection.Left => FindSelectableOnLeft(),
+                MoveDirection.Right => FindSelectableOnRight(),
+                MoveDirection.Up => FindSelectableOnUp(),
+                MoveDirection.Down => FindSelectableOnDown(),
+                _ => null,
+            };
+            if (next == null || next == this) return;
+            ExecuteEvents.Execute(gameObject, eventData, ExecuteEvents.deselectHandler);
+            eventData.selectedObject = next.gameObject;
+            ExecuteEvents.Execute(next.gameObject, eventData, ExecuteEvents.selectHandler);
         }
 
         public virtual Selectable FindSelectableOnLeft() => Find(m_Navigation.selectOnLeft, Navigation.Mode.Horizontal, -1);

@@ -218,6 +218,7 @@ namespace UnityEngine
             foreach (var b in behaviours.ToArray())
                 if (b is Animator a && a.isActiveAndEnabled) a.Tick(Time.deltaTime);
             SendAll("LateUpdate");
+            UI.Selectable.UpdateCanvasGroups();
 
             while (toDestroy.Count > 0)
             {
