@@ -6,137 +6,133 @@ using TiltFive;
 using UnityEngine;
 using WandButton = TiltFive.Input.WandButton;
 
-namespace GameHost
+namespace GameHost;
+
+/// <summary>The Unity player's part: start options, scenes, devices and frames, driven by commands (one a line).</summary>
+internal static class Program
 {
-    /// <summary>
-    /// The Unity player's part: start options, the scenes, the devices and the frame loop, driven
-    /// by typed commands (one a line, from standard input or a command file).
-    /// </summary>
-    internal static class Program
+    private const string Usage =
+        "usage: Host [--offline] [--signed-out] [--language NAME] [--data DIR] [COMMAND_FILE]\n" +
+        "commands: frames N | wand P stick X Y | wand P trigger V | wand P press BUTTON | wand P glasses|wand on|off\n" +
+        "          axis NAME V | press NAME | hold NAME on|off | mouse X Y | pause on|off | show | quit";
+
+    private static int Main(string[] args)
     {
-        private const string Usage =
-            "usage: Host [--offline] [--signed-out] [--language NAME] [--data DIR] [COMMAND_FILE]\n" +
-            "commands: frames N | wand P stick X Y | wand P trigger V | wand P press BUTTON | wand P glasses|wand on|off\n" +
-            "          axis NAME V | press NAME | hold NAME on|off | mouse X Y | pause on|off | show | quit";
-
-        private static int Main(string[] args)
+        string commandFile = null;
+        var language = SystemLanguage.English;
+        try
         {
-            string commandFile = null;
-            var language = SystemLanguage.English;
-            try
+            for (int i = 0; i < args.Length; i++)
             {
-                for (int i = 0; i < args.Length; i++)
+                switch (args[i])
                 {
-                    switch (args[i])
-                    {
-                        case "--offline": NetworkServicesManager.Offline = true; break;
-                        case "--signed-out": NetworkServicesManager.SignedOut = true; break;
-                        case "--language": language = Enum.Parse<SystemLanguage>(args[++i], true); break;
-                        case "--data":
-                            var dir = Path.GetFullPath(args[++i]);
-                            Directory.CreateDirectory(dir);
-                            Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-                            break;
-                        case "-h":
-                        case "--help":
-                            Console.WriteLine(Usage);
-                            return 0;
-                        default:
-                            if (args[i].StartsWith("-") || commandFile != null) throw new ArgumentException($"unknown option {args[i]}");
-                            commandFile = args[i];
-                            break;
-                    }
+                    case "--offline": NetworkServicesManager.Offline = true; break;
+                    case "--signed-out": NetworkServicesManager.SignedOut = true; break;
+                    case "--language": language = Enum.Parse<SystemLanguage>(args[++i], true); break;
+                    case "--data":
+                        var dir = Path.GetFullPath(args[++i]);
+                        Directory.CreateDirectory(dir);
+                        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+                        break;
+                    case "-h":
+                    case "--help":
+                        Console.WriteLine(Usage);
+                        return 0;
+                    default:
+                        if (args[i].StartsWith("-") || commandFile != null) throw new ArgumentException($"unknown option {args[i]}");
+                        commandFile = args[i];
+                        break;
                 }
             }
-            catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException)
-            {
-                Console.Error.WriteLine(e is IndexOutOfRangeException ? "an option lacks its value" : e.Message);
-                Console.Error.WriteLine(Usage);
-                return 2;
-            }
-
-            HostPlayer.SetSystemLanguage(language);
-            HostPlayer.RegisterInputNames(new[] { "MoveHorizontal", "MoveVertical", "AimHorizontal", "AimVertical", "ShowPerks", "Melee", "Reload",
-                    "Resurrect", "BuyTurret", "SwapTurretWeapon", "Shoot" }.SelectMany(n => Enumerable.Range(1, 4).Select(i => n + i))
-                .Concat(new[] { "Horizontal", "Vertical", "Submit", "Cancel", "Pause" }).ToArray());
-            HostPlayer.RunBeforeSceneLoad(typeof(GameManager).Assembly);
-            Scenes.Register();
-            HostPlayer.LoadFirstScene(Scenes.Loading);
-            for (var p = PlayerIndex.One; p <= PlayerIndex.Four; p++)
-            {
-                HostPlayer.SetGlassesConnected(p, true);
-                HostPlayer.SetWandConnected(p, true);
-            }
-
-            using var input = commandFile != null ? File.OpenText(commandFile) : Console.In;
-            try
-            {
-                for (string line; (line = input.ReadLine()) != null;)
-                    if (!Run(line.Trim())) break;
-            }
-            finally
-            {
-                HostPlayer.Shutdown();
-            }
-            return 0;
         }
-
-        /// <summary>Runs one command; false ends the program.</summary>
-        private static bool Run(string line)
+        catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException)
         {
-            if (line.Length == 0 || line.StartsWith("#")) return true;
-            var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            try
-            {
-                switch (w[0])
-                {
-                    case "frames":
-                        for (int i = int.Parse(w[1]); i > 0; i--)
-                        {
-                            HostPlayer.Step();
-                            if (HostPlayer.QuitRequested)
-                            {
-                                Console.WriteLine($"exit at frame {Time.frameCount}");
-                                return false;
-                            }
-                        }
-                        return true;
-                    case "wand": Wand((PlayerIndex)Range(int.Parse(w[1]), 1, 4), w[2], w.Skip(3).ToArray()); return true;
-                    case "axis": HostPlayer.SetAxis(w[1], Float(w[2])); return true;
-                    case "press": HostPlayer.PressButton(w[1]); return true;
-                    case "hold": HostPlayer.HoldButton(w[1], OnOff(w[2])); return true;
-                    case "mouse": HostPlayer.SetMousePosition(new Vector3(Float(w[1]), Float(w[2]), 0)); return true;
-                    case "pause": HostPlayer.ApplicationPause(OnOff(w[1])); return true;
-                    case "show": Show.Print(Console.Out); return true;
-                    case "quit": return false;
-                    default: throw new ArgumentException("unknown command");
-                }
-            }
-            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is OverflowException)
-            {
-                Console.WriteLine($"error: {line}: {(e is IndexOutOfRangeException ? "missing argument" : e.Message)}");
-                return true;
-            }
+            Console.Error.WriteLine(e is IndexOutOfRangeException ? "an option lacks its value" : e.Message);
+            Console.Error.WriteLine(Usage);
+            return 2;
         }
 
-        private static void Wand(PlayerIndex player, string what, string[] args)
+        HostPlayer.SetSystemLanguage(language);
+        HostPlayer.RegisterInputNames(new[] { "MoveHorizontal", "MoveVertical", "AimHorizontal", "AimVertical", "ShowPerks", "Melee", "Reload",
+                "Resurrect", "BuyTurret", "SwapTurretWeapon", "Shoot" }.SelectMany(n => Enumerable.Range(1, 4).Select(i => n + i))
+            .Concat(new[] { "Horizontal", "Vertical", "Submit", "Cancel", "Pause" }).ToArray());
+        HostPlayer.RunBeforeSceneLoad(typeof(GameManager).Assembly);
+        Scenes.Register();
+        HostPlayer.LoadFirstScene(Scenes.Loading);
+        for (var p = PlayerIndex.One; p <= PlayerIndex.Four; p++)
         {
-            switch (what)
-            {
-                case "stick": HostPlayer.SetWandStick(player, new Vector2(Float(args[0]), Float(args[1]))); break;
-                case "trigger": HostPlayer.SetWandTrigger(player, Float(args[0])); break;
-                case "press": HostPlayer.PressWandButton(player, Enum.Parse<WandButton>(args[0], true)); break;
-                case "glasses": HostPlayer.SetGlassesConnected(player, OnOff(args[0])); break;
-                case "wand": HostPlayer.SetWandConnected(player, OnOff(args[0])); break;
-                default: throw new ArgumentException($"unknown wand command {what}");
-            }
+            HostPlayer.SetGlassesConnected(p, true);
+            HostPlayer.SetWandConnected(p, true);
         }
 
-        private static float Float(string s) => float.Parse(s, CultureInfo.InvariantCulture);
-
-        private static int Range(int value, int min, int max) =>
-            value >= min && value <= max ? value : throw new ArgumentException($"{value} is not between {min} and {max}");
-
-        private static bool OnOff(string s) => s == "on" || (s == "off" ? false : throw new ArgumentException($"{s}: on or off"));
+        using var input = commandFile != null ? File.OpenText(commandFile) : Console.In;
+        try
+        {
+            for (string line; (line = input.ReadLine()) != null;)
+                if (!Run(line.Trim())) break;
+        }
+        finally
+        {
+            HostPlayer.Shutdown();
+        }
+        return 0;
     }
+
+    /// <summary>Runs one command; false ends the program.</summary>
+    private static bool Run(string line)
+    {
+        if (line.Length == 0 || line.StartsWith("#")) return true;
+        var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        try
+        {
+            switch (w[0])
+            {
+                case "frames":
+                    for (int i = int.Parse(w[1]); i > 0; i--)
+                    {
+                        HostPlayer.Step();
+                        if (HostPlayer.QuitRequested)
+                        {
+                            Console.WriteLine($"exit at frame {Time.frameCount}");
+                            return false;
+                        }
+                    }
+                    return true;
+                case "wand": Wand((PlayerIndex)Range(int.Parse(w[1]), 1, 4), w[2], w.Skip(3).ToArray()); return true;
+                case "axis": HostPlayer.SetAxis(w[1], Float(w[2])); return true;
+                case "press": HostPlayer.PressButton(w[1]); return true;
+                case "hold": HostPlayer.HoldButton(w[1], OnOff(w[2])); return true;
+                case "mouse": HostPlayer.SetMousePosition(new Vector3(Float(w[1]), Float(w[2]), 0)); return true;
+                case "pause": HostPlayer.ApplicationPause(OnOff(w[1])); return true;
+                case "show": Show.Print(Console.Out); return true;
+                case "quit": return false;
+                default: throw new ArgumentException("unknown command");
+            }
+        }
+        catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is OverflowException)
+        {
+            Console.WriteLine($"error: {line}: {(e is IndexOutOfRangeException ? "missing argument" : e.Message)}");
+            return true;
+        }
+    }
+
+    private static void Wand(PlayerIndex player, string what, string[] args)
+    {
+        switch (what)
+        {
+            case "stick": HostPlayer.SetWandStick(player, new Vector2(Float(args[0]), Float(args[1]))); break;
+            case "trigger": HostPlayer.SetWandTrigger(player, Float(args[0])); break;
+            case "press": HostPlayer.PressWandButton(player, Enum.Parse<WandButton>(args[0], true)); break;
+            case "glasses": HostPlayer.SetGlassesConnected(player, OnOff(args[0])); break;
+            case "wand": HostPlayer.SetWandConnected(player, OnOff(args[0])); break;
+            default: throw new ArgumentException($"unknown wand command {what}");
+        }
+    }
+
+    private static float Float(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+    private static int Range(int value, int min, int max) =>
+        value >= min && value <= max ? value : throw new ArgumentException($"{value} is not between {min} and {max}");
+
+    private static bool OnOff(string s) => s == "on" || (s == "off" ? false : throw new ArgumentException($"{s}: on or off"));
 }

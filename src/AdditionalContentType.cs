@@ -1,6 +1,4 @@
-/// <summary>
-/// Seasonal content; AdditionalContentManager.HasAccess tells whether it is open today.
-/// </summary>
+/// <summary>Seasonal content; AdditionalContentManager.HasAccess tells whether it is open today.</summary>
 public enum AdditionalContentType
 {
     Halloween,

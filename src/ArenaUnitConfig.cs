@@ -1,9 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Numbers of one arena unit kind. A unit with explosion damage blows up when it dies; one with a
-/// trigger distance (a mine) dies as soon as a zombie comes that near its rim.
-/// </summary>
+/// <summary>One arena unit kind; a mine dies as soon as a zombie comes within its trigger distance.</summary>
 [CreateAssetMenu(fileName = "ArenaUnitConfig", menuName = "ScriptableObjects/ArenaUnitConfig")]
 public class ArenaUnitConfig : ScriptableObject
 {

@@ -2,9 +2,6 @@ using System.Collections;
 
 public static class AssetBundleTools
 {
-    /// <summary>
-    /// Loads the bundles one after another.
-    /// </summary>
     public static IEnumerator LoadBundles(AssetBundleSettings.BundleInfo[] infos, IBundleReceiver[] receivers)
     {
         foreach (AssetBundleSettings.BundleInfo info in infos)
@@ -13,9 +10,6 @@ public static class AssetBundleTools
         }
     }
 
-    /// <summary>
-    /// Runs the receivers in order on the bundle's path.
-    /// </summary>
     public static IEnumerator LoadBundle(AssetBundleSettings.BundleInfo info, IBundleReceiver[] receivers)
     {
         string path = info.Path;

@@ -1,6 +1,4 @@
-/// <summary>
-/// What a bundle receiver handed on: a resolved bundle file, a bundle of assets or of scenes.
-/// </summary>
+/// <summary>What a bundle receiver handed on: a resolved bundle file, a bundle of assets or of scenes.</summary>
 public enum AssetBundleTypes
 {
     Folder,

@@ -1,17 +1,13 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Plays music on numbered channels and sounds on pooled sources, all children of this object.
-/// Volumes are 0..100; music and sounds are scaled by the master volume.
-/// </summary>
+/// <summary>Music on numbered channels and sounds on pooled sources; volumes 0..100, scaled by the master volume.</summary>
 public class AudioManager : SceneSingletonBehaviour<AudioManager>
 {
     [Header("Sources")]
-    [SerializeField]
-    private int musicChannelsCount = 2;
-    [SerializeField]
-    private int soundSourcesCount = 16;
+    [SerializeField] private int musicChannelsCount = 2;
+    [SerializeField] private int soundSourcesCount = 16;
 
     private AudioSource[] musicSources;
     private float[] musicFadeDurations;
@@ -23,9 +19,6 @@ public class AudioManager : SceneSingletonBehaviour<AudioManager>
     private int musicVolume = 100;
     private int soundsVolume = 100;
 
-    /// <summary>
-    /// Starts from the saved music and sound volumes.
-    /// </summary>
     protected override void Init()
     {
         musicVolume = SaveTools.GetInt(PrefsKey.Settings_MusicVolume, 100);
@@ -49,7 +42,6 @@ public class AudioManager : SceneSingletonBehaviour<AudioManager>
 
     public int MasterVolume
     {
-        get => masterVolume;
         set
         {
             masterVolume = Mathf.Clamp(value, 0, 100);
@@ -59,7 +51,6 @@ public class AudioManager : SceneSingletonBehaviour<AudioManager>
 
     public int MusicVolume
     {
-        get => musicVolume;
         set
         {
             musicVolume = Mathf.Clamp(value, 0, 100);
@@ -69,7 +60,6 @@ public class AudioManager : SceneSingletonBehaviour<AudioManager>
 
     public int SoundsVolume
     {
-        get => soundsVolume;
         set
         {
             soundsVolume = Mathf.Clamp(value, 0, 100);
@@ -77,10 +67,8 @@ public class AudioManager : SceneSingletonBehaviour<AudioManager>
         }
     }
 
-    /// <summary>
-    /// Replaces what the channel plays; with fade above 0 the clip fades in over that many
-    /// seconds. A null clip only stops the channel.
-    /// </summary>
+    private float SoundsLevel => masterVolume * soundsVolume / 10000.0f;
+
     public void PlayMusic(int channel, AudioClip clip, float fade = 0, bool loop = false)
     {
         AudioSource source = musicSources[channel];
@@ -98,27 +86,12 @@ public class AudioManager : SceneSingletonBehaviour<AudioManager>
         source.Play();
     }
 
-    public void StopMusic(int channel)
-    {
-        musicSources[channel].Stop();
-    }
+    public void StopMusic(int channel) => musicSources[channel].Stop();
 
-    public void StopAllMusic()
-    {
-        foreach (AudioSource source in musicSources)
-        {
-            source.Stop();
-        }
-    }
+    public void StopAllMusic() => Array.ForEach(musicSources, source => source.Stop());
 
-    public bool IsMusicPlaying(int channel)
-    {
-        return musicSources[channel].isPlaying;
-    }
+    public bool IsMusicPlaying(int channel) => musicSources[channel].isPlaying;
 
-    /// <summary>
-    /// Plays the clip once on a free source; a new source is added when all are busy.
-    /// </summary>
     public void PlaySound(AudioClip clip)
     {
         if (clip == null)
@@ -139,10 +112,7 @@ public class AudioManager : SceneSingletonBehaviour<AudioManager>
         source.Play();
     }
 
-    /// <summary>
-    /// Pauses the sounds playing now; sounds played afterwards (menu clicks) are not affected.
-    /// Music goes on.
-    /// </summary>
+    /// <summary>Pauses the sounds playing now (not those played later, nor music).</summary>
     public void PauseAllSound()
     {
         foreach (AudioSource source in soundSources)
@@ -157,27 +127,19 @@ public class AudioManager : SceneSingletonBehaviour<AudioManager>
 
     public void ResumeAllSound()
     {
-        foreach (AudioSource source in pausedSounds)
-        {
-            source.UnPause();
-        }
-
+        pausedSounds.ForEach(source => source.UnPause());
         pausedSounds.Clear();
     }
 
     public void StopAllSound()
     {
-        foreach (AudioSource source in soundSources)
-        {
-            source.Stop();
-        }
-
+        soundSources.ForEach(source => source.Stop());
         pausedSounds.Clear();
     }
 
+    /// <summary>Fades run on unscaled time, so they also finish while the game is paused.</summary>
     private void Update()
     {
-        // Fades run on unscaled time, so they also finish while the game is paused.
         for (int i = 0; i < musicSources.Length; ++i)
         {
             if (musicFadeTimes[i] < musicFadeDurations[i])
@@ -187,8 +149,6 @@ public class AudioManager : SceneSingletonBehaviour<AudioManager>
             }
         }
     }
-
-    private float SoundsLevel => masterVolume * soundsVolume / 10000.0f;
 
     private float MusicLevel(int channel)
     {
@@ -203,10 +163,7 @@ public class AudioManager : SceneSingletonBehaviour<AudioManager>
             musicSources[i].volume = MusicLevel(i);
         }
 
-        foreach (AudioSource source in soundSources)
-        {
-            source.volume = SoundsLevel;
-        }
+        soundSources.ForEach(source => source.volume = SoundsLevel);
     }
 
     private AudioSource CreateSource(string sourceName)

@@ -1,9 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// A service that makes its own GameObject on first use and keeps it across scene loads; Init
-/// runs once, with Instance already set.
-/// </summary>
+/// <summary>A service that makes its own GameObject on first use and keeps it across scene loads; Init runs once.</summary>
 public abstract class AutoSingletonBehaviour<T> : MonoBehaviour where T : AutoSingletonBehaviour<T>
 {
     private static T instance;
@@ -13,26 +10,20 @@ public abstract class AutoSingletonBehaviour<T> : MonoBehaviour where T : AutoSi
     {
         get
         {
-            if (instance == null)
-            {
-                InstantiateAutoSingleton();
-            }
-
+            InstantiateAutoSingleton();
             return instance;
         }
     }
 
     protected static void InstantiateAutoSingleton()
     {
-        if (instance != null)
+        if (instance == null)
         {
-            return;
+            GameObject singletonObject = new GameObject(typeof(T).Name);
+            DontDestroyOnLoad(singletonObject);
+            // Covers an Awake that is deferred.
+            singletonObject.AddComponent<T>().Initialize();
         }
-
-        GameObject singletonObject = new GameObject(typeof(T).Name);
-        DontDestroyOnLoad(singletonObject);
-        // Awake normally initialises the new component; this covers an Awake that is deferred.
-        singletonObject.AddComponent<T>().Initialize();
     }
 
     protected abstract void Init();

@@ -1,23 +1,12 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// Shows the icon of a badge index in the Image of this object.
-/// </summary>
 public class BadgeIcon : MonoBehaviour
 {
-    [SerializeField]
-    private BadgeIconSettings settings;
-
-    private int badgeIndex = -1;
+    [SerializeField] private BadgeIconSettings settings;
 
     public int BadgeIndex
     {
-        get => badgeIndex;
-        set
-        {
-            badgeIndex = value;
-            GetComponent<Image>().sprite = settings.GetIcon(badgeIndex);
-        }
+        set { GetComponent<Image>().sprite = settings.GetIcon(value); }
     }
 }

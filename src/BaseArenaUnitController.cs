@@ -2,11 +2,7 @@ using System;
 using UnityEngine;
 using VELTENOR.Entities;
 
-/// <summary>
-/// An arena unit: an obstacle in ObstaclesSystem with health. Projectiles and damage areas hurt
-/// it, a mine is set off by a zombie near it; when it dies it leaves through
-/// ArenaUnitsManager.Destroy.
-/// </summary>
+/// <summary>An arena unit: an obstacle with health; when it dies it leaves through ArenaUnitsManager.</summary>
 public class BaseArenaUnitController : MonoBehaviour
 {
     [Header("Config")]
@@ -24,11 +20,7 @@ public class BaseArenaUnitController : MonoBehaviour
     public float Radius => config.Radius;
     public MaterialSound MaterialSound => config.MaterialSound;
     public bool IsAlive => alive;
-    public float Health => health;
 
-    /// <summary>
-    /// Runs once after the pool creates the unit.
-    /// </summary>
     public void Init()
     {
         idChanged = id => obstacleId = id;
@@ -36,15 +28,17 @@ public class BaseArenaUnitController : MonoBehaviour
         alive = false;
     }
 
-    /// <summary>
-    /// Comes alive at its current position with health = config health x hpMultiplier.
-    /// </summary>
     public void PrepareToStart(float hpMultiplier)
     {
         health = config.Health * hpMultiplier;
         alive = true;
         forceIdle = false;
-        RegisterObstacle();
+        UnregisterObstacle();
+        ObstaclesSystem system = SystemsManager.Instance.ObstaclesSystem;
+        system.GetDataArraysUnsafe(out ObstacleArrayData obstacles);
+        obstacleId = obstacles.count;
+        var data = new ObstacleEntityData { position = transform.localPosition.XZ(), radius = Radius, unit = this, idChanged = idChanged };
+        system.CreateEntity(new Entity(obstacleId), ref data);
     }
 
     public void PrepareToFinish()
@@ -59,9 +53,7 @@ public class BaseArenaUnitController : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-    /// <summary>
-    /// An idle unit takes no damage.
-    /// </summary>
+    /// <summary>An idle unit takes no damage.</summary>
     public void EnableForceIdleState(bool enable)
     {
         forceIdle = enable;
@@ -92,9 +84,7 @@ public class BaseArenaUnitController : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Dies (an explosive unit blows up) and goes back to the manager's pool.
-    /// </summary>
+    /// <summary>Dies (an explosive unit blows up) and goes back to the manager's pool.</summary>
     public void Kill()
     {
         if (!alive)
@@ -107,16 +97,6 @@ public class BaseArenaUnitController : MonoBehaviour
             ProjectilesManager.Instance.DamageArea(transform.localPosition.XZ(), config.ExplosionRadius, config.ExplosionDamage, CollisionLayer.AllFlesh | CollisionLayer.Unit);
         }
         ArenaUnitsManager.Instance.Destroy(this);
-    }
-
-    private void RegisterObstacle()
-    {
-        UnregisterObstacle();
-        ObstaclesSystem system = SystemsManager.Instance.ObstaclesSystem;
-        system.GetDataArraysUnsafe(out ObstacleArrayData obstacles);
-        obstacleId = obstacles.count;
-        var data = new ObstacleEntityData { position = transform.localPosition.XZ(), radius = Radius, unit = this, idChanged = idChanged };
-        system.CreateEntity(new Entity(obstacleId), ref data);
     }
 
     private void UnregisterObstacle()

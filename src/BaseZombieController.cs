@@ -1,10 +1,7 @@
 using UnityEngine;
 using VELTENOR.Entities;
 
-/// <summary>
-/// A zombie on the arena. MoveZombiesSystem moves it and UpdateZombiesSystem hands it its
-/// damage; its death counts as a kill and sends it back to ZombiesManager's pool.
-/// </summary>
+/// <summary>A zombie, moved by MoveZombiesSystem; its death counts as a kill.</summary>
 public class BaseZombieController : MonoBehaviour
 {
     [Header("Config")]
@@ -18,41 +15,26 @@ public class BaseZombieController : MonoBehaviour
 
     public ZombieConfig Config => config;
 
-    /// <summary>
-    /// Slot in ZombiesSystem (RhinosSystem for a rhino), kept right by ZombiesManager.
-    /// </summary>
+    /// <summary>Slot in ZombiesSystem (RhinosSystem for a rhino), kept right by ZombiesManager.</summary>
     public int EntityId { get; set; }
 
-    /// <summary>
-    /// Index of the prefab (ZombiesManager's pool) it came from.
-    /// </summary>
     public int Kind { get; set; }
 
     public bool IsAlive => alive;
     public float Health => health;
-    public bool IsForceIdle => forceIdle;
 
-    /// <summary>
-    /// Speed it wants to walk at; a dead or idle zombie wants to stand.
-    /// </summary>
     public virtual float PreferSpeed => alive && !forceIdle ? config.Speed : 0;
 
     public float Speed { get; set; }
     public float DistanceToTargetSqr { get; set; }
     public float Freezing { get; set; } = 1;
 
-    /// <summary>
-    /// Brought to life with health = config health x hpMultiplier.
-    /// </summary>
     public void PrepareToStart(float hpMultiplier)
     {
         health = config.Health * hpMultiplier;
         alive = true;
         forceIdle = false;
         attackCooldown = 0;
-        Freezing = 1;
-        Speed = 0;
-        DistanceToTargetSqr = float.MaxValue;
     }
 
     public void TakeDamage(ref DamageData damageData)
@@ -68,10 +50,7 @@ public class BaseZombieController : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Counts down the attack cooldown; true when an attack on a target in reach lands now. Nothing
-    /// lands while time stands still.
-    /// </summary>
+    /// <summary>Counts down the cooldown; true when an attack on a target in reach lands now.</summary>
     public bool TryAttack(float deltaTime, bool inReach)
     {
         attackCooldown = Mathf.Max(0, attackCooldown - deltaTime);
@@ -83,9 +62,7 @@ public class BaseZombieController : MonoBehaviour
         return true;
     }
 
-    /// <summary>
-    /// An idle zombie stands where it is and does not attack.
-    /// </summary>
+    /// <summary>An idle zombie stands where it is and does not attack.</summary>
     public void EnableForceIdleState(bool enable)
     {
         forceIdle = enable;

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// What a bonus gives: health, a random weapon of the list, or both; it lies for lifeTime.
-/// </summary>
+/// <summary>What a bonus gives: health, a random weapon of the list, or both; it lies for lifeTime.</summary>
 [CreateAssetMenu(fileName = "BonusConfig", menuName = "ScriptableObjects/BonusConfig")]
 public class BonusConfig : ScriptableObject
 {

@@ -1,9 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// A box lying on the floor: the first hero to touch it gets what it holds. It goes away when
-/// collected or when its time is up.
-/// </summary>
+/// <summary>A box on the floor for the first hero to touch it; it goes away when collected or timed out.</summary>
 public class BonusController : MonoBehaviour
 {
     [Header("Config")]
@@ -15,16 +12,10 @@ public class BonusController : MonoBehaviour
     private float time;
 
     public float Radius => config.Radius;
-    public bool IsAlive => alive;
 
-    /// <summary>
-    /// Slot in BonusesSystem, kept right by BonusesManager.
-    /// </summary>
+    /// <summary>Slot in BonusesSystem, kept right by BonusesManager.</summary>
     public int EntityId { get; set; }
 
-    /// <summary>
-    /// Index of the prefab (BonusesManager's pool) it came from.
-    /// </summary>
     public int Kind { get; set; }
 
     public void PrepareToStart()
@@ -39,9 +30,6 @@ public class BonusController : MonoBehaviour
         alive = false;
     }
 
-    /// <summary>
-    /// A health box heals the hero, a weapon box gives one of its weapons.
-    /// </summary>
     public void Collect(HeroController hero)
     {
         if (!alive)
@@ -61,9 +49,7 @@ public class BonusController : MonoBehaviour
         BonusesManager.Instance.Release(this);
     }
 
-    /// <summary>
-    /// An idle bonus stays where it is for good.
-    /// </summary>
+    /// <summary>An idle bonus stays where it is for good.</summary>
     public void EnableForceIdleState(bool enable)
     {
         forceIdle = enable;

@@ -2,10 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using VELTENOR.Entities;
 
-/// <summary>
-/// Drops a random bonus at a free spot on a timer while resumed, up to a limit, and registers it
-/// in BonusesSystem.
-/// </summary>
+/// <summary>Drops a random bonus at a free spot on a timer while resumed, up to a limit.</summary>
 public class BonusesManager : SceneSingletonBehaviour<BonusesManager>
 {
     [Header("Bonuses prefabs")]
@@ -44,9 +41,9 @@ public class BonusesManager : SceneSingletonBehaviour<BonusesManager>
                     bonus.Kind = kind;
                     return bonus;
                 },
-                (value) => Destroy(value.gameObject),
-                (value) => value.gameObject.SetActive(true),
-                (value) => value.gameObject.SetActive(false));
+                value => Destroy(value.gameObject),
+                value => value.gameObject.SetActive(true),
+                value => value.gameObject.SetActive(false));
         }
     }
 
@@ -95,10 +92,6 @@ public class BonusesManager : SceneSingletonBehaviour<BonusesManager>
         currentSpawnCooldown = 0;
     }
 
-    /// <summary>
-    /// Takes the bonus out of BonusesSystem (the bonus moved into its slot gets the slot's id)
-    /// and back into its pool.
-    /// </summary>
     public void Release(BonusController bonus)
     {
         if (!spawnedBonuses.Remove(bonus))

@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// Resolves a bundle path to its file under the streaming assets folder.
-/// </summary>
 public class BundleFolderReceiverFromFile : IBundleReceiver
 {
     public BundleReceiverLoadFinishedDelegate OnLoadBundleFinished { get; set; }

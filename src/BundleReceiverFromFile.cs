@@ -2,19 +2,12 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// Loads a bundle of assets from its file.
-/// </summary>
 public class BundleReceiverFromFile : IBundleReceiver
 {
     public BundleReceiverLoadFinishedDelegate OnLoadBundleFinished { get; set; }
 
     protected virtual AssetBundleTypes BundleType => AssetBundleTypes.Assets;
 
-    /// <summary>
-    /// Logs an error, and reports nothing, when the file is missing or holds the other kind of
-    /// bundle.
-    /// </summary>
     public IEnumerator Receive(string path, Action<string> setPath)
     {
         AssetBundleCreateRequest request = AssetBundle.LoadFromFileAsync(path);

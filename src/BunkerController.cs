@@ -2,11 +2,7 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using VELTENOR.Entities;
 
-/// <summary>
-/// The vault at the arena's centre that zombies attack in vault defence. It exists for the whole
-/// session so its radius can be read at any time; it is in the bunker system only while a round
-/// runs, and its health is the HeroStateInfo it was given.
-/// </summary>
+/// <summary>The vault at the centre that zombies attack in vault defence; in the bunker system only while a round runs.</summary>
 public class BunkerController
 {
     private readonly TdConfig config;
@@ -18,21 +14,14 @@ public class BunkerController
         this.config = config;
     }
 
+    /// <summary>Heroes must leave this radius before the round starts.</summary>
     public float Radius => config.BunkerRadius;
-    public float BodyRadius => config.BunkerBodyRadius;
     public Vector2 Position => Vector2.zero;
     public HeroStateInfo StateInfo { get; private set; }
     public bool IsInstantiated { get; private set; }
     public bool IsAlive => IsInstantiated && StateInfo.IsAlive;
-    /// <summary>
-    /// While set, the bunker takes no damage.
-    /// </summary>
     public bool Shielded { get; set; }
 
-    /// <summary>
-    /// Puts the bunker into the bunker system, where zombies find it and add their attacks to its
-    /// damage data, and its body into the obstacles.
-    /// </summary>
     public void Instantiate(HeroStateInfo stateInfo)
     {
         Destroy();
@@ -45,20 +34,13 @@ public class BunkerController
         {
             position = Position,
             heading = Vector2.up,
-            speed = 0,
-            radius = BodyRadius,
+            radius = config.BunkerBodyRadius,
             collisionLayer = CollisionLayer.Bunker,
-            priority = default,
             hash = RuntimeHelpers.GetHashCode(this),
             damageData = Tools.defaultDamageData
         };
         bunkerSystem.CreateEntity(entity, ref data);
-
-        var obstaclesSystem = SystemsManager.Instance.ObstaclesSystem;
-        obstaclesSystem.GetDataArraysUnsafe(out ObstacleArrayData obstacles);
-        obstacleId = obstacles.count;
-        var obstacleData = new ObstacleEntityData { position = Position, radius = BodyRadius, idChanged = id => obstacleId = id };
-        obstaclesSystem.CreateEntity(new Entity(obstacleId), ref obstacleData);
+        TdManager.AddObstacle(Position, config.BunkerBodyRadius, id => obstacleId = id);
         IsInstantiated = true;
     }
 
@@ -73,10 +55,6 @@ public class BunkerController
         }
     }
 
-    /// <summary>
-    /// Takes the damage gathered in the bunker's slot off its health, unless shielded, and clears
-    /// the slot.
-    /// </summary>
     public void ApplyDamage()
     {
         if (!IsInstantiated)

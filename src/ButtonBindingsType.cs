@@ -1,6 +1,4 @@
-/// <summary>
-/// Actions that show a button hint; Unused stands for a name that is not one of them.
-/// </summary>
+/// <summary>Actions that show a button hint; Unused stands for a name that is not one of them.</summary>
 public enum ButtonBindingsType
 {
     Unused,

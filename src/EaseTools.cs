@@ -1,13 +1,9 @@
 using UnityEngine;
 
-/// <summary>
-/// Easing curves in the (time, begin, change, duration) form.
-/// </summary>
+/// <summary>Easing curves in the (time, begin, change, duration) form.</summary>
 public static class EaseTools
 {
-    /// <summary>
-    /// Elastic overshoot that settles at begin + change; the period is 0.3 of the duration.
-    /// </summary>
+    /// <summary>Elastic overshoot that settles at begin + change; the period is 0.3 of the duration.</summary>
     public static float OutElasticMenu(float t, float b, float c, float d)
     {
         if (d <= 0)

@@ -1,6 +1,3 @@
-/// <summary>
-/// Visual effects a projectile shows while flying and on a hit.
-/// </summary>
 public enum EffectType
 {
     None,

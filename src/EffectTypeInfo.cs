@@ -2,10 +2,7 @@ using System;
 using CustomAttributes;
 using UnityEngine;
 
-/// <summary>
-/// Effect type stored as text and parsed after deserialization, so assets survive changes to the
-/// enum's numeric values.
-/// </summary>
+/// <summary>Effect type stored as text, so assets survive changes to the enum's numeric values.</summary>
 [Serializable]
 public struct EffectTypeInfo : ISerializationCallbackReceiver
 {
@@ -17,16 +14,11 @@ public struct EffectTypeInfo : ISerializationCallbackReceiver
 
     void ISerializationCallbackReceiver.OnAfterDeserialize()
     {
-        try
+        if (!Enum.TryParse(type, out EffectType value))
         {
-            Type = (EffectType)Enum.Parse(typeof(EffectType), type);
-        }
-        catch (Exception)
-        {
-            Type = EffectType.None;
-
             Debug.LogWarning("Can not parse EffectType type " + type);
         }
+        Type = value;
     }
 
     void ISerializationCallbackReceiver.OnBeforeSerialize() { }

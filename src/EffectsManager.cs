@@ -1,40 +1,23 @@
 using UnityEngine;
 
-/// <summary>
-/// Drives the cameras' post effects: the brightness option, and the screen effect and vignette
-/// of the round, which are shown only while the effects are not paused.
-/// </summary>
+/// <summary>The cameras' post effects: the brightness option, and the round's screen effect, hidden while paused.</summary>
 public class EffectsManager : SceneSingletonBehaviour<EffectsManager>
 {
-    private int brightness = 100;
     private GamePostEffect.EffectType effect = GamePostEffect.EffectType.None;
-    private bool vignette;
     private bool paused;
 
-    /// <summary>
-    /// Starts from the saved brightness.
-    /// </summary>
     protected override void Init()
     {
         Brightness = SaveTools.GetInt(PrefsKey.Settings_Brightness, 100);
     }
 
-    /// <summary>
-    /// 0..100; 100 leaves the picture unchanged (post brightness 1).
-    /// </summary>
     public int Brightness
     {
-        get => brightness;
-        set
-        {
-            brightness = Mathf.Clamp(value, 0, 100);
-            SceneSingletonBehaviour<CamerasManager>.Instance.PostBrightness = brightness / 100.0f;
-        }
+        set { SceneSingletonBehaviour<CamerasManager>.Instance.PostBrightness = Mathf.Clamp(value, 0, 100) / 100.0f; }
     }
 
     public GamePostEffect.EffectType Effect
     {
-        get => effect;
         set
         {
             effect = value;
@@ -42,19 +25,6 @@ public class EffectsManager : SceneSingletonBehaviour<EffectsManager>
         }
     }
 
-    public bool Vignette
-    {
-        get => vignette;
-        set
-        {
-            vignette = value;
-            Apply();
-        }
-    }
-
-    /// <summary>
-    /// Hides the screen effect and vignette but keeps them for Resume.
-    /// </summary>
     public void Pause()
     {
         paused = true;
@@ -69,15 +39,13 @@ public class EffectsManager : SceneSingletonBehaviour<EffectsManager>
 
     public void Reset()
     {
-        effect = GamePostEffect.EffectType.None;
-        vignette = false;
-        Apply();
+        Effect = GamePostEffect.EffectType.None;
     }
 
     private void Apply()
     {
         CamerasManager camerasManager = SceneSingletonBehaviour<CamerasManager>.Instance;
         camerasManager.PostEffectType = paused ? GamePostEffect.EffectType.None : effect;
-        camerasManager.PostVignetteEnable = !paused && vignette;
+        camerasManager.PostVignetteEnable = false;
     }
 }

@@ -1,9 +1,6 @@
 using System;
 
-/// <summary>
-/// Offline pads service: a request is granted at once and calls back; a disconnect lowers the
-/// count.
-/// </summary>
+/// <summary>Offline pads service: a request is granted at once; a disconnect of a connected pad lowers the count.</summary>
 public sealed class EmptyPadsService : IPadsService
 {
     public EmptyPadsService(int padsCount)
@@ -11,13 +8,8 @@ public sealed class EmptyPadsService : IPadsService
         PadsCount = padsCount;
     }
 
-    #region IPadsService
-
     public int PadsCount { get; private set; }
 
-    /// <summary>
-    /// An index outside the connected pads is ignored.
-    /// </summary>
     public void DisconnectPad(int index)
     {
         if (index >= 0 && index < PadsCount)
@@ -31,6 +23,4 @@ public sealed class EmptyPadsService : IPadsService
         PadsCount = count;
         onFinish?.Invoke();
     }
-
-    #endregion
 }

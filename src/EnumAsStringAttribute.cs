@@ -2,10 +2,7 @@ using System;
 
 namespace CustomAttributes
 {
-    /// <summary>
-    /// Inspector hint: edits a string field as a choice of the enum's names, optionally only those
-    /// starting with one of the prefixes.
-    /// </summary>
+    /// <summary>Inspector hint: a string field edited as one of the enum's names (starting with a prefix, if given).</summary>
     public class EnumAsStringAttribute : Attribute
     {
         public readonly Type enumType;

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Marks a text that uses the game's display font; the Announcement requires it.
-/// </summary>
+/// <summary>Marker the Announcement requires.</summary>
 [DisallowMultipleComponent]
 public class FontComponent : MonoBehaviour
 {

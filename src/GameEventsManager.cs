@@ -1,15 +1,11 @@
 using CustomAttributes;
 using UnityEngine;
 
-/// <summary>
-/// Announces the start of a round to the players in play once the round runs.
-/// </summary>
+/// <summary>Announces the start of a round to the players in play once the round runs.</summary>
 public class GameEventsManager : SceneSingletonBehaviour<GameEventsManager>
 {
     [Header("Dev")]
-    [SerializeField]
-    [ReadOnly]
-    private bool paused = true;
+    [SerializeField, ReadOnly] private bool paused = true;
 
     private bool roundStartAnnounced;
 
@@ -18,20 +14,11 @@ public class GameEventsManager : SceneSingletonBehaviour<GameEventsManager>
         Reset();
     }
 
-    public void Pause()
-    {
-        paused = true;
-    }
+    public void Pause() => paused = true;
 
-    public void Resume()
-    {
-        paused = false;
-    }
+    public void Resume() => paused = false;
 
-    public void Reset()
-    {
-        roundStartAnnounced = false;
-    }
+    public void Reset() => roundStartAnnounced = false;
 
     private void Update()
     {

@@ -3,9 +3,6 @@ using UnityEngine.EventSystems;
 
 public static class GameObjectExtensions
 {
-    /// <summary>
-    /// Sends the event to the root and every descendant, inactive ones included.
-    /// </summary>
     public static void ExecuteHierarchyAll<T>(this GameObject root, BaseEventData eventData, ExecuteEvents.EventFunction<T> functor) where T : IEventSystemHandler
     {
         foreach (Transform child in root.GetComponentsInChildren<Transform>(true))
@@ -14,9 +11,6 @@ public static class GameObjectExtensions
         }
     }
 
-    /// <summary>
-    /// Sets component to the object's T, or to null when it has none.
-    /// </summary>
     public static bool TryGetComponent<T>(this GameObject go, ref T component)
     {
         component = go.GetComponent<T>();

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Full-screen effect of a camera; None shows the picture unchanged.
-/// </summary>
+/// <summary>Full-screen effect of a camera; None shows the picture unchanged.</summary>
 public class GamePostEffect : MonoBehaviour
 {
     public enum EffectType
@@ -14,8 +12,7 @@ public class GamePostEffect : MonoBehaviour
         NightMode
     }
 
-    [SerializeField]
-    private EffectType type = EffectType.None;
+    [SerializeField] private EffectType type = EffectType.None;
 
     public EffectType Type
     {

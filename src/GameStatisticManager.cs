@@ -1,20 +1,14 @@
 using CustomAttributes;
 using UnityEngine;
 
-/// <summary>
-/// Counts a round's results (xp and levels, kills, shots and hits, time, distance, perks, turrets,
-/// revives), turns them into the scores the result menu shows, and saves the statistics.
-/// </summary>
+/// <summary>Counts a round's results, turns them into the result menu's scores and saves the statistics.</summary>
 public class GameStatisticManager : SceneSingletonBehaviour<GameStatisticManager>
 {
     [Header("Config")]
-    [SerializeField]
-    private GameStatisticConfig config;
+    [SerializeField] private GameStatisticConfig config;
 
     [Header("Dev")]
-    [SerializeField]
-    [ReadOnly]
-    private bool paused = true;
+    [SerializeField, ReadOnly] private bool paused = true;
 
     private XpStateInfo xpStateInfo;
     private ModeType gameMode;
@@ -35,89 +29,46 @@ public class GameStatisticManager : SceneSingletonBehaviour<GameStatisticManager
 
     public XpStateInfo XpStateInfo => xpStateInfo;
     public ModeType GameMode { set { gameMode = value; } }
-
-    /// <summary>
-    /// Whole seconds the round has run while resumed.
-    /// </summary>
     public int GameTime => Mathf.FloorToInt(gameTime);
     public float Accuracy => shots > 0 ? Mathf.Clamp01((float)hits / shots) : 0;
     public float DistanceMoved { get; set; }
 
-    #region Scores
     public int WavesScore => ZombiesWavesManager.Instance.ClampedPassedWavesCount * config.ScorePerWave;
     public int LevelScore => xpStateInfo.Level * config.ScorePerLevel;
     public int GameTimeScore => GameTime * config.ScorePerSecond;
     public int AccuracyScore => Mathf.FloorToInt(Accuracy * 100) * config.ScorePerAccuracyPercent;
     public int XpScore => Mathf.FloorToInt(xpStateInfo.Xp * config.ScorePerXp);
     public int TotalScore => WavesScore + LevelScore + GameTimeScore + AccuracyScore + XpScore;
-    #endregion
 
-    #region Counters
     public void AddKill(float xp)
     {
         kills++;
         xpStateInfo.AddXp(xp, false);
     }
 
-    public void AddShots(int count)
-    {
-        shots += count;
-    }
+    public void AddShots(int count) => shots += count;
 
-    public void AddHits(int count)
-    {
-        hits += count;
-    }
+    public void AddHits(int count) => hits += count;
 
-    public void AddHealthBoxes(int count)
-    {
-        healthBoxes += count;
-    }
+    public void AddHealthBoxes(int count) => healthBoxes += count;
 
-    public void AddUsingPerks(PerkType type, int count)
-    {
-        perksUsed += count;
-    }
+    public void AddUsingPerks(PerkType type, int count) => perksUsed += count;
 
-    public void AddTurretSpawns(int count)
-    {
-        turretSpawns += count;
-    }
+    public void AddTurretSpawns(int count) => turretSpawns += count;
 
-    public void AddRevives(int count)
-    {
-        revives += count;
-    }
-    #endregion
+    public void AddRevives(int count) => revives += count;
 
-    public void Pause()
-    {
-        paused = true;
-    }
+    public void Pause() => paused = true;
 
-    public void Resume()
-    {
-        paused = false;
-    }
+    public void Resume() => paused = false;
 
     public void Reset()
     {
         xpStateInfo.Reset();
-        gameTime = 0;
-        DistanceMoved = 0;
-        shots = 0;
-        hits = 0;
-        kills = 0;
-        healthBoxes = 0;
-        perksUsed = 0;
-        turretSpawns = 0;
-        revives = 0;
+        gameTime = DistanceMoved = 0;
+        shots = hits = kills = healthBoxes = perksUsed = turretSpawns = revives = 0;
     }
 
-    /// <summary>
-    /// Adds the round's counts to the saved totals, keeps the best time and level, and the mode's
-    /// high score and waves only when this round beat them.
-    /// </summary>
     public void SaveStatistic()
     {
         SaveTools.AddInt(PrefsKey.Stats_TotalTime, GameTime);

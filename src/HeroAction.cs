@@ -1,6 +1,4 @@
-/// <summary>
-/// What a hero is doing. Idle and Melee take input; Resurrecting and NonInteractive do not.
-/// </summary>
+/// <summary>What a hero is doing; only Idle and Melee take input.</summary>
 public enum HeroAction
 {
     Idle,

@@ -1,64 +1,38 @@
 using UnityEngine;
 using VELTENOR.Entities;
 
-/// <summary>
-/// Numbers of a hero: movement, body, health, attacks and resurrection.
-/// </summary>
+/// <summary>Numbers of a hero: movement, body, health, attacks and resurrection.</summary>
 [CreateAssetMenu(fileName = "HeroConfig", menuName = "ScriptableObjects/HeroConfig")]
 public class HeroConfig : ScriptableObject
 {
     [Header("Movement")]
-    [SerializeField]
-    private float speed;
-    [SerializeField]
-    private float radius;
+    [SerializeField] private float speed;
+    [SerializeField] private float radius;
 
-    /// <summary>
-    /// A hero whose height leaves this band (fallen into a pit, thrown up) dies.
-    /// </summary>
+    /// <summary>A hero whose height leaves this band (fallen into a pit, thrown up) dies.</summary>
     [Header("Alive height band")]
-    [SerializeField]
-    private float minAliveY;
-    [SerializeField]
-    private float maxAliveY;
+    [SerializeField] private float minAliveY;
+    [SerializeField] private float maxAliveY;
 
     [Header("Health")]
-    [SerializeField]
-    private float maxHealth;
+    [SerializeField] private float maxHealth;
 
     [Header("Attacks")]
-    [SerializeField]
-    private CollisionLayer hitsLayers;
-    [SerializeField]
-    private float meleeDistance;
-    [SerializeField]
-    private float meleeRadius;
-    [SerializeField]
-    private float meleeDamage;
-    [SerializeField]
-    private float meleeDuration;
-    [SerializeField]
-    private float deathExplosionRadius;
-    [SerializeField]
-    private float deathExplosionDamage;
+    [SerializeField] private CollisionLayer hitsLayers;
+    [SerializeField] private float meleeDistance;
+    [SerializeField] private float meleeRadius;
+    [SerializeField] private float meleeDamage;
+    [SerializeField] private float meleeDuration;
+    [SerializeField] private float deathExplosionRadius;
+    [SerializeField] private float deathExplosionDamage;
 
-    /// <summary>
-    /// Reloading speeds up by this factor while the hero keeps firing with the reloading boost on.
-    /// </summary>
     [Header("Reloading")]
-    [SerializeField]
-    private float reloadingBoostMultiplier;
+    [SerializeField] private float reloadingBoostMultiplier;
 
     [Header("Resurrection")]
-    [SerializeField]
-    private float resurrectDistance;
-    [SerializeField]
-    private float resurrectDuration;
-    /// <summary>
-    /// Part of the maximum health a resurrected hero gets back.
-    /// </summary>
-    [SerializeField]
-    private float resurrectHealthFactor;
+    [SerializeField] private float resurrectDistance;
+    [SerializeField] private float resurrectDuration;
+    [SerializeField] private float resurrectHealthFactor;
 
     public float Speed => speed;
     public float Radius => radius;

@@ -2,36 +2,28 @@ using System.Linq;
 using UnityEngine;
 using VELTENOR.Entities;
 
-/// <summary>
-/// A player's hero: health, action, weapon, melee and resurrection of a teammate. UpdateHeroesSystem
-/// moves it from input and calls UpdateState every frame; HeroesManager keeps it in the alive or the
-/// dead heroes system according to IsAlive.
-/// </summary>
+/// <summary>A player's hero: health, action, weapon, melee and resurrection; UpdateHeroesSystem moves it.</summary>
 public class HeroController : MonoBehaviour, IWeaponOwner
 {
     [Header("Configs")]
-    [SerializeField]
-    private HeroConfig config;
-    [SerializeField]
-    private WeaponsConfig weaponsConfig;
+    [SerializeField] private HeroConfig config;
+    [SerializeField] private WeaponsConfig weaponsConfig;
 
     [Header("Zombies")]
-    [SerializeField]
-    private ZombieTargetPriority priority;
+    [SerializeField] private ZombieTargetPriority priority;
 
     private readonly HeroStateInfo heroStateInfo = new HeroStateInfo();
     private Weapon weapon;
     private HeroAction currentAction;
     private float actionTime;
 
-    /// <summary>
-    /// Zero-based player index, -1 for a hero without a player.
-    /// </summary>
+    /// <summary>Zero-based, -1 for a hero without a player.</summary>
     public int PlayerIndex { get; private set; } = -1;
     public HeroConfig Config => config;
     public HeroStateInfo HeroStateInfo => heroStateInfo;
     public bool IsAlive { get; private set; }
     public Vector2 Position => transform.localPosition.XZ();
+    public Vector2 Heading => AimDirection != Vector2.zero ? AimDirection.normalized : transform.forward.XZ().normalized;
 
     #region Control (UpdateHeroesSystem, GameManager)
     public Vector2 MoveDirection { get; set; }
@@ -41,9 +33,6 @@ public class HeroController : MonoBehaviour, IWeaponOwner
     public bool AimingEnabled { get; set; }
     public bool ResurrectEnabled { get; set; }
 
-    /// <summary>
-    /// Setting an action restarts its timer.
-    /// </summary>
     public HeroAction CurrentAction
     {
         get => currentAction;
@@ -60,9 +49,7 @@ public class HeroController : MonoBehaviour, IWeaponOwner
     #region Perk flags and multipliers (all restored by ResetState)
     public bool DeathExplosion { get; set; }
     public float DodgeChance { get; set; }
-    /// <summary>
-    /// While above zero, attacks do no damage but each may kill the hero with this chance.
-    /// </summary>
+    /// <summary>While above zero, attacks do no damage but each may kill the hero with this chance.</summary>
     public float PerAttackDeathChance { get; set; }
     public bool ReloadingBoost { get; set; }
     public float ReloadingTimeMultiplier { get; set; }
@@ -77,32 +64,18 @@ public class HeroController : MonoBehaviour, IWeaponOwner
     public float DamageMultiplier { get; set; }
     public float MeleeDamageMultiplier { get; set; }
     public float DamageTakenMultiplier { get; set; }
-    /// <summary>
-    /// Each shot flies this many times, at even angles round the aim.
-    /// </summary>
+    /// <summary>Each shot flies this many times, at even angles round the aim.</summary>
     public int ShotDirections { get; set; }
-    /// <summary>
-    /// Speed factor shots leave on the flesh they hit (1 = none).
-    /// </summary>
+    /// <summary>Speed factor shots leave on the flesh they hit (1 = none).</summary>
     public float ShotsFreezing { get; set; }
     public bool PiercingShots { get; set; }
-    /// <summary>
-    /// Each shot fires the projectile of a random weapon.
-    /// </summary>
     public bool RandomProjectiles { get; set; }
-    /// <summary>
-    /// Shots fly at the nearest zombie, when there is one.
-    /// </summary>
     public bool AutoAim { get; set; }
     public float FireRateMultiplier { get; set; }
     public bool InfiniteAmmo { get; set; }
-    /// <summary>
-    /// A lethal hit spends one and restores full health.
-    /// </summary>
+    /// <summary>A lethal hit spends one and restores full health.</summary>
     public int ExtraLives { get; set; }
-    /// <summary>
-    /// A lethal hit leaves 1 health.
-    /// </summary>
+    /// <summary>A lethal hit leaves 1 health.</summary>
     public bool Immortal { get; set; }
     #endregion
 
@@ -115,72 +88,35 @@ public class HeroController : MonoBehaviour, IWeaponOwner
 
     public void SetWeapon(WeaponType type, bool timed)
     {
-        var info = type != WeaponType.None ? weaponsConfig.Get(type) : null;
-        weapon = info != null ? new Weapon(info, MagazineSizeMultiplier) : null;
+        weapon = Weapon.Create(weaponsConfig, type, MagazineSizeMultiplier);
         IsWeaponTimed = weapon != null && timed;
     }
 
-    public void Reload()
-    {
-        weapon?.Reload(MagazineSizeMultiplier, ReloadingTimeMultiplier);
-    }
+    public void Reload() => weapon?.Reload(MagazineSizeMultiplier, ReloadingTimeMultiplier);
     #endregion
 
     public float GetNormalizedSpeedMultipliers() => Mathf.Max(0, SpeedMultiplier);
 
-    public void Init(int playerIndex)
-    {
-        PlayerIndex = playerIndex;
-    }
+    public void Init(int playerIndex) => PlayerIndex = playerIndex;
 
-    /// <summary>
-    /// Makes the hero new for a round: alive, full health, empty hands, idle, no perk effects.
-    /// </summary>
     public void ResetState()
     {
         IsAlive = true;
-        heroStateInfo.MaxHealth = config.MaxHealth;
-        heroStateInfo.Health = config.MaxHealth;
+        heroStateInfo.MaxHealth = heroStateInfo.Health = config.MaxHealth;
         weapon = null;
-        IsWeaponTimed = false;
         CurrentAction = HeroAction.Idle;
-        MoveDirection = Vector2.zero;
-        AimDirection = Vector2.zero;
-        Speed = 0;
-        MovingEnabled = false;
-        AimingEnabled = false;
-        ResurrectEnabled = false;
-
-        DeathExplosion = false;
-        DodgeChance = 0;
-        PerAttackDeathChance = 0;
-        ReloadingBoost = false;
-        ReloadingTimeMultiplier = 1;
-        MagazineSizeMultiplier = 1;
-        SpeedMultiplier = 1;
-        FlipControls = false;
-        FlipSticks = false;
-        Noclip = false;
-        PolymorphicEnambled = false;
-        Untouchable = false;
+        MoveDirection = AimDirection = Vector2.zero;
+        Speed = DodgeChance = PerAttackDeathChance = 0;
+        IsWeaponTimed = MovingEnabled = AimingEnabled = ResurrectEnabled = DeathExplosion = ReloadingBoost = false;
+        FlipControls = FlipSticks = Noclip = PolymorphicEnambled = Untouchable = PiercingShots = false;
+        RandomProjectiles = AutoAim = InfiniteAmmo = Immortal = false;
+        ReloadingTimeMultiplier = MagazineSizeMultiplier = SpeedMultiplier = DamageMultiplier = MeleeDamageMultiplier = 1;
+        DamageTakenMultiplier = ShotsFreezing = FireRateMultiplier = 1;
         Priority = priority;
-        DamageMultiplier = 1;
-        MeleeDamageMultiplier = 1;
-        DamageTakenMultiplier = 1;
         ShotDirections = 1;
-        ShotsFreezing = 1;
-        PiercingShots = false;
-        RandomProjectiles = false;
-        AutoAim = false;
-        FireRateMultiplier = 1;
-        InfiniteAmmo = false;
         ExtraLives = 0;
-        Immortal = false;
     }
 
-    /// <summary>
-    /// Takes the hero out of play: it counts as not alive until it is reset again.
-    /// </summary>
     public void Despawn()
     {
         IsAlive = false;
@@ -196,11 +132,6 @@ public class HeroController : MonoBehaviour, IWeaponOwner
         }
     }
 
-    /// <summary>
-    /// Applies each attack of the frame: a dodged one is skipped, and under PerAttackDeathChance an
-    /// attack does no damage but may kill. Untouchable ignores all of them. A lethal result leaves 1
-    /// health under Immortal, or spends an extra life for full health.
-    /// </summary>
     public void TakeDamage(ref DamageData damageData)
     {
         if (!IsAlive || Untouchable || damageData.attacksCount <= 0)
@@ -248,10 +179,7 @@ public class HeroController : MonoBehaviour, IWeaponOwner
         }
     }
 
-    /// <summary>
-    /// The hero falls at once (IsAlive false, health 0, death explosion); HeroesManager moves it to
-    /// the dead system on its next update, outside the systems' loops.
-    /// </summary>
+    /// <summary>The hero falls at once; HeroesManager moves it to the dead system on its next update.</summary>
     public void Kill()
     {
         if (!IsAlive)
@@ -268,9 +196,6 @@ public class HeroController : MonoBehaviour, IWeaponOwner
         }
     }
 
-    /// <summary>
-    /// Brings a fallen hero back with the given health; HeroesManager moves it to the alive system.
-    /// </summary>
     public void Resurrect(float health)
     {
         if (!IsAlive)
@@ -281,22 +206,12 @@ public class HeroController : MonoBehaviour, IWeaponOwner
         }
     }
 
-    /// <summary>
-    /// The nearest fallen teammate, or null.
-    /// </summary>
     public HeroController GetHeroToResurrect()
     {
-        var position = Position;
-        return HeroesManager.Instance.DeadPlayerHeroes
-            .Where(hero => hero != this)
-            .OrderBy(hero => (hero.Position - position).sqrMagnitude)
-            .FirstOrDefault();
+        return HeroesManager.Instance.DeadPlayerHeroes.Where(hero => hero != this)
+            .OrderBy(hero => (hero.Position - Position).sqrMagnitude).FirstOrDefault();
     }
 
-    /// <summary>
-    /// Runs the current action and the weapon. Nothing happens while time stands still or the hero
-    /// is dead.
-    /// </summary>
     public void UpdateState(float deltaTime)
     {
         if (!IsAlive || deltaTime <= 0)
@@ -326,10 +241,6 @@ public class HeroController : MonoBehaviour, IWeaponOwner
         }
     }
 
-    /// <summary>
-    /// Fires the weapon's projectile, or a random weapon's, once in each of the shot directions
-    /// round the aim, or round the nearest zombie under AutoAim.
-    /// </summary>
     private void Shoot()
     {
         var direction = AimDirection.normalized;
@@ -346,15 +257,11 @@ public class HeroController : MonoBehaviour, IWeaponOwner
         }
     }
 
-    /// <summary>
-    /// Strikes once in front of the hero when the action starts, then returns to Idle.
-    /// </summary>
     private void UpdateMelee(float deltaTime)
     {
         if (actionTime == 0)
         {
-            var heading = AimDirection != Vector2.zero ? AimDirection.normalized : transform.forward.XZ().normalized;
-            ProjectilesManager.Instance.DamageArea(Position + heading * config.MeleeDistance, config.MeleeRadius, config.MeleeDamage * DamageMultiplier * MeleeDamageMultiplier, config.HitsLayers);
+            ProjectilesManager.Instance.DamageArea(Position + Heading * config.MeleeDistance, config.MeleeRadius, config.MeleeDamage * DamageMultiplier * MeleeDamageMultiplier, config.HitsLayers);
         }
 
         actionTime += deltaTime;
@@ -364,10 +271,6 @@ public class HeroController : MonoBehaviour, IWeaponOwner
         }
     }
 
-    /// <summary>
-    /// Brings the nearest fallen teammate back after the resurrect duration, as long as it stays
-    /// within reach; otherwise the action stops.
-    /// </summary>
     private void UpdateResurrecting(float deltaTime)
     {
         var hero = GetHeroToResurrect();

@@ -1,7 +1,4 @@
-/// <summary>
-/// Health of a hero. In vault defence the bunker shares hero 0's instance, so both lose the same
-/// health.
-/// </summary>
+/// <summary>Health of a hero; in vault defence the bunker shares hero 0's.</summary>
 public class HeroStateInfo
 {
     public float Health;

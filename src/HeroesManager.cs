@@ -5,28 +5,19 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using VELTENOR.Entities;
 
-/// <summary>
-/// Holds the four player heroes (made in Init, inactive until spawned), spawns and removes them,
-/// and keeps each spawned hero in the alive or the dead heroes system according to its IsAlive.
-/// </summary>
+/// <summary>Holds the four player heroes and keeps each one in play in the alive or the dead heroes system.</summary>
 public class HeroesManager : SceneSingletonBehaviour<HeroesManager>
 {
     private const int PlayersCount = 4;
 
     [Header("Prefabs")]
-    [SerializeField]
-    private HeroController heroPrefab;
+    [SerializeField] private HeroController heroPrefab;
 
     [Header("Positions")]
-    [SerializeField]
-    private Vector2[] defaultHeroPositions = new Vector2[PlayersCount];
-    [SerializeField]
-    private Vector2[] defaultCoopHeroPositions = new Vector2[PlayersCount];
+    [SerializeField] private Vector2[] defaultHeroPositions = new Vector2[PlayersCount];
+    [SerializeField] private Vector2[] defaultCoopHeroPositions = new Vector2[PlayersCount];
 
     private readonly HeroController[] heroes = new HeroController[PlayersCount];
-    /// <summary>
-    /// The system that holds each hero's entity; null while the hero is not in play.
-    /// </summary>
     private readonly HeroesSystem[] heroSystems = new HeroesSystem[PlayersCount];
     private readonly Entity[] entities = new Entity[PlayersCount];
 
@@ -51,10 +42,6 @@ public class HeroesManager : SceneSingletonBehaviour<HeroesManager>
 
     public Vector2 GetDefaultCoopHeroPosition(int index) => defaultCoopHeroPositions[index];
 
-    /// <summary>
-    /// Activates hero index, reset and alive at the position, in the alive heroes system. A hero
-    /// already in play is removed first.
-    /// </summary>
     public HeroController InstantiateHero(int index, Vector2 position)
     {
         DestroyHero(index);
@@ -67,14 +54,10 @@ public class HeroesManager : SceneSingletonBehaviour<HeroesManager>
 
         var data = GetEntityData(hero, position);
         CreateEntity(index, SystemsManager.Instance.HeroesSystem, ref data);
-
         return hero;
     }
 
-    /// <summary>
-    /// A hero without a player beside the given one, alive, aiming and holding the same weapon
-    /// type, in the alive heroes system until DestroyDoppelganger.
-    /// </summary>
+    /// <summary>A hero without a player beside the given one, aiming with the same weapon type, until DestroyDoppelganger.</summary>
     public HeroController InstantiateDoppelganger(HeroController hero)
     {
         var doppelganger = Instantiate(heroPrefab, transform, false);
@@ -85,10 +68,7 @@ public class HeroesManager : SceneSingletonBehaviour<HeroesManager>
         doppelganger.transform.localPosition = position.XAY(0);
 
         var data = GetEntityData(doppelganger, position);
-        var system = SystemsManager.Instance.HeroesSystem;
-        system.GetDataArraysUnsafe(out HeroArrayData arrays);
-        system.CreateEntity(new Entity(arrays.count), ref data);
-
+        CreateEntity(SystemsManager.Instance.HeroesSystem, ref data);
         return doppelganger;
     }
 
@@ -100,9 +80,6 @@ public class HeroesManager : SceneSingletonBehaviour<HeroesManager>
         Destroy(doppelganger.gameObject);
     }
 
-    /// <summary>
-    /// Takes hero index out of play, from whichever system holds it.
-    /// </summary>
     public void DestroyHero(int index)
     {
         if (heroSystems[index] != null)
@@ -130,10 +107,7 @@ public class HeroesManager : SceneSingletonBehaviour<HeroesManager>
         }
     }
 
-    /// <summary>
-    /// Moves heroes whose IsAlive changed into the matching system. Done here rather than in Kill,
-    /// because Kill is called while UpdateHeroesSystem walks the alive heroes' arrays.
-    /// </summary>
+    /// <summary>Moves heroes whose IsAlive changed into the matching system; Kill runs inside the systems' loops.</summary>
     private void Update()
     {
         for (int i = 0; i < PlayersCount; i++)
@@ -147,7 +121,12 @@ public class HeroesManager : SceneSingletonBehaviour<HeroesManager>
             if (inAliveSystem && !heroes[i].IsAlive)
             {
                 MoveEntity(i, SystemsManager.Instance.DeadHeroesSystem);
-                OnHeroDied(heroes[i]);
+                foreach (PerkClassType type in Enum.GetValues(typeof(PerkClassType)))
+                {
+                    PerksManager.Instance.FinishActivePerks(heroes[i], type);
+                }
+
+                Announce(heroes[i], LocalizationKey.ANNOUNCER_DIED, LocalizationKey.ANNOUNCER_ALLY_DIED);
             }
             else if (!inAliveSystem && heroes[i].IsAlive)
             {
@@ -157,27 +136,13 @@ public class HeroesManager : SceneSingletonBehaviour<HeroesManager>
         }
     }
 
-    /// <summary>
-    /// A fallen hero's perks end, and every player in play hears of it.
-    /// </summary>
-    private void OnHeroDied(HeroController hero)
-    {
-        foreach (PerkClassType type in Enum.GetValues(typeof(PerkClassType)))
-        {
-            PerksManager.Instance.FinishActivePerks(hero, type);
-        }
-
-        Announce(hero, LocalizationKey.ANNOUNCER_DIED, LocalizationKey.ANNOUNCER_ALLY_DIED);
-    }
-
     private void Announce(HeroController hero, LocalizationKey ownKey, LocalizationKey allyKey)
     {
         for (int i = 0; i < PlayersCount; i++)
         {
             if (heroSystems[i] != null)
             {
-                var text = LocalizationManager.Instance.Get(heroes[i] == hero ? ownKey : allyKey);
-                AnnouncerManager.Instance.Add(text, (TiltFive.PlayerIndex)(i + 1));
+                AnnouncerManager.Instance.Add(LocalizationManager.Instance.Get(heroes[i] == hero ? ownKey : allyKey), (TiltFive.PlayerIndex)(i + 1));
             }
         }
     }
@@ -191,33 +156,34 @@ public class HeroesManager : SceneSingletonBehaviour<HeroesManager>
         CreateEntity(index, system, ref data);
     }
 
-    private HeroEntityData GetEntityData(HeroController hero, Vector2 position)
+    private static HeroEntityData GetEntityData(HeroController hero, Vector2 position)
     {
         return new HeroEntityData
         {
             position = position,
             heading = Vector2.up,
-            speed = 0,
             radius = hero.Config.Radius,
             collisionLayer = CollisionLayer.Hero,
             priority = hero.Priority,
             hash = RuntimeHelpers.GetHashCode(hero),
             damageData = Tools.defaultDamageData,
-            inputData = default,
             transform = hero.transform,
             hero = hero
         };
     }
 
-    /// <summary>
-    /// The new entity's id is the system's current count (its slot).
-    /// </summary>
     private void CreateEntity(int index, HeroesSystem system, ref HeroEntityData data)
     {
-        system.GetDataArraysUnsafe(out HeroArrayData arrays);
-        entities[index] = new Entity(arrays.count);
         heroSystems[index] = system;
-        system.CreateEntity(entities[index], ref data);
+        entities[index] = CreateEntity(system, ref data);
+    }
+
+    private static Entity CreateEntity(HeroesSystem system, ref HeroEntityData data)
+    {
+        system.GetDataArraysUnsafe(out HeroArrayData arrays);
+        var entity = new Entity(arrays.count);
+        system.CreateEntity(entity, ref data);
+        return entity;
     }
 
     private void DestroyEntity(int index)
@@ -226,10 +192,7 @@ public class HeroesManager : SceneSingletonBehaviour<HeroesManager>
         heroSystems[index] = null;
     }
 
-    /// <summary>
-    /// The system swaps its last slot into the freed one, so the player hero that was last takes
-    /// over the freed id.
-    /// </summary>
+    /// <summary>The system swaps its last slot into the freed one, so the player hero that was last takes the freed id.</summary>
     private void DestroyEntity(HeroesSystem system, Entity entity)
     {
         system.GetDataArraysUnsafe(out HeroArrayData arrays);

@@ -1,6 +1,3 @@
-/// <summary>
-/// Static patterns of the hex floor.
-/// </summary>
 public enum HexDrawingType
 {
     Flat,

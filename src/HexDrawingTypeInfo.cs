@@ -2,10 +2,7 @@ using System;
 using CustomAttributes;
 using UnityEngine;
 
-/// <summary>
-/// Floor drawing type stored as text and parsed after deserialization, so assets survive changes
-/// to the enum's numeric values.
-/// </summary>
+/// <summary>Floor drawing type stored as text, so assets survive changes to the enum's numeric values.</summary>
 [Serializable]
 public struct HexDrawingTypeInfo : ISerializationCallbackReceiver
 {
@@ -17,16 +14,11 @@ public struct HexDrawingTypeInfo : ISerializationCallbackReceiver
 
     void ISerializationCallbackReceiver.OnAfterDeserialize()
     {
-        try
+        if (!Enum.TryParse(type, out HexDrawingType value))
         {
-            Type = (HexDrawingType)Enum.Parse(typeof(HexDrawingType), type);
-        }
-        catch (Exception)
-        {
-            Type = HexDrawingType.Flat;
-
             Debug.LogWarning("Can not parse HexDrawingType type " + type);
         }
+        Type = value;
     }
 
     void ISerializationCallbackReceiver.OnBeforeSerialize() { }

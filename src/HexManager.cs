@@ -3,10 +3,7 @@ using Unity.Collections;
 using UnityEngine;
 using VELTENOR.Entities;
 
-/// <summary>
-/// Heights of the 81 x 81 hex floor: the static drawing plus the running waves, the created
-/// hexes and the fissures, rebuilt every frame while something runs.
-/// </summary>
+/// <summary>Heights of the hex floor: the drawing plus the waves, the created hexes and the fissures.</summary>
 public class HexManager : SceneSingletonBehaviour<HexManager>
 {
     [Header("Arena")]
@@ -46,9 +43,7 @@ public class HexManager : SceneSingletonBehaviour<HexManager>
         public float time;
     }
 
-    /// <summary>
-    /// Hexes set to a height until removed; raised ones are obstacles, one per hex.
-    /// </summary>
+    /// <summary>Hexes set to a height until removed; raised ones are obstacles, one per hex.</summary>
     private class Hexes
     {
         public int id;
@@ -67,14 +62,8 @@ public class HexManager : SceneSingletonBehaviour<HexManager>
     private bool paused;
     private bool dirty;
 
-    /// <summary>
-    /// Radius of the walkable floor; things spawn at its edge or inside it.
-    /// </summary>
     public float ArenaRadius => arenaRadius;
 
-    /// <summary>
-    /// Gap kept around a new unit or bonus (see ObstaclesTools.FindPosition).
-    /// </summary>
     public float FreeSpotClearance => freeSpotClearance;
 
     protected override void Init()
@@ -103,9 +92,27 @@ public class HexManager : SceneSingletonBehaviour<HexManager>
 
     private void Update()
     {
-        if (!paused && Time.deltaTime > 0)
+        float deltaTime = Time.deltaTime;
+        if (!paused && deltaTime > 0)
         {
-            Advance(Time.deltaTime);
+            for (int i = waves.Count - 1; i >= 0; i--)
+            {
+                waves[i].time += deltaTime;
+                if (waves[i].time >= waves[i].config.Duration)
+                {
+                    waves.RemoveAt(i);
+                }
+                dirty = true;
+            }
+            for (int i = fissures.Count - 1; i >= 0; i--)
+            {
+                fissures[i].time += deltaTime;
+                if (fissures[i].time >= fissureWarningDuration + fissureDuration)
+                {
+                    fissures.RemoveAt(i);
+                }
+                dirty = true;
+            }
         }
         if (dirty)
         {
@@ -118,9 +125,7 @@ public class HexManager : SceneSingletonBehaviour<HexManager>
         data.heights = heights;
     }
 
-    /// <summary>
-    /// Height of the hex under the ground position; 0 off the grid.
-    /// </summary>
+    /// <summary>Height of the hex under the ground position; 0 off the grid.</summary>
     public float GetHeight(Vector2 position)
     {
         Vector2 qr = HexTools.PosToQR(position);
@@ -133,39 +138,20 @@ public class HexManager : SceneSingletonBehaviour<HexManager>
         dirty = true;
     }
 
-    /// <summary>
-    /// Replaces the static floor pattern with the type's pattern centred on the position.
-    /// </summary>
     public void CreateDrawing(Vector2 position, HexDrawingType type)
     {
         for (int i = 0; i < drawing.Length; i++)
         {
             Vector2 offset = hexPositions[i] - position;
-            bool raised;
-            switch (type)
-            {
-                case HexDrawingType.Rings:
-                    raised = Mathf.FloorToInt(offset.magnitude / drawingSpacing) % 2 == 1;
-                    break;
-                case HexDrawingType.Stripes:
-                    raised = Mathf.FloorToInt(offset.x / drawingSpacing) % 2 != 0;
-                    break;
-                case HexDrawingType.Dots:
-                    raised = (offset - new Vector2(Mathf.Round(offset.x / drawingSpacing), Mathf.Round(offset.y / drawingSpacing)) * drawingSpacing).sqrMagnitude < drawingSpacing * drawingSpacing / 16f;
-                    break;
-                default:
-                    raised = false;
-                    break;
-            }
+            bool raised = type == HexDrawingType.Rings ? Mathf.FloorToInt(offset.magnitude / drawingSpacing) % 2 == 1
+                : type == HexDrawingType.Stripes ? Mathf.FloorToInt(offset.x / drawingSpacing) % 2 != 0
+                : type == HexDrawingType.Dots && (offset - new Vector2(Mathf.Round(offset.x / drawingSpacing), Mathf.Round(offset.y / drawingSpacing)) * drawingSpacing).sqrMagnitude < drawingSpacing * drawingSpacing / 16f;
             drawing[i] = raised ? drawingHeight : 0;
         }
         dirty = true;
     }
 
-    /// <summary>
-    /// A line of hexes through the position (along q when alongQ, else along r) dips as a warning,
-    /// then sinks far below the floor for a while: a hero or zombie standing there falls and dies.
-    /// </summary>
+    /// <summary>A line of hexes dips as a warning, then sinks for a while: whoever stands there falls.</summary>
     public void CreateFissure(Vector2 position, bool alongQ)
     {
         Vector2 center = HexTools.PosToQR(position);
@@ -183,11 +169,7 @@ public class HexManager : SceneSingletonBehaviour<HexManager>
         dirty = true;
     }
 
-    /// <summary>
-    /// Sets the hexes of the shape to the height until RemoveHexes with the returned id: a wall
-    /// size long across the direction, a disc of radius size or a ring of radius size. Raised
-    /// hexes block heroes and zombies; zombies that step on sunk ones fall (MoveZombiesSystem).
-    /// </summary>
+    /// <summary>Sets the hexes of the shape to the height until RemoveHexes with the returned id.</summary>
     public int CreateHexes(HexShape shape, Vector2 position, Vector2 direction, float size, float height)
     {
         var created = new Hexes { id = ++lastHexesId, height = height };
@@ -222,9 +204,7 @@ public class HexManager : SceneSingletonBehaviour<HexManager>
         return created.id;
     }
 
-    /// <summary>
-    /// Puts the hexes of CreateHexes back; an unknown id (already reset) does nothing.
-    /// </summary>
+    /// <summary>Puts the hexes of CreateHexes back; an unknown id (already reset) does nothing.</summary>
     public void RemoveHexes(int id)
     {
         Hexes removed = hexes.Find(value => value.id == id);
@@ -240,9 +220,6 @@ public class HexManager : SceneSingletonBehaviour<HexManager>
         dirty = true;
     }
 
-    /// <summary>
-    /// Freezes waves and fissures where they are.
-    /// </summary>
     public void Pause()
     {
         paused = true;
@@ -253,9 +230,6 @@ public class HexManager : SceneSingletonBehaviour<HexManager>
         paused = false;
     }
 
-    /// <summary>
-    /// Flat floor, no waves, no created hexes, no fissures.
-    /// </summary>
     public void Reset()
     {
         for (int i = hexes.Count - 1; i >= 0; i--)
@@ -266,28 +240,6 @@ public class HexManager : SceneSingletonBehaviour<HexManager>
         fissures.Clear();
         System.Array.Clear(drawing, 0, drawing.Length);
         dirty = true;
-    }
-
-    private void Advance(float deltaTime)
-    {
-        for (int i = waves.Count - 1; i >= 0; i--)
-        {
-            waves[i].time += deltaTime;
-            if (waves[i].time >= waves[i].config.Duration)
-            {
-                waves.RemoveAt(i);
-            }
-            dirty = true;
-        }
-        for (int i = fissures.Count - 1; i >= 0; i--)
-        {
-            fissures[i].time += deltaTime;
-            if (fissures[i].time >= fissureWarningDuration + fissureDuration)
-            {
-                fissures.RemoveAt(i);
-            }
-            dirty = true;
-        }
     }
 
     private void RebuildHeights()

@@ -1,9 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Pointy-top hex grid of 81 x 81 cells in axial (q, r) coordinates, shifted so the arena centre
-/// is (40, 40). A hex of 0.43 units makes the 40-hex arena radius about 30 units.
-/// </summary>
+/// <summary>Pointy-top hex grid of 81 x 81 cells in axial (q, r) coordinates, centred on (40, 40).</summary>
 public static class HexTools
 {
     public const int GridSize = 81;
@@ -12,9 +9,7 @@ public static class HexTools
 
     private const float sqrt3 = 1.7320508f;
 
-    /// <summary>
-    /// Ground position (x, z) to the (q, r) of the hex under it.
-    /// </summary>
+    /// <summary>Ground position (x, z) to the (q, r) of the hex under it.</summary>
     public static Vector2 PosToQR(Vector2 pos)
     {
         float q = (sqrt3 / 3f * pos.x - pos.y / 3f) / HexSize;
@@ -37,9 +32,6 @@ public static class HexTools
         return new Vector2(roundQ + GridCenter, roundR + GridCenter);
     }
 
-    /// <summary>
-    /// Centre of the hex (q, r) on the ground plane.
-    /// </summary>
     public static Vector2 QRToPos(int q, int r)
     {
         q -= GridCenter;

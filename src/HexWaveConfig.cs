@@ -1,10 +1,7 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// A ring wave on the hex floor: it grows from its centre at speed, lifts hexes within width of
-/// its rim by amplitude and fades out over its duration.
-/// </summary>
+/// <summary>A ring wave on the hex floor: it grows at speed, lifts its rim by amplitude and fades out.</summary>
 [Serializable]
 public struct HexWaveConfig
 {

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Root of a menu's button hints; passes the menu's player on to the hints under it.
-/// </summary>
 public class HotkeyComponent : MonoBehaviour
 {
     public void SetPlayerIndex(int playerIndex)

@@ -3,10 +3,7 @@ using System.Linq;
 using CustomAttributes;
 using UnityEngine;
 
-/// <summary>
-/// Each player's controls HUD (Prepare) and game HUD (Started) with health, ammo, level, score and,
-/// in vault defence, money; and the pause button, which opens the pause menu for all players.
-/// </summary>
+/// <summary>Each player's controls HUD (Prepare) and game HUD (Started), and the pause button for all players.</summary>
 public class HudManager : SceneSingletonBehaviour<HudManager>
 {
     [Serializable]
@@ -22,19 +19,14 @@ public class HudManager : SceneSingletonBehaviour<HudManager>
     }
 
     [Header("HUDs by hero index")]
-    [SerializeField]
-    private PlayerHud[] playerHuds;
+    [SerializeField] private PlayerHud[] playerHuds;
 
     [Header("Pause button")]
-    [SerializeField]
-    private string pauseButtonName = "Pause";
-    [SerializeField]
-    private TiltFive.Input.WandButton pauseWandButton = TiltFive.Input.WandButton.T5;
+    [SerializeField] private string pauseButtonName = "Pause";
+    [SerializeField] private TiltFive.Input.WandButton pauseWandButton = TiltFive.Input.WandButton.T5;
 
     [Header("Dev")]
-    [SerializeField]
-    [ReadOnly]
-    private bool paused = true;
+    [SerializeField, ReadOnly] private bool paused = true;
 
     private ModeType gameMode;
     private bool gameHudShown;
@@ -46,50 +38,25 @@ public class HudManager : SceneSingletonBehaviour<HudManager>
 
     public ModeType GameMode { set { gameMode = value; } }
 
-    public void Pause()
-    {
-        paused = true;
-    }
+    public void Pause() => paused = true;
 
-    public void Resume()
-    {
-        paused = false;
-    }
+    public void Resume() => paused = false;
 
-    /// <summary>
-    /// Hides every HUD.
-    /// </summary>
     public void Reset()
     {
         gameHudShown = false;
-        foreach (var hud in playerHuds)
-        {
-            hud.controlsHud.SetActive(false);
-            hud.gameHud.SetActive(false);
-        }
+        HideControlsHud();
+        Array.ForEach(playerHuds, hud => hud.gameHud.SetActive(false));
     }
 
-    public void ShowControlsHud()
-    {
-        SetHudsInPlay(hud => hud.controlsHud);
-    }
+    public void ShowControlsHud() => SetHudsInPlay(hud => hud.controlsHud);
 
-    public void HideControlsHud()
-    {
-        foreach (var hud in playerHuds)
-        {
-            hud.controlsHud.SetActive(false);
-        }
-    }
+    public void HideControlsHud() => Array.ForEach(playerHuds, hud => hud.controlsHud.SetActive(false));
 
     public void ShowGameHud()
     {
         SetHudsInPlay(hud => hud.gameHud);
-        foreach (var hud in playerHuds)
-        {
-            hud.money.gameObject.SetActive(gameMode == ModeType.Td);
-        }
-
+        Array.ForEach(playerHuds, hud => hud.money.gameObject.SetActive(gameMode == ModeType.Td));
         gameHudShown = true;
         UpdateGameHud();
     }
@@ -99,9 +66,6 @@ public class HudManager : SceneSingletonBehaviour<HudManager>
         SceneSingletonBehaviour<MenuManager>.Instance.ShowAllPlayers(MenuType.Pause);
     }
 
-    /// <summary>
-    /// Shows the chosen HUD of each player whose hero is in play and hides the others.
-    /// </summary>
     private void SetHudsInPlay(Func<PlayerHud, GameObject> hudObject)
     {
         var heroesInPlay = HeroesManager.Instance.AlivePlayerHeroes.Concat(HeroesManager.Instance.DeadPlayerHeroes).ToList();
@@ -113,28 +77,21 @@ public class HudManager : SceneSingletonBehaviour<HudManager>
 
     private void UpdateGameHud()
     {
-        var statistic = GameStatisticManager.Instance;
         for (int i = 0; i < playerHuds.Length; i++)
         {
             var hud = playerHuds[i];
-            if (!hud.gameHud.activeInHierarchy)
+            if (hud.gameHud.activeInHierarchy)
             {
-                continue;
+                var hero = HeroesManager.Instance.GetHero(i);
+                SetValue(hud.health, Mathf.CeilToInt(hero.HeroStateInfo.Health));
+                SetValue(hud.ammo, hero.GetWeapon()?.Ammo ?? 0);
+                SetValue(hud.level, GameStatisticManager.Instance.XpStateInfo.Level);
+                SetValue(hud.score, GameStatisticManager.Instance.TotalScore);
+                SetValue(hud.money, TdManager.Instance.Money);
             }
-
-            var hero = HeroesManager.Instance.GetHero(i);
-            var weapon = hero.GetWeapon();
-            SetValue(hud.health, Mathf.CeilToInt(hero.HeroStateInfo.Health));
-            SetValue(hud.ammo, weapon != null ? weapon.Ammo : 0);
-            SetValue(hud.level, statistic.XpStateInfo.Level);
-            SetValue(hud.score, statistic.TotalScore);
-            SetValue(hud.money, TdManager.Instance.Money);
         }
     }
 
-    /// <summary>
-    /// Writes only to a shown wrapper (a hidden one has not cached its text yet).
-    /// </summary>
     private static void SetValue(IntTextWrapperComponent wrapper, int value)
     {
         if (wrapper.isActiveAndEnabled)
@@ -172,10 +129,8 @@ public class HudManager : SceneSingletonBehaviour<HudManager>
         if ((state == GameState.Prepare || state == GameState.Started) && IsPausePressed())
         {
             OnPausePressed();
-            return;
         }
-
-        if (gameHudShown)
+        else if (gameHudShown)
         {
             UpdateGameHud();
         }

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-/// <summary>
-/// Sign-in state and account of the player.
-/// </summary>
 public interface IAccountService
 {
     IAccount Account { get; }

@@ -1,6 +1,3 @@
-/// <summary>
-/// Source of the settings that map languages to locales.
-/// </summary>
 public interface ILocalesSettingsReceiver
 {
     LocalesSettings Get { get; }

@@ -1,8 +1,5 @@
 using System;
 
-/// <summary>
-/// Network availability.
-/// </summary>
 public interface INetworkService
 {
     bool IsNetworkAvailable { get; }

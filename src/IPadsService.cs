@@ -1,8 +1,5 @@
 using System;
 
-/// <summary>
-/// Gamepads connected for the players.
-/// </summary>
 public interface IPadsService
 {
     int PadsCount { get; }

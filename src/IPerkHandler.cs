@@ -1,12 +1,6 @@
-/// <summary>
-/// The effect of one perk type. OnStart runs on activation; a timed perk then gets OnUpdate each
-/// frame while it lasts and OnFinish once when it ends.
-/// </summary>
+/// <summary>The effect of a perk type: OnStart on use; a timed perk gets OnUpdate each frame and OnFinish at the end.</summary>
 public interface IPerkHandler
 {
-    /// <summary>
-    /// A timed perk ends early once this turns false.
-    /// </summary>
     bool IsActive { get; }
 
     void OnStart(HeroController hero, PerkConfig info);

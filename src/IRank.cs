@@ -1,6 +1,4 @@
-/// <summary>
-/// One line of a leaderboard: the account, its place, its score and extra data (badge id).
-/// </summary>
+/// <summary>One line of a leaderboard: the account, its place, its score and extra data (badge id).</summary>
 public interface IRank
 {
     IAccount Account { get; }

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-/// <summary>
-/// Leaderboards by category (the game mode). Requests answer through their handlers; a list
-/// handler also gets the total number of ranks.
-/// </summary>
+/// <summary>Leaderboards by category (the game mode); list handlers also get the total number of ranks.</summary>
 public interface IRankingService
 {
     void SendRank(int category, IRank rank, Action<bool> requestFinishHandler);

@@ -1,7 +1,4 @@
-/// <summary>
-/// A perk that lends its weapon to the turrets; a turret that is sold or whose weapon is swapped
-/// is dropped from it, so the perk's end does not touch it.
-/// </summary>
+/// <summary>A perk that lends its weapon to the turrets; a sold or swapped turret is dropped from it.</summary>
 public interface IUpgradeTurretWeaponTimed
 {
     void RemoveTurret(IWeaponOwner weaponOwner);

@@ -1,6 +1,4 @@
-/// <summary>
-/// Input Manager axis and button names per player; playerIndex 0 gives names ending in 1.
-/// </summary>
+/// <summary>Input Manager axis and button names per player; playerIndex 0 gives names ending in 1.</summary>
 public static class InputTools
 {
     public static string MoveHorizontalName(int playerIndex) => Name("MoveHorizontal", playerIndex);

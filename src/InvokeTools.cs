@@ -2,31 +2,14 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// Delayed and repeated calls run as coroutines of the given behaviour, so they stop with it.
-/// </summary>
+/// <summary>Delayed and repeated calls as coroutines of the given behaviour, so they stop with it.</summary>
 public static class InvokeTools
 {
-    /// <summary>
-    /// Calls the action once after delay seconds of game time; a zero delay calls it at once.
-    /// </summary>
-    public static Coroutine Invoke(this MonoBehaviour mb, Action action, float delay)
-    {
-        return mb.StartCoroutine(CoInvoke(action, delay));
-    }
+    public static Coroutine Invoke(this MonoBehaviour mb, Action action, float delay) => mb.StartCoroutine(CoInvoke(action, delay));
 
-    /// <summary>
-    /// Calls the action after delay seconds, then every repeatRate seconds until stopped.
-    /// </summary>
-    public static Coroutine InvokeRepeating(this MonoBehaviour mb, Action action, float delay, float repeatRate)
-    {
-        return mb.StartCoroutine(CoInvokeRepeating(action, delay, repeatRate));
-    }
+    public static Coroutine InvokeRepeating(this MonoBehaviour mb, Action action, float delay, float repeatRate) => mb.StartCoroutine(CoInvokeRepeating(action, delay, repeatRate));
 
-    /// <summary>
-    /// Calls the action after delay seconds, then every repeatRate seconds while less than
-    /// duration seconds have passed since the first call; onFinish runs at the end.
-    /// </summary>
+    /// <summary>Repeats while less than duration seconds have passed since the first call, then runs onFinish.</summary>
     public static Coroutine InvokeRepeatingWithDuration(this MonoBehaviour mb, Action action, Action onFinish, float delay, float repeatRate, float duration)
     {
         return mb.StartCoroutine(CoInvokeRepeatingWithDuration(action, onFinish, delay, repeatRate, duration));

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-/// <summary>
-/// The JSON form of the strings: each entry is a text id with one value per locale name.
-/// </summary>
 [Serializable]
 public class LocalizationData
 {

@@ -2,32 +2,26 @@ using Unity.Collections;
 using UnityEngine;
 using VELTENOR.Entities;
 
-/// <summary>
-/// Finds free spots on the floor for things that appear in the arena.
-/// </summary>
 public static class ObstaclesTools
 {
     private const int maxTries = 30;
 
-    /// <summary>
-    /// A random spot inside the arena where a circle of the radius keeps HexManager's clearance
-    /// from obstacles, heroes, the bunker and bonuses; false when none is found in some tries.
-    /// </summary>
+    /// <summary>A random spot in the arena clear of obstacles, heroes, the bunker and bonuses; false if none.</summary>
     public static bool FindPosition(out Vector2 position, float radius)
     {
         float arenaRadius = Mathf.Max(0, HexManager.Instance.ArenaRadius - radius);
-        float clearance = HexManager.Instance.FreeSpotClearance;
-        SystemsManager.Instance.ObstaclesSystem.GetDataArraysUnsafe(out ObstacleArrayData obstacles);
-        SystemsManager.Instance.HeroObstaclesSystem.GetDataArraysUnsafe(out ObstacleArrayData heroObstacles);
-        SystemsManager.Instance.HeroesSystem.GetDataArraysUnsafe(out HeroArrayData heroes);
-        SystemsManager.Instance.BunkerSystem.GetDataArraysUnsafe(out BunkerArrayData bunker);
-        SystemsManager.Instance.BonusesSystem.GetDataArraysUnsafe(out BonusArrayData bonuses);
+        float freeRadius = radius + HexManager.Instance.FreeSpotClearance;
+        SystemsManager systems = SystemsManager.Instance;
+        systems.ObstaclesSystem.GetDataArraysUnsafe(out ObstacleArrayData obstacles);
+        systems.HeroObstaclesSystem.GetDataArraysUnsafe(out ObstacleArrayData heroObstacles);
+        systems.HeroesSystem.GetDataArraysUnsafe(out HeroArrayData heroes);
+        systems.BunkerSystem.GetDataArraysUnsafe(out BunkerArrayData bunker);
+        systems.BonusesSystem.GetDataArraysUnsafe(out BonusArrayData bonuses);
         for (int i = 0; i < maxTries; i++)
         {
             float angle = Random.Range(0f, 2f * Mathf.PI);
             // The square root spreads the tries evenly over the disc.
             position = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) * arenaRadius * Mathf.Sqrt(Random.value);
-            float freeRadius = radius + clearance;
             if (IsFree(position, freeRadius, obstacles.count, obstacles.positions, obstacles.radiuses) &&
                 IsFree(position, freeRadius, heroObstacles.count, heroObstacles.positions, heroObstacles.radiuses) &&
                 IsFree(position, freeRadius, heroes.count, heroes.positions, heroes.radiuses) &&

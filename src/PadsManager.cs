@@ -1,12 +1,8 @@
 using UnityEngine;
 
-/// <summary>
-/// Holds the offline pads service.
-/// </summary>
 public class PadsManager : AutoSingletonBehaviour<PadsManager>
 {
-    [SerializeField]
-    private int initialPadsCount = 1;
+    [SerializeField] private int initialPadsCount = 1;
 
     public IPadsService Service { get; private set; }
 

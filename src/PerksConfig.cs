@@ -1,13 +1,10 @@
 using UnityEngine;
 
-/// <summary>
-/// Every perk of the game; each mode offers those whose mode flags include it.
-/// </summary>
+/// <summary>Every perk of the game; each mode offers those whose mode flags include it.</summary>
 [CreateAssetMenu(fileName = "PerksConfig", menuName = "ScriptableObjects/PerksConfig")]
 public class PerksConfig : ScriptableObject
 {
-    [SerializeField]
-    private PerkConfig[] perks;
+    [SerializeField] private PerkConfig[] perks;
 
-    public PerkConfig[] Perks { get { return perks; } }
+    public PerkConfig[] Perks => perks;
 }

@@ -2,39 +2,25 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// A player's HUD of active timed perks: panel i shows active perk i, its icon emptying over the
-/// perk's duration above the faded icon.
-/// </summary>
+/// <summary>A player's HUD of timed perks: panel i shows active perk i, its icon emptying over the duration.</summary>
 public class PerksHud : MonoBehaviour
 {
     [Serializable]
     public class PanelInfo
     {
-        [SerializeField]
-        private GameObject gameObject;
+        [SerializeField] private GameObject gameObject;
+        [SerializeField] private Image icon;
+        [SerializeField] private Image iconFade;
 
-        [SerializeField]
-        private Image icon;
-
-        [SerializeField]
-        private Image iconFade;
-
-        public GameObject GameObject { get { return gameObject; } }
-
-        public Image Icon { get { return icon; } }
-
-        public Image IconFade { get { return iconFade; } }
+        public GameObject GameObject => gameObject;
+        public Image Icon => icon;
+        public Image IconFade => iconFade;
     }
 
-    [SerializeField]
-    private PanelInfo[] panel;
+    [SerializeField] private PanelInfo[] panel;
 
-    public PanelInfo[] Panel { get { return panel; } }
+    public PanelInfo[] Panel => panel;
 
-    /// <summary>
-    /// Hides every panel and empties its icon.
-    /// </summary>
     public void Reset()
     {
         foreach (PanelInfo panelInfo in panel)

@@ -1,14 +1,11 @@
 using TiltFive;
 using UnityEngine;
 
-/// <summary>
-/// Marks the root of one player's UI (menus, HUD, announcer) with that player.
-/// </summary>
+/// <summary>Marks the root of one player's UI (menus, HUD, announcer) with that player.</summary>
 [DisallowMultipleComponent]
 public class PlayerIdentifier : MonoBehaviour
 {
-    [SerializeField]
-    private PlayerIndex playerIndex = PlayerIndex.One;
+    [SerializeField] private PlayerIndex playerIndex = PlayerIndex.One;
 
     public PlayerIndex PlayerIndex => playerIndex;
 }

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-/// <summary>
-/// Keeps released objects for reuse. Count and the indexer walk the objects handed out, in the
-/// order they were handed out.
-/// </summary>
+/// <summary>Keeps released objects for reuse; Count and the indexer walk the objects handed out, in order.</summary>
 public class Pool<T>
 {
     private readonly Func<T> create;
@@ -14,16 +11,12 @@ public class Pool<T>
     private readonly List<T> used = new List<T>();
     private readonly Stack<T> free = new Stack<T>();
 
-    /// <summary>
-    /// Creates initialSize objects at once and releases them into the pool.
-    /// </summary>
     public Pool(int initialSize, Func<T> create, Action<T> destroy, Action<T> onGet, Action<T> onRelease)
     {
         this.create = create;
         this.destroy = destroy;
         this.onGet = onGet;
         this.onRelease = onRelease;
-
         for (int i = 0; i < initialSize; ++i)
         {
             T obj = create();
@@ -44,22 +37,18 @@ public class Pool<T>
         return obj;
     }
 
-    /// <summary>
-    /// Releasing an object twice does nothing; an object this pool never made is destroyed.
-    /// </summary>
+    /// <summary>Releasing an object twice does nothing; an object this pool never made is destroyed.</summary>
     public void Release(T obj)
     {
-        if (!used.Remove(obj))
+        if (used.Remove(obj))
         {
-            if (!free.Contains(obj))
-            {
-                destroy(obj);
-            }
-            return;
+            onRelease(obj);
+            free.Push(obj);
         }
-
-        onRelease(obj);
-        free.Push(obj);
+        else if (!free.Contains(obj))
+        {
+            destroy(obj);
+        }
     }
 
     public void ReleaseAll()

@@ -2,9 +2,7 @@ using System;
 
 namespace CustomAttributes
 {
-    /// <summary>
-    /// Inspector hint: keeps a number field at zero or above.
-    /// </summary>
+    /// <summary>Inspector hint: keeps a number field at zero or above.</summary>
     public class PositiveAttribute : Attribute
     {
     }

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Darkened screen edges of a camera, shown while the component is enabled.
-/// </summary>
+/// <summary>Vignette of a camera, shown while enabled.</summary>
 public class PostVignette : MonoBehaviour
 {
 }

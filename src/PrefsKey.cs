@@ -1,6 +1,4 @@
-/// <summary>
-/// Keys of the saved options and statistics; the name is the PlayerPrefs key.
-/// </summary>
+/// <summary>Keys of the saved options and statistics; the name is the PlayerPrefs key.</summary>
 public enum PrefsKey
 {
     Settings_Brightness,

@@ -1,28 +1,19 @@
 using UnityEngine;
 
-/// <summary>
-/// Shows a saved option or statistic in a text wrapper on the same row: an int wrapper gets the
-/// stored int, a bool wrapper the stored bool. Refreshes when enabled and on OnValueChanged.
-/// </summary>
+/// <summary>Shows a saved option or statistic in the int or bool text wrapper; refreshes when enabled and on OnValueChanged.</summary>
 public class PrefsValueComponent : MonoBehaviour, IValueChanged
 {
     [Header("Saved value")]
-    [SerializeField]
-    private PrefsKey key;
-    [SerializeField]
-    private int defaultValue;
+    [SerializeField] private PrefsKey key;
+    [SerializeField] private int defaultValue;
 
     [Header("Text")]
-    [SerializeField]
-    private TextWrapperComponent<int> intText;
-    [SerializeField]
-    private TextWrapperComponent<bool> boolText;
+    [SerializeField] private TextWrapperComponent<int> intText;
+    [SerializeField] private TextWrapperComponent<bool> boolText;
 
     private bool started;
 
-    /// <summary>
-    /// The first refresh waits for Start, when the wrappers have run their Awake.
-    /// </summary>
+    /// <summary>The first refresh waits for Start, when the wrappers have run their Awake.</summary>
     private void Start()
     {
         started = true;
@@ -37,10 +28,7 @@ public class PrefsValueComponent : MonoBehaviour, IValueChanged
         }
     }
 
-    void IValueChanged.OnValueChanged()
-    {
-        Refresh();
-    }
+    void IValueChanged.OnValueChanged() => Refresh();
 
     private void Refresh()
     {

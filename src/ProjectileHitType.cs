@@ -1,7 +1,4 @@
-/// <summary>
-/// What a projectile does on a hit (or when its time is up): Simple damages what it hit and
-/// stops, Pierce damages and flies on, Explode damages everything around.
-/// </summary>
+/// <summary>What a projectile does on a hit or when its time is up.</summary>
 public enum ProjectileHitType
 {
     Simple,

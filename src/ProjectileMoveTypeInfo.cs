@@ -2,10 +2,7 @@ using System;
 using CustomAttributes;
 using UnityEngine;
 
-/// <summary>
-/// Move type stored as text and parsed after deserialization, so assets survive changes to the
-/// enum's numeric values.
-/// </summary>
+/// <summary>Move type stored as text, so assets survive changes to the enum's numeric values.</summary>
 [Serializable]
 public struct ProjectileMoveTypeInfo : ISerializationCallbackReceiver
 {
@@ -17,16 +14,11 @@ public struct ProjectileMoveTypeInfo : ISerializationCallbackReceiver
 
     void ISerializationCallbackReceiver.OnAfterDeserialize()
     {
-        try
+        if (!Enum.TryParse(type, out ProjectileMoveType value))
         {
-            Type = (ProjectileMoveType)Enum.Parse(typeof(ProjectileMoveType), type);
-        }
-        catch (Exception)
-        {
-            Type = ProjectileMoveType.Linear;
-
             Debug.LogWarning("Can not parse ProjectileMoveType type " + type);
         }
+        Type = value;
     }
 
     void ISerializationCallbackReceiver.OnBeforeSerialize() { }

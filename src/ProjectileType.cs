@@ -1,6 +1,3 @@
-/// <summary>
-/// What a projectile looks like.
-/// </summary>
 public enum ProjectileType
 {
     Bullet,

@@ -2,10 +2,7 @@ using System;
 using CustomAttributes;
 using UnityEngine;
 
-/// <summary>
-/// Projectile type stored as text and parsed after deserialization, so assets survive changes to the
-/// enum's numeric values.
-/// </summary>
+/// <summary>Projectile type stored as text, so assets survive changes to the enum's numeric values.</summary>
 [Serializable]
 public struct ProjectileTypeInfo : ISerializationCallbackReceiver
 {
@@ -17,16 +14,11 @@ public struct ProjectileTypeInfo : ISerializationCallbackReceiver
 
     void ISerializationCallbackReceiver.OnAfterDeserialize()
     {
-        try
+        if (!Enum.TryParse(type, out ProjectileType value))
         {
-            Type = (ProjectileType)Enum.Parse(typeof(ProjectileType), type);
-        }
-        catch (Exception)
-        {
-            Type = ProjectileType.Bullet;
-
             Debug.LogWarning("Can not parse ProjectileType type " + type);
         }
+        Type = value;
     }
 
     void ISerializationCallbackReceiver.OnBeforeSerialize() { }

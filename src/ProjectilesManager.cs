@@ -2,10 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using VELTENOR.Entities;
 
-/// <summary>
-/// Fires projectiles into ProjectilesSystem and applies damage areas. The projectile's move,
-/// hit and destroy behaviours come from its config's types.
-/// </summary>
+/// <summary>Fires projectiles, whose behaviours come from their config's types, and applies damage areas.</summary>
 public class ProjectilesManager : SceneSingletonBehaviour<ProjectilesManager>
 {
     [Header("Explosions")]
@@ -29,7 +26,7 @@ public class ProjectilesManager : SceneSingletonBehaviour<ProjectilesManager>
     {
         moveLinear = MoveLinear;
         moveAccelerated = MoveAccelerated;
-        hitFleshSimple = HitFleshSimple;
+        hitFleshSimple = DamageFlesh;
         hitFleshPierce = HitFleshPierce;
         hitObstacleSimple = HitObstacleSimple;
         explode = Explode;
@@ -37,28 +34,20 @@ public class ProjectilesManager : SceneSingletonBehaviour<ProjectilesManager>
         destroyExplode = DestroyExplode;
     }
 
-    /// <summary>
-    /// Removes every projectile and damage area.
-    /// </summary>
     public void Reset()
     {
         SystemsManager.Instance.ProjectilesSystem.DestroyAll();
         SystemsManager.Instance.DamageSystem.DestroyAll();
     }
 
-    /// <summary>
-    /// Fires config.Count projectiles spread evenly over the config's sector around the
-    /// direction, each turned and sped up or down at random by up to half of angleRandom and
-    /// speedRandom. They hit what is on hitsLayers.
-    /// </summary>
     public void Shoot(ProjectileConfig config, Vector2 position, Vector2 direction, CollisionLayer hitsLayers, float damageMultiplier)
     {
         Shoot(config, position, direction, hitsLayers, damageMultiplier, 1, false);
     }
 
     /// <summary>
-    /// As Shoot; a hit also slows flesh by freezing (1 = none), and piercing projectiles fly on
-    /// through the flesh they hit.
+    /// Fires config.Count projectiles spread over its sector, turned and sped at random by up to half
+    /// of angleRandom and speedRandom. A hit slows flesh by freezing; piercing ones fly on.
     /// </summary>
     public void Shoot(ProjectileConfig config, Vector2 position, Vector2 direction, CollisionLayer hitsLayers, float damageMultiplier, float freezing, bool piercing)
     {
@@ -99,10 +88,7 @@ public class ProjectilesManager : SceneSingletonBehaviour<ProjectilesManager>
         }
     }
 
-    /// <summary>
-    /// Adds the damage to every receiver on the layers that the circle touches (arena units
-    /// take it at once) and shows the area for a moment.
-    /// </summary>
+    /// <summary>Damages every receiver on the layers that the circle touches; arena units at once.</summary>
     public void DamageArea(Vector2 position, float radius, float damage, CollisionLayer layers)
     {
         SystemsManager systems = SystemsManager.Instance;
@@ -117,8 +103,7 @@ public class ProjectilesManager : SceneSingletonBehaviour<ProjectilesManager>
 
         if ((layers & CollisionLayer.Unit) != 0)
         {
-            // Units are gathered first: a unit that dies leaves the obstacles system at once, and
-            // a barrel's blast may take others with it.
+            // Gathered first: a dying unit leaves the obstacles at once, and a barrel's blast may take others.
             systems.ObstaclesSystem.GetDataArraysUnsafe(out ObstacleArrayData obstacles);
             var units = new List<BaseArenaUnitController>();
             for (int i = 0; i < obstacles.count; i++)
@@ -138,7 +123,7 @@ public class ProjectilesManager : SceneSingletonBehaviour<ProjectilesManager>
         if (!systems.DamageSystem.IsFull)
         {
             systems.DamageSystem.GetDataArraysUnsafe(out DamageArrayData damages);
-            var data = new DamageEntityData { position = position, radius = radius, duration = damageAreaShowDuration };
+            var data = new DamageEntityData { duration = damageAreaShowDuration };
             systems.DamageSystem.CreateEntity(new Entity(damages.count), ref data);
         }
     }
@@ -167,9 +152,8 @@ public class ProjectilesManager : SceneSingletonBehaviour<ProjectilesManager>
     }
 
     /// <summary>
-    /// Moves along the direction and stops at the first receiver on the way: flesh (heroes, then
-    /// zombies and rhinos in one index range) also when already touching it, obstacles, units and
-    /// the bunker only when entering them, so a turret does not hit itself.
+    /// Stops at the first receiver on the way: flesh also when already touching it, obstacles
+    /// only when entering them, so a turret does not hit itself.
     /// </summary>
     private void Move(ref ProjectileArrayData projectiles, int index, float distance)
     {
@@ -237,9 +221,7 @@ public class ProjectilesManager : SceneSingletonBehaviour<ProjectilesManager>
         }
     }
 
-    /// <summary>
-    /// Part (0..1) of the move at which it first touches the circle, or -1.
-    /// </summary>
+    /// <summary>Part (0..1) of the move at which it first touches the circle, or -1.</summary>
     private static float GetHitTime(Vector2 from, Vector2 delta, Vector2 center, float radius, bool hitWhenInside)
     {
         Vector2 offset = from - center;
@@ -259,10 +241,6 @@ public class ProjectilesManager : SceneSingletonBehaviour<ProjectilesManager>
         return time >= 0 && time <= 1 ? time : -1;
     }
 
-    /// <summary>
-    /// Adds the projectile's damage to the flesh it hit and counts the projectile's first hit on
-    /// a zombie.
-    /// </summary>
     private void DamageFlesh(ref ProjectileArrayData projectiles, int index)
     {
         SystemsManager systems = SystemsManager.Instance;
@@ -309,47 +287,32 @@ public class ProjectilesManager : SceneSingletonBehaviour<ProjectilesManager>
         AudioManager.Instance.PlaySound(projectiles.configs[index].GetHitAudioClip(material));
     }
 
-    private void HitFleshSimple(ref ProjectileArrayData projectiles, int index)
-    {
-        DamageFlesh(ref projectiles, index);
-    }
-
-    /// <summary>
-    /// Damages and flies on, skipping the receiver it has just hit.
-    /// </summary>
+    /// <summary>Damages and flies on, skipping the receiver it has just hit.</summary>
     private void HitFleshPierce(ref ProjectileArrayData projectiles, int index)
     {
         DamageFlesh(ref projectiles, index);
         projectiles.states[index] = ProjectileState.Flying;
     }
 
-    /// <summary>
-    /// A unit takes the damage at once, the bunker through its damage slot; other obstacles only
-    /// stop the projectile.
-    /// </summary>
     private void HitObstacleSimple(ref ProjectileArrayData projectiles, int index)
     {
-        SystemsManager systems = SystemsManager.Instance;
         int hitIndex = projectiles.hitIndexes[index];
         MaterialSound material = MaterialSound.Concrete;
         if (projectiles.hitsLayers[index] == CollisionLayer.Unit)
         {
-            systems.ObstaclesSystem.GetDataArraysUnsafe(out ObstacleArrayData obstacles);
+            SystemsManager.Instance.ObstaclesSystem.GetDataArraysUnsafe(out ObstacleArrayData obstacles);
             BaseArenaUnitController unit = obstacles.units[hitIndex];
             material = unit.MaterialSound;
             unit.TakeDamage(projectiles.damages[index]);
         }
         else if (projectiles.hitsLayers[index] == CollisionLayer.Bunker)
         {
-            systems.BunkerSystem.GetDataArraysUnsafe(out BunkerArrayData bunker);
+            SystemsManager.Instance.BunkerSystem.GetDataArraysUnsafe(out BunkerArrayData bunker);
             Tools.AddDamage(bunker.damageDatas, hitIndex, projectiles.damages[index], 1);
         }
         PlayHitSound(ref projectiles, index, material);
     }
 
-    /// <summary>
-    /// Blows up at the projectile's position, hurting everything on its layers around.
-    /// </summary>
     private void Explode(ref ProjectileArrayData projectiles, int index)
     {
         CountHit(ref projectiles, index);
@@ -362,9 +325,7 @@ public class ProjectilesManager : SceneSingletonBehaviour<ProjectilesManager>
         projectiles.states[index] = ProjectileState.Destroyed;
     }
 
-    /// <summary>
-    /// Explodes when its time is up; after a hit the hit behaviour has done its work.
-    /// </summary>
+    /// <summary>Explodes when its time is up; after a hit the hit behaviour has done its work.</summary>
     private void DestroyExplode(ref ProjectileArrayData projectiles, int index)
     {
         if (projectiles.states[index] != ProjectileState.Collided)

@@ -2,9 +2,7 @@ using System;
 
 namespace CustomAttributes
 {
-    /// <summary>
-    /// Inspector hint: shows the field without letting it be edited.
-    /// </summary>
+    /// <summary>Inspector hint: shows the field without letting it be edited.</summary>
     public class ReadOnlyAttribute : Attribute
     {
     }

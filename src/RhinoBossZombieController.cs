@@ -1,17 +1,11 @@
 using UnityEngine;
 
-/// <summary>
-/// The rhino boss: it charges along its heading, turning at a limited rate, and is stunned for a
-/// while after it rams its target.
-/// </summary>
+/// <summary>The rhino boss: it charges and is stunned for a while after it rams its target.</summary>
 public class RhinoBossZombieController : BaseZombieController
 {
     private bool impact;
     private float stunTime;
 
-    /// <summary>
-    /// A stunned rhino does not turn.
-    /// </summary>
     public float RotationSpeedMultiplier => stunTime > 0 ? 0 : 1;
     public bool LastRotationsLeft { get; set; }
     public float RotationSpeed { get; set; }
@@ -19,9 +13,7 @@ public class RhinoBossZombieController : BaseZombieController
     public bool ResetImpact { get; set; }
     public bool ImpactArenaBorder { get; set; }
 
-    /// <summary>
-    /// A new impact starts the stun; when it ends the rhino asks for the impact to be cleared.
-    /// </summary>
+    /// <summary>A new impact starts the stun; at its end the rhino asks for the impact to be cleared.</summary>
     public bool Impact
     {
         get => impact;

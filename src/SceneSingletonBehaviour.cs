@@ -1,9 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// A manager that lives in a scene. Instance finds it on first use and runs Init once, with
-/// Instance already set; Awake does the same when nobody asked first.
-/// </summary>
+/// <summary>A scene manager: Instance finds it on first use and runs Init once (Awake too, if nobody asked first).</summary>
 public abstract class SceneSingletonBehaviour<T> : MonoBehaviour where T : SceneSingletonBehaviour<T>
 {
     private static T instance;
@@ -15,11 +12,7 @@ public abstract class SceneSingletonBehaviour<T> : MonoBehaviour where T : Scene
         {
             if (instance == null)
             {
-                T found = FindObjectOfType<T>();
-                if (found != null)
-                {
-                    found.Initialize();
-                }
+                FindObjectOfType<T>()?.Initialize();
             }
 
             return instance;

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-/// <summary>
-/// States with enter, update and exit actions. A state is entered only when its condition is
-/// missing or true; adding a state again replaces it.
-/// </summary>
+/// <summary>States with enter, update and exit actions; a state with a false condition is not entered.</summary>
 public class StateMachine<T>
 {
     private class State
@@ -18,17 +15,14 @@ public class StateMachine<T>
     private readonly Dictionary<T, State> states = new Dictionary<T, State>();
     private T currentState;
 
-    /// <summary>
-    /// Setting runs the new state's condition while the old state is still current, then the old
-    /// state's exit and the new state's enter. Setting the current state again re-enters it.
-    /// </summary>
+    /// <summary>Checks the new state's condition, then runs the old state's exit and the new one's enter (also on re-setting it).</summary>
     public T CurrentState
     {
         get => currentState;
         set
         {
             states.TryGetValue(value, out State next);
-            if (next != null && next.canEnter != null && !next.canEnter())
+            if (next?.canEnter != null && !next.canEnter())
             {
                 return;
             }

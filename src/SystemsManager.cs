@@ -1,12 +1,9 @@
+using System.Collections.Generic;
 using Unity.Jobs;
 using UnityEngine;
 using VELTENOR.Entities;
 
-/// <summary>
-/// Creates every entity system with its capacity and runs them each frame in a fixed order:
-/// input, heroes, zombie targets, zombie movement, zombies, damages, then the transforms. The
-/// job handles are chained into Dependency.
-/// </summary>
+/// <summary>Creates the entity systems and runs them each frame in a fixed order, chaining their jobs.</summary>
 public class SystemsManager : SceneSingletonBehaviour<SystemsManager>
 {
     [Header("Capacities")]
@@ -33,7 +30,7 @@ public class SystemsManager : SceneSingletonBehaviour<SystemsManager>
 
     private JobHandle dependency;
     private SystemBase[] updateOrder;
-    private SystemBase[] allSystems;
+    private readonly List<SystemBase> allSystems = new List<SystemBase>();
 
     public JobHandle Dependency => dependency;
 
@@ -48,9 +45,7 @@ public class SystemsManager : SceneSingletonBehaviour<SystemsManager>
     public BonusesSystem BonusesSystem { get; private set; }
     public BunkerSystem BunkerSystem { get; private set; }
     public ZombiesTargetsSystem ZombiesTargetsSystem { get; private set; }
-    public TargetAreasSystem TargetAreasSystem { get; private set; }
     public InputSystem InputSystem { get; private set; }
-    public MoveZombiesSystem MoveZombiesSystem { get; private set; }
 
     protected override void Init()
     {
@@ -66,38 +61,22 @@ public class SystemsManager : SceneSingletonBehaviour<SystemsManager>
         BunkerSystem = Create(new BunkerSystem(), bunkerCapacity);
         // One target slot per hero or bunker.
         ZombiesTargetsSystem = Create(new ZombiesTargetsSystem(), Mathf.Max(heroesCapacity, bunkerCapacity));
-        TargetAreasSystem = Create(new TargetAreasSystem(), targetAreasCapacity);
+        Create(new TargetAreasSystem(), targetAreasCapacity);
         InputSystem = Create(new InputSystem(), heroesCapacity);
-        MoveZombiesSystem = Create(new MoveZombiesSystem(), zombiesCapacity);
-        var updateHeroesSystem = Create(new UpdateHeroesSystem(), heroesCapacity);
-        var updateZombiesSystem = Create(new UpdateZombiesSystem(), zombiesCapacity);
-        var updateDamagesSystem = Create(new UpdateDamagesSystem(), projectilesCapacity);
-        var updateHeroesTransformsSystem = Create(new UpdateHeroesTransformsSystem(), heroesCapacity);
-        var updateZombiesTransformsSystem = Create(new UpdateZombiesTransformsSystem(), zombiesCapacity);
-
         updateOrder = new SystemBase[]
         {
             InputSystem,
-            updateHeroesSystem,
+            Create(new UpdateHeroesSystem(), heroesCapacity),
             ZombiesTargetsSystem,
-            MoveZombiesSystem,
-            updateZombiesSystem,
-            updateDamagesSystem,
-            updateHeroesTransformsSystem,
-            updateZombiesTransformsSystem
-        };
-        allSystems = new SystemBase[]
-        {
-            HeroesSystem, DeadHeroesSystem, ZombiesSystem, RhinosSystem, ProjectilesSystem, DamageSystem,
-            ObstaclesSystem, HeroObstaclesSystem, BonusesSystem, BunkerSystem, ZombiesTargetsSystem, TargetAreasSystem,
-            InputSystem, MoveZombiesSystem, updateHeroesSystem, updateZombiesSystem, updateDamagesSystem,
-            updateHeroesTransformsSystem, updateZombiesTransformsSystem
+            Create(new MoveZombiesSystem(), zombiesCapacity),
+            Create(new UpdateZombiesSystem(), zombiesCapacity),
+            Create(new UpdateDamagesSystem(), projectilesCapacity),
+            Create(new UpdateHeroesTransformsSystem(), heroesCapacity),
+            Create(new UpdateZombiesTransformsSystem(), zombiesCapacity)
         };
     }
 
-    /// <summary>
-    /// Runs even while time is stopped; the systems scale their work by Time.deltaTime.
-    /// </summary>
+    /// <summary>Runs even while time is stopped; the systems scale their work by Time.deltaTime.</summary>
     private void Update()
     {
         dependency.Complete();
@@ -110,20 +89,18 @@ public class SystemsManager : SceneSingletonBehaviour<SystemsManager>
     protected override void OnDestroy()
     {
         dependency.Complete();
-        if (allSystems != null)
+        foreach (SystemBase system in allSystems)
         {
-            foreach (SystemBase system in allSystems)
-            {
-                system.OnDestroyManager();
-            }
-            allSystems = null;
+            system.OnDestroyManager();
         }
+        allSystems.Clear();
         base.OnDestroy();
     }
 
-    private static T Create<T>(T system, int capacity) where T : SystemBase
+    private T Create<T>(T system, int capacity) where T : SystemBase
     {
         system.OnCreateManager(capacity);
+        allSystems.Add(system);
         return system;
     }
 }

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Moves this object to the target's position every frame.
-/// </summary>
 public class TargetObjectFollower : MonoBehaviour
 {
     public Transform target;

@@ -1,59 +1,29 @@
 using UnityEngine;
 using VELTENOR.Entities;
 
-/// <summary>
-/// Numbers of vault defence: money, turret prices and reach, turret weapon and range, and the
-/// bunker.
-/// </summary>
+/// <summary>Numbers of vault defence: money, turrets and the bunker.</summary>
 [CreateAssetMenu(fileName = "TdConfig", menuName = "ScriptableObjects/TdConfig")]
 public class TdConfig : ScriptableObject
 {
     [Header("Money")]
-    [SerializeField]
-    private int startMoney;
-    [SerializeField]
-    private int turretPrice;
-    [SerializeField]
-    private int turretSellPrice;
+    [SerializeField] private int startMoney;
+    [SerializeField] private int turretPrice;
+    [SerializeField] private int turretSellPrice;
 
-    /// <summary>
-    /// A hero reaches a turret to sell it or swap weapons within this distance.
-    /// </summary>
+    /// <summary>turretReach: a hero sells or swaps with a turret within it.</summary>
     [Header("Turrets")]
-    [SerializeField]
-    private float turretReach;
-    /// <summary>
-    /// A bought turret stands this far in front of the hero.
-    /// </summary>
-    [SerializeField]
-    private float turretPlaceDistance;
-    [SerializeField]
-    private float turretRadius;
-    [SerializeField]
-    private float turretRange;
-    [SerializeField]
-    private WeaponType turretWeapon;
-    [SerializeField]
-    private float turretDamageMultiplier;
-    [SerializeField]
-    private CollisionLayer turretHitsLayers;
+    [SerializeField] private float turretReach;
+    [SerializeField] private float turretPlaceDistance;
+    [SerializeField] private float turretRadius;
+    [SerializeField] private float turretRange;
+    [SerializeField] private WeaponType turretWeapon;
+    [SerializeField] private float turretDamageMultiplier;
+    [SerializeField] private CollisionLayer turretHitsLayers;
 
-    /// <summary>
-    /// Heroes must leave this radius before the round starts.
-    /// </summary>
     [Header("Bunker")]
-    [SerializeField]
-    private float bunkerRadius;
-    /// <summary>
-    /// Radius of the bunker's body, which zombies attack and heroes walk around.
-    /// </summary>
-    [SerializeField]
-    private float bunkerBodyRadius;
-    /// <summary>
-    /// Health of a bunker that is not given a hero's health.
-    /// </summary>
-    [SerializeField]
-    private float bunkerMaxHealth;
+    [SerializeField] private float bunkerRadius;
+    [SerializeField] private float bunkerBodyRadius;
+    [SerializeField] private float bunkerMaxHealth;
 
     public int StartMoney => startMoney;
     public int TurretPrice => turretPrice;

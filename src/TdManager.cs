@@ -1,21 +1,17 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using VELTENOR.Entities;
 
-/// <summary>
-/// Vault defence: the bunker at the centre, the team's money, and the turrets heroes buy, sell and
-/// swap weapons with.
-/// </summary>
+/// <summary>Vault defence: the bunker, the team's money, and the turrets heroes buy, sell and swap weapons with.</summary>
 public class TdManager : SceneSingletonBehaviour<TdManager>
 {
     [Header("Config")]
-    [SerializeField]
-    private TdConfig config;
+    [SerializeField] private TdConfig config;
 
     [Header("Prefabs")]
-    [SerializeField]
-    private TurretController turretPrefab;
+    [SerializeField] private TurretController turretPrefab;
 
     private BunkerController bunker;
     private readonly List<TurretController> turrets = new List<TurretController>();
@@ -30,28 +26,25 @@ public class TdManager : SceneSingletonBehaviour<TdManager>
     public BunkerController Bunker => bunker;
     public IEnumerable<TurretController> AliveTurrets => turrets;
     public int TurretPrice => config.TurretPrice;
-    /// <summary>
-    /// Scales the money a sold turret brings.
-    /// </summary>
     public float SellPriceMultiplier { get; set; }
-    /// <summary>
-    /// Turrets that may still be bought for nothing.
-    /// </summary>
     public int FreeTurrets { get; set; }
 
-    /// <summary>
-    /// The bunker takes the given health (hero 0's in vault defence), or a new one from the config
-    /// when null, and becomes the zombies' target and an obstacle.
-    /// </summary>
+    /// <summary>Adds a body to the obstacles; setId gets its id now and whenever its slot moves.</summary>
+    public static void AddObstacle(Vector2 position, float radius, Action<int> setId)
+    {
+        var system = SystemsManager.Instance.ObstaclesSystem;
+        system.GetDataArraysUnsafe(out ObstacleArrayData obstacles);
+        var entity = new Entity(obstacles.count);
+        setId(entity.id);
+        var data = new ObstacleEntityData { position = position, radius = radius, idChanged = setId };
+        system.CreateEntity(entity, ref data);
+    }
+
     public void InstantiateBunker(HeroStateInfo info)
     {
         bunker.Instantiate(info ?? new HeroStateInfo { MaxHealth = config.BunkerMaxHealth, Health = config.BunkerMaxHealth });
     }
 
-    /// <summary>
-    /// Sells the turret within the hero's reach, or else buys one in front of the hero, free while
-    /// free turrets are left, or when the money suffices. Works only while the bunker stands.
-    /// </summary>
     public void TryByOrSellTurret(HeroController hero)
     {
         if (!bunker.IsAlive)
@@ -59,8 +52,7 @@ public class TdManager : SceneSingletonBehaviour<TdManager>
             return;
         }
 
-        var heroPosition = hero.Position;
-        var turret = FindClosestTurret(heroPosition);
+        var turret = FindClosestTurret(hero.Position);
         if (turret != null)
         {
             Money += Mathf.RoundToInt(config.TurretSellPrice * SellPriceMultiplier);
@@ -82,24 +74,15 @@ public class TdManager : SceneSingletonBehaviour<TdManager>
         }
 
         var heading = hero.transform.forward.XZ();
-        var position = heroPosition + (heading != Vector2.zero ? heading.normalized : Vector2.up) * config.TurretPlaceDistance;
         turret = Instantiate(turretPrefab, transform, false);
-        turret.Init(config, position);
+        turret.Init(config, hero.Position + (heading != Vector2.zero ? heading.normalized : Vector2.up) * config.TurretPlaceDistance);
         turrets.Add(turret);
         GameStatisticManager.Instance.AddTurretSpawns(1);
     }
 
-    /// <summary>
-    /// Swaps weapon types between the hero and the closest turret within reach, when both hold one.
-    /// </summary>
     public void SwapWeaponWithClosestTurret(HeroController hero)
     {
-        if (!bunker.IsAlive)
-        {
-            return;
-        }
-
-        var turret = FindClosestTurret(hero.Position);
+        var turret = bunker.IsAlive ? FindClosestTurret(hero.Position) : null;
         if (turret == null || turret.GetWeapon() == null || hero.GetWeapon() == null)
         {
             return;
@@ -131,11 +114,8 @@ public class TdManager : SceneSingletonBehaviour<TdManager>
 
     private TurretController FindClosestTurret(Vector2 position)
     {
-        float reachSqr = config.TurretReach * config.TurretReach;
-        return turrets
-            .Where(turret => (turret.Position - position).sqrMagnitude <= reachSqr)
-            .OrderBy(turret => (turret.Position - position).sqrMagnitude)
-            .FirstOrDefault();
+        return turrets.Where(turret => (turret.Position - position).sqrMagnitude <= config.TurretReach * config.TurretReach)
+            .OrderBy(turret => (turret.Position - position).sqrMagnitude).FirstOrDefault();
     }
 
     private void DestroyTurret(TurretController turret)
@@ -146,15 +126,12 @@ public class TdManager : SceneSingletonBehaviour<TdManager>
         Destroy(turret.gameObject);
     }
 
-    /// <summary>
-    /// A turret perk running for any living hero forgets the turret, so its end leaves it alone.
-    /// </summary>
+    /// <summary>A turret perk running for any living hero forgets the turret, so its end leaves it alone.</summary>
     private void ReleaseFromPerks(TurretController turret)
     {
         foreach (var hero in HeroesManager.Instance.AlivePlayerHeroes)
         {
-            var handler = PerksManager.Instance.GetActivePerkHandler(hero, PerkClassType.UpgradeTurretsTimedWeapon) as IUpgradeTurretWeaponTimed;
-            handler?.RemoveTurret(turret);
+            (PerksManager.Instance.GetActivePerkHandler(hero, PerkClassType.UpgradeTurretsTimedWeapon) as IUpgradeTurretWeaponTimed)?.RemoveTurret(turret);
         }
     }
 }

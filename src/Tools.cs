@@ -2,31 +2,21 @@ using Unity.Collections;
 using UnityEngine;
 using VELTENOR.Entities;
 
-/// <summary>
-/// Circle tests on the ground plane, shared by the systems.
-/// </summary>
 public static class Tools
 {
-    /// <summary>
-    /// A damage slot with nothing in it; receivers are reset to this every frame.
-    /// </summary>
-    public static readonly DamageData defaultDamageData = new DamageData { attacksCount = 0, damage = 0, freezing = 1 };
+    /// <summary>An empty damage slot; receivers are reset to this every frame.</summary>
+    public static readonly DamageData defaultDamageData = new DamageData { freezing = 1 };
 
-    /// <summary>
-    /// Adds one attack to a receiver's damage slot.
-    /// </summary>
     public static void AddDamage(NativeArray<DamageData> damageDatas, int index, float damage, float freezing)
     {
         DamageData data = damageDatas[index];
-        data.attacksCount += 1;
+        data.attacksCount++;
         data.damage += damage;
         data.freezing = Mathf.Min(data.freezing, freezing);
         damageDatas[index] = data;
     }
 
-    /// <summary>
-    /// Index of the first circle the given circle overlaps, or -1.
-    /// </summary>
+    /// <summary>Index of the first circle the given circle overlaps, or -1.</summary>
     public static int GetFirstCollisionIndex(Vector2 position, float radius, int count, NativeArray<Vector2> positions, NativeArray<float> radiuses)
     {
         for (int i = 0; i < count; i++)
@@ -41,10 +31,8 @@ public static class Tools
     }
 
     /// <summary>
-    /// Moves a circle by delta and returns where it may end: a circle it would enter pushes it
-    /// back to its rim, so it slides along; if that lands it in another circle it stays where it
-    /// was. Circles it already overlaps only stop it from going deeper; one at its very centre
-    /// (itself) is ignored.
+    /// Where a circle moved by delta may end: one it would enter pushes it to its rim, so it slides,
+    /// and it stays if that lands it in another. Circles it overlaps (but itself) stop it going deeper.
     /// </summary>
     public static Vector2 AvoidCollisions(Vector2 position, Vector2 delta, float radius, int count, NativeArray<Vector2> positions, NativeArray<float> radiuses)
     {
@@ -83,9 +71,7 @@ public static class Tools
         return target;
     }
 
-    /// <summary>
-    /// Position of the living zombie or rhino nearest to the given point.
-    /// </summary>
+    /// <summary>Position of the living zombie or rhino nearest to the point.</summary>
     public static bool FindNearestZombiePosition(Vector2 position, out Vector2 zombiePosition)
     {
         SystemsManager.Instance.ZombiesSystem.GetDataArraysUnsafe(out ZombieArrayData zombies);

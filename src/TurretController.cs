@@ -1,15 +1,11 @@
 using UnityEngine;
 using VELTENOR.Entities;
 
-/// <summary>
-/// A bought turret: it holds a weapon, fires at the nearest zombie within range, and its body is
-/// an obstacle while it stands.
-/// </summary>
+/// <summary>A bought turret: fires its weapon at the nearest zombie in range; its body is an obstacle.</summary>
 public class TurretController : MonoBehaviour, IWeaponOwner
 {
     [Header("Configs")]
-    [SerializeField]
-    private WeaponsConfig weaponsConfig;
+    [SerializeField] private WeaponsConfig weaponsConfig;
 
     private TdConfig config;
     private Weapon weapon;
@@ -24,8 +20,7 @@ public class TurretController : MonoBehaviour, IWeaponOwner
 
     public void SetWeapon(WeaponType type, bool timed)
     {
-        var info = type != WeaponType.None ? weaponsConfig.Get(type) : null;
-        weapon = info != null ? new Weapon(info, 1f) : null;
+        weapon = Weapon.Create(weaponsConfig, type, 1f);
         IsWeaponTimed = weapon != null && timed;
     }
 
@@ -36,17 +31,9 @@ public class TurretController : MonoBehaviour, IWeaponOwner
         transform.localPosition = position.XAY(0);
         forceIdle = false;
         SetWeapon(config.TurretWeapon, false);
-
-        var obstaclesSystem = SystemsManager.Instance.ObstaclesSystem;
-        obstaclesSystem.GetDataArraysUnsafe(out ObstacleArrayData obstacles);
-        obstacleId = obstacles.count;
-        var data = new ObstacleEntityData { position = position, radius = config.TurretRadius, idChanged = id => obstacleId = id };
-        obstaclesSystem.CreateEntity(new Entity(obstacleId), ref data);
+        TdManager.AddObstacle(position, config.TurretRadius, id => obstacleId = id);
     }
 
-    /// <summary>
-    /// Takes the turret's body out of the obstacles, before the turret is destroyed.
-    /// </summary>
     public void Release()
     {
         if (obstacleId >= 0)
@@ -56,13 +43,7 @@ public class TurretController : MonoBehaviour, IWeaponOwner
         }
     }
 
-    /// <summary>
-    /// A turret in the idle state does not fire.
-    /// </summary>
-    public void EnableForceIdleState(bool enable)
-    {
-        forceIdle = enable;
-    }
+    public void EnableForceIdleState(bool enable) => forceIdle = enable;
 
     private void Update()
     {

@@ -1,9 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// A held weapon: its data, the rounds left in the magazine, reloading and fire timing. The
-/// reserve is endless; an empty magazine reloads by itself.
-/// </summary>
+/// <summary>A held weapon: magazine, reloading and fire timing. The reserve is endless; an empty magazine reloads by itself.</summary>
 public class Weapon
 {
     private float cooldown;
@@ -20,18 +17,17 @@ public class Weapon
     public int Ammo { get; private set; }
     public bool IsReloading => reloadTimeLeft > 0;
 
-    /// <summary>
-    /// At least one round, whatever the multiplier.
-    /// </summary>
-    public int GetMagazineSize(float magazineSizeMultiplier)
+    public static Weapon Create(WeaponsConfig config, WeaponType type, float magazineSizeMultiplier)
+    {
+        var info = type != WeaponType.None ? config.Get(type) : null;
+        return info != null ? new Weapon(info, magazineSizeMultiplier) : null;
+    }
+
+    private int GetMagazineSize(float magazineSizeMultiplier)
     {
         return Mathf.Max(1, Mathf.RoundToInt(Info.MagazineSize * magazineSizeMultiplier));
     }
 
-    /// <summary>
-    /// Starts reloading unless the magazine is full or a reload already runs; a reload without
-    /// duration fills the magazine at once.
-    /// </summary>
     public void Reload(float magazineSizeMultiplier, float reloadingTimeMultiplier)
     {
         int magazineSize = GetMagazineSize(magazineSizeMultiplier);
@@ -48,12 +44,7 @@ public class Weapon
         }
     }
 
-    /// <summary>
-    /// Advances reloading (reloadSpeed times as fast) and firing (fireRateMultiplier times as fast),
-    /// and returns the number of shots fired in this step. Several shots fit into one step when the
-    /// interval is shorter; a released trigger does not save shots up. With infiniteAmmo the
-    /// magazine is not used up.
-    /// </summary>
+    /// <summary>Advances reloading and firing; returns the shots fired in this step (a released trigger saves none up).</summary>
     public int Update(float deltaTime, bool trigger, float magazineSizeMultiplier, float reloadingTimeMultiplier, float reloadSpeed, float fireRateMultiplier = 1f, bool infiniteAmmo = false)
     {
         if (IsReloading)

@@ -1,6 +1,4 @@
-/// <summary>
-/// Weapons a hero or a turret can hold. None means empty hands.
-/// </summary>
+/// <summary>Weapons a hero or a turret can hold. None means empty hands.</summary>
 public enum WeaponType
 {
     None,

@@ -1,28 +1,19 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// Numbers of every weapon: fire interval, magazine, reload time, how fast its holder walks, and
-/// the projectile it fires.
-/// </summary>
+/// <summary>Numbers of every weapon: fire interval, magazine, reload time, holder's speed factor and projectile.</summary>
 [CreateAssetMenu(fileName = "WeaponsConfig", menuName = "ScriptableObjects/WeaponsConfig")]
 public class WeaponsConfig : ScriptableObject
 {
     [Serializable]
     public class WeaponInfo
     {
-        [SerializeField]
-        private WeaponType type;
-        [SerializeField]
-        private float fireInterval;
-        [SerializeField]
-        private int magazineSize;
-        [SerializeField]
-        private float reloadTime;
-        [SerializeField]
-        private float speedMultiplier;
-        [SerializeField]
-        private ProjectileConfig projectile;
+        [SerializeField] private WeaponType type;
+        [SerializeField] private float fireInterval;
+        [SerializeField] private int magazineSize;
+        [SerializeField] private float reloadTime;
+        [SerializeField] private float speedMultiplier;
+        [SerializeField] private ProjectileConfig projectile;
 
         public WeaponType Type => type;
         public float FireInterval => fireInterval;
@@ -32,12 +23,8 @@ public class WeaponsConfig : ScriptableObject
         public ProjectileConfig Projectile => projectile;
     }
 
-    [SerializeField]
-    private WeaponInfo[] weapons;
+    [SerializeField] private WeaponInfo[] weapons;
 
-    /// <summary>
-    /// Returns null, with an error, for a type the data does not list.
-    /// </summary>
     public WeaponInfo Get(WeaponType type)
     {
         var info = Array.Find(weapons, weapon => weapon.Type == type);

@@ -1,6 +1,4 @@
-/// <summary>
-/// Experience of the team: xp, level and unspent perk points (one per level up).
-/// </summary>
+/// <summary>Experience of the team: xp, level and unspent perk points (one per level up).</summary>
 public class XpStateInfo
 {
     private readonly float[] levelThresholds;
@@ -14,16 +12,9 @@ public class XpStateInfo
     public float Xp { get; private set; }
     public int Level { get; private set; }
     public int Perks { get; private set; }
-
-    /// <summary>
-    /// Scales the xp of kills (AddXp without ignoreMultiplier).
-    /// </summary>
+    /// <summary>Scales the xp of kills; perk rewards pass ignoreMultiplier.</summary>
     public float XpMultiplier { get; set; }
 
-    /// <summary>
-    /// Adds xp and levels up as often as the thresholds allow, one perk point per level. A grant
-    /// with ignoreMultiplier (perk rewards) is not scaled by XpMultiplier.
-    /// </summary>
     public void AddXp(float xp, bool ignoreMultiplier)
     {
         Xp += ignoreMultiplier ? xp : xp * XpMultiplier;

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Numbers of one zombie kind; the rhino values are used by RhinoBossZombieController only.
-/// </summary>
+/// <summary>Numbers of one zombie kind; the rhino values are for RhinoBossZombieController.</summary>
 [CreateAssetMenu(fileName = "ZombieConfig", menuName = "ScriptableObjects/ZombieConfig")]
 public class ZombieConfig : ScriptableObject
 {
@@ -42,9 +40,7 @@ public class ZombieConfig : ScriptableObject
     public float AttackDistance => attackDistance;
     public float Xp => xp;
     public int Money => money;
-    /// <summary>
-    /// Degrees per second.
-    /// </summary>
+    /// <summary>Degrees per second.</summary>
     public float RotationSpeed => rotationSpeed;
     public float StunDuration => stunDuration;
 }

@@ -2,10 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using VELTENOR.Entities;
 
-/// <summary>
-/// Pools the zombies, spawns them at the arena's edge into ZombiesSystem (rhinos into
-/// RhinosSystem) and takes the dead ones out again.
-/// </summary>
+/// <summary>Pools the zombies, spawns them at the arena's edge into their systems and takes the dead out.</summary>
 public class ZombiesManager : SceneSingletonBehaviour<ZombiesManager>
 {
     [Header("Zombies prefabs")]
@@ -30,32 +27,15 @@ public class ZombiesManager : SceneSingletonBehaviour<ZombiesManager>
     private readonly List<BaseZombieController> spawnedZombies = new List<BaseZombieController>();
     private readonly List<BaseZombieController> deadZombies = new List<BaseZombieController>();
     private int nextHash = 1;
-    private bool ableSee = true;
 
-    /// <summary>
-    /// Number of zombie kinds that Spawn takes; the rhino comes through SpawnRhino.
-    /// </summary>
-    public int KindsCount => zombiesPrefabs.Length;
-
-    /// <summary>
-    /// How fast a frozen zombie's speed factor comes back to 1, per second.
-    /// </summary>
+    /// <summary>How fast a frozen zombie's speed factor comes back to 1.</summary>
     public float FreezingRecoverySpeed => freezingRecoverySpeed;
 
-    /// <summary>
-    /// A zombie on a hex sunk below this height falls and dies.
-    /// </summary>
+    /// <summary>A zombie on a hex sunk below this height falls and dies.</summary>
     public float FallHeight => fallHeight;
 
-    /// <summary>
-    /// False while something hides the heroes: zombies then go for blurred positions and do not
-    /// attack.
-    /// </summary>
-    public bool AbleSee
-    {
-        get => ableSee;
-        set => ableSee = value;
-    }
+    /// <summary>False while the heroes are hidden: zombies go for blurred positions and do not attack.</summary>
+    public bool AbleSee { get; set; } = true;
 
     public ModeType GameMode { get; set; }
 
@@ -90,15 +70,13 @@ public class ZombiesManager : SceneSingletonBehaviour<ZombiesManager>
                     zombie.Kind = kind;
                     return zombie;
                 },
-                (value) => Destroy(value.gameObject),
-                (value) => value.gameObject.SetActive(true),
-                (value) => value.gameObject.SetActive(false));
+                value => Destroy(value.gameObject),
+                value => value.gameObject.SetActive(true),
+                value => value.gameObject.SetActive(false));
         }
     }
 
-    /// <summary>
-    /// Dead zombies leave the systems here, outside the systems' loops.
-    /// </summary>
+    /// <summary>Dead zombies leave the systems here, outside the systems' loops.</summary>
     private void Update()
     {
         for (int i = deadZombies.Count - 1; i >= 0; i--)
@@ -108,14 +86,11 @@ public class ZombiesManager : SceneSingletonBehaviour<ZombiesManager>
         deadZombies.Clear();
     }
 
-    /// <summary>
-    /// Spawns a zombie of the kind at a random point of the arena's edge, facing the centre.
-    /// </summary>
-    public BaseZombieController Spawn(int kind, float hpMultiplier)
+    public void Spawn(int kind, float hpMultiplier)
     {
         if (kind < 0 || kind >= zombiesPrefabs.Length)
         {
-            return null;
+            return;
         }
         BaseZombieController zombie = Get(kind, hpMultiplier, out Vector2 position);
         ZombiesSystem system = SystemsManager.Instance.ZombiesSystem;
@@ -125,7 +100,6 @@ public class ZombiesManager : SceneSingletonBehaviour<ZombiesManager>
         {
             position = position,
             heading = -position.normalized,
-            speed = 0,
             radius = zombie.Config.Radius,
             preferSpeed = zombie.PreferSpeed,
             freezing = 1,
@@ -137,14 +111,13 @@ public class ZombiesManager : SceneSingletonBehaviour<ZombiesManager>
             zombie = zombie
         };
         system.CreateEntity(new Entity(zombie.EntityId), ref data);
-        return zombie;
     }
 
-    public RhinoBossZombieController SpawnRhino(float hpMultiplier)
+    public void SpawnRhino(float hpMultiplier)
     {
         if (rhinoPrefab == null)
         {
-            return null;
+            return;
         }
         var rhino = (RhinoBossZombieController)Get(zombiesPrefabs.Length, hpMultiplier, out Vector2 position);
         RhinosSystem system = SystemsManager.Instance.RhinosSystem;
@@ -162,13 +135,9 @@ public class ZombiesManager : SceneSingletonBehaviour<ZombiesManager>
             rhino = rhino
         };
         system.CreateEntity(new Entity(rhino.EntityId), ref data);
-        return rhino;
     }
 
-    /// <summary>
-    /// Called by a zombie as it dies: it stops being a target for projectiles at once and leaves
-    /// the systems on the next Update.
-    /// </summary>
+    /// <summary>A dying zombie stops being a target at once and leaves the systems on the next Update.</summary>
     public void OnZombieDied(BaseZombieController zombie)
     {
         if (zombie is RhinoBossZombieController)
@@ -184,10 +153,7 @@ public class ZombiesManager : SceneSingletonBehaviour<ZombiesManager>
         deadZombies.Add(zombie);
     }
 
-    /// <summary>
-    /// Every zombie and rhino takes its whole health as damage, so it dies as if killed (xp,
-    /// money) on the systems' next update.
-    /// </summary>
+    /// <summary>Every zombie and rhino takes its whole health as damage, so it dies as if killed.</summary>
     public void KillAll()
     {
         SystemsManager.Instance.ZombiesSystem.GetDataArraysUnsafe(out ZombieArrayData zombies);
@@ -202,9 +168,7 @@ public class ZombiesManager : SceneSingletonBehaviour<ZombiesManager>
         }
     }
 
-    /// <summary>
-    /// Zombies inside the circle are moved out to its edge; rhinos stand their ground.
-    /// </summary>
+    /// <summary>Zombies inside the circle are moved out to its edge; rhinos stand their ground.</summary>
     public void PushAway(Vector2 position, float radius)
     {
         ZombiesSystem system = SystemsManager.Instance.ZombiesSystem;
@@ -220,9 +184,6 @@ public class ZombiesManager : SceneSingletonBehaviour<ZombiesManager>
         }
     }
 
-    /// <summary>
-    /// Removes every zombie; the heroes can be seen again.
-    /// </summary>
     public void Reset()
     {
         for (int i = spawnedZombies.Count - 1; i >= 0; i--)
@@ -230,7 +191,7 @@ public class ZombiesManager : SceneSingletonBehaviour<ZombiesManager>
             Release(spawnedZombies[i]);
         }
         deadZombies.Clear();
-        ableSee = true;
+        AbleSee = true;
     }
 
     private BaseZombieController Get(int kind, float hpMultiplier, out Vector2 position)
@@ -244,10 +205,6 @@ public class ZombiesManager : SceneSingletonBehaviour<ZombiesManager>
         return zombie;
     }
 
-    /// <summary>
-    /// Takes the zombie out of its system; the zombie that moves into the freed slot gets the
-    /// slot's id.
-    /// </summary>
     private void Release(BaseZombieController zombie)
     {
         if (!spawnedZombies.Remove(zombie))

@@ -1,10 +1,7 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// One wave: how many zombies of each kind (index = ZombiesManager's prefab) and rhinos come,
-/// how fast and how tough, and what it does to the arena units.
-/// </summary>
+/// <summary>One wave: the zombies of each kind (ZombiesManager's prefab index) and rhinos, and the arena units.</summary>
 [Serializable]
 public class ZombiesWaveInfo
 {
@@ -33,9 +30,7 @@ public class ZombiesWaveInfo
     [SerializeField]
     private ArenaUnitType[] requestedUnits;
 
-    /// <summary>
-    /// Name of the arena units' wave (ArenaUnitsWavesConfig) that runs with this one.
-    /// </summary>
+    /// <summary>Name of the arena units' wave (ArenaUnitsWavesConfig) that runs with this one.</summary>
     public string Name => name;
     public int[] ZombiesCounts => zombiesCounts ?? Array.Empty<int>();
     public int RhinosCount => rhinosCount;

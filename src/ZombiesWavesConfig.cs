@@ -1,9 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The waves of one mode. After the last one it repeats, each time tougher by
-/// extraWaveHpMultiplier.
-/// </summary>
+/// <summary>The waves of one mode; the last repeats, each time tougher by extraWaveHpMultiplier.</summary>
 [CreateAssetMenu(fileName = "ZombiesWavesConfig", menuName = "ScriptableObjects/ZombiesWavesConfig")]
 public class ZombiesWavesConfig : ScriptableObject
 {

@@ -1,9 +1,7 @@
+using System.Linq;
 using UnityEngine;
 
-/// <summary>
-/// Runs the zombie waves of the mode: a wave spawns its zombies one by one, is cleared when all
-/// of them are dead, and the next one follows after a short delay.
-/// </summary>
+/// <summary>Runs the mode's zombie waves: each is cleared when all its zombies are dead, then the next follows.</summary>
 public class ZombiesWavesManager : SceneSingletonBehaviour<ZombiesWavesManager>
 {
     [Header("Waves configs")]
@@ -33,32 +31,17 @@ public class ZombiesWavesManager : SceneSingletonBehaviour<ZombiesWavesManager>
         GameMode = ModeType.Survival;
     }
 
-    /// <summary>
-    /// Waves cleared in this round, at most the number of waves defined for the mode.
-    /// </summary>
+    /// <summary>Waves cleared in this round, at most the number defined for the mode.</summary>
     public int ClampedPassedWavesCount => config != null ? Mathf.Min(passedWaves, config.Waves.Length) : 0;
 
-    /// <summary>
-    /// Number of the running wave, from 1; 0 before the first.
-    /// </summary>
+    /// <summary>Number of the running wave, from 1; 0 before the first.</summary>
     public int CurrentWave => autoWave ? waveIndex + 1 : 0;
 
     public ModeType GameMode
     {
         set
         {
-            switch (value)
-            {
-                case ModeType.Survival:
-                    config = survivalWavesConfig;
-                    break;
-                case ModeType.Td:
-                    config = tdWavesConfig;
-                    break;
-                case ModeType.Coop:
-                    config = coopWavesConfig;
-                    break;
-            }
+            config = value == ModeType.Td ? tdWavesConfig : value == ModeType.Coop ? coopWavesConfig : survivalWavesConfig;
             Reset();
         }
     }
@@ -83,9 +66,6 @@ public class ZombiesWavesManager : SceneSingletonBehaviour<ZombiesWavesManager>
         rhinosToSpawn = 0;
     }
 
-    /// <summary>
-    /// Starts wave 1; from then on each cleared wave brings the next.
-    /// </summary>
     public void StarAutoWave()
     {
         Reset();
@@ -131,23 +111,9 @@ public class ZombiesWavesManager : SceneSingletonBehaviour<ZombiesWavesManager>
 
     private ZombiesWaveInfo CurrentWaveInfo => config.Waves[Mathf.Min(waveIndex, config.Waves.Length - 1)];
 
-    private int LeftToSpawn
-    {
-        get
-        {
-            int left = rhinosToSpawn;
-            foreach (int count in zombiesToSpawn)
-            {
-                left += count;
-            }
-            return left;
-        }
-    }
+    private int LeftToSpawn => rhinosToSpawn + zombiesToSpawn.Sum();
 
-    /// <summary>
-    /// Sets up the wave's spawns and arena units and announces it to all players. Waves past the
-    /// last defined one repeat it with more health.
-    /// </summary>
+    /// <summary>Sets up and announces the wave; waves past the last defined one repeat it with more health.</summary>
     private void StartWave(int index)
     {
         waveIndex = index;
@@ -170,10 +136,7 @@ public class ZombiesWavesManager : SceneSingletonBehaviour<ZombiesWavesManager>
         AnnouncerManager.Instance.Add(new AnnouncementInfo(true, "ANNOUNCER_NEW_WAVE", config.NewWaveAudioClips));
     }
 
-    /// <summary>
-    /// Spawns the next zombie, taking the kinds in turn and the rhinos last; false when nothing
-    /// is left.
-    /// </summary>
+    /// <summary>Spawns the next zombie, the kinds in turn and the rhinos last; false when none is left.</summary>
     private bool SpawnNext()
     {
         int left = LeftToSpawn;

@@ -4,16 +4,14 @@ using VELTENOR.Entities;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Explosions hit up to five random zombies.
-    /// </summary>
+    /// <summary>Explosions hit up to five random zombies.</summary>
     public class AirStrike : IPerkHandler
     {
         private const int strikes = 5;
         private const float radius = 3f;
         private const float damage = 300f;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -23,12 +21,7 @@ namespace PerkHandlers
             }
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
-
-        public void OnFinish(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
+        public void OnFinish(HeroController hero, PerkConfig info) { }
     }
 }

@@ -1,11 +1,9 @@
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Heals every living hero to full health.
-    /// </summary>
+    /// <summary>Heals every living hero to full health.</summary>
     public class AllHealed : IPerkHandler
     {
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -13,12 +11,7 @@ namespace PerkHandlers
                 coopHero.Heal(coopHero.HeroStateInfo.MaxHealth);
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
-
-        public void OnFinish(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
+        public void OnFinish(HeroController hero, PerkConfig info) { }
     }
 }

@@ -2,14 +2,12 @@ using System.Linq;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Multiplies the hero's damage by the number of living heroes at the start while active.
-    /// </summary>
+    /// <summary>The hero's damage is multiplied by the number of living heroes.</summary>
     public class ArmyOfOne : IPerkHandler
     {
         private float damageMultiplier;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -17,9 +15,7 @@ namespace PerkHandlers
             hero.DamageMultiplier *= damageMultiplier;
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
 
         public void OnFinish(HeroController hero, PerkConfig info)
         {

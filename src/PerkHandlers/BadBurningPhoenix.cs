@@ -2,27 +2,20 @@ using VELTENOR.Entities;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// A fire burst around the hero that burns heroes too.
-    /// </summary>
+    /// <summary>A fire burst around the hero that burns heroes too.</summary>
     public class BadBurningPhoenix : IPerkHandler
     {
         private const float radius = 5f;
         private const float damage = 300f;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
             ProjectilesManager.Instance.DamageArea(hero.Position, radius, damage, CollisionLayer.AllFlesh);
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
-
-        public void OnFinish(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
+        public void OnFinish(HeroController hero, PerkConfig info) { }
     }
 }

@@ -2,14 +2,12 @@ using System.Linq;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Gives half of the hero's health to the living teammate with the least health.
-    /// </summary>
+    /// <summary>Gives half the hero's health to the weakest living teammate.</summary>
     public class BloodTransfusion : IPerkHandler
     {
         private const float part = 0.5f;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -23,12 +21,7 @@ namespace PerkHandlers
             }
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
-
-        public void OnFinish(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
+        public void OnFinish(HeroController hero, PerkConfig info) { }
     }
 }

@@ -2,14 +2,12 @@ using UnityEngine;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// An endless magazine while active, paid with 2 percent of maximum health a second.
-    /// </summary>
+    /// <summary>An endless magazine, paid with 2 percent of maximum health a second.</summary>
     public class BloodyBullets : IPerkHandler
     {
         private const float drainPerSecond = 0.02f;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {

@@ -1,25 +1,18 @@
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Zombies around the hero are pushed back to the edge of a circle.
-    /// </summary>
+    /// <summary>Zombies around the hero are pushed back to the edge of a circle.</summary>
     public class BreathingRoom : IPerkHandler
     {
         private const float radius = 6f;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
             ZombiesManager.Instance.PushAway(hero.Position, radius);
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
-
-        public void OnFinish(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
+        public void OnFinish(HeroController hero, PerkConfig info) { }
     }
 }

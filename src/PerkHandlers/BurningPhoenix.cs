@@ -2,9 +2,7 @@ using VELTENOR.Entities;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Gives the hero one extra life: it rises from a lethal hit at full health in a burst of fire.
-    /// </summary>
+    /// <summary>One extra life: the hero rises from a lethal hit in a burst of fire.</summary>
     public class BurningPhoenix : IPerkHandler
     {
         private const float fireRadius = 6f;
@@ -13,7 +11,7 @@ namespace PerkHandlers
         private int extraLives;
         private bool risen;
 
-        public bool IsActive { get { return !risen; } }
+        public bool IsActive => !risen;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {

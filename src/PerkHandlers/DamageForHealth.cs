@@ -2,15 +2,13 @@ using UnityEngine;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Halves the maximum health of the hero and doubles its damage while active.
-    /// </summary>
+    /// <summary>Half the maximum health, double damage.</summary>
     public class DamageForHealth : IPerkHandler
     {
         private const float maxHealthMultiplier = 0.5f;
         private const float damageMultiplier = 2f;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -20,9 +18,7 @@ namespace PerkHandlers
             hero.DamageMultiplier *= damageMultiplier;
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
 
         public void OnFinish(HeroController hero, PerkConfig info)
         {

@@ -2,17 +2,12 @@ using VELTENOR.Entities;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Turns the hero into a dongerino; zombies that touch it die while active.
-    /// </summary>
+    /// <summary>The hero turns into a dongerino; zombies that touch it die.</summary>
     public class DongerinoTouch : IPerkHandler
     {
-        /// <summary>
-        /// Kills any zombie.
-        /// </summary>
         private const float damage = 10000f;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {

@@ -1,14 +1,12 @@
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Double damage taken and double xp, under the old film effect, while active.
-    /// </summary>
+    /// <summary>Double damage taken and double xp, under the old film effect.</summary>
     public class Doomed : IPerkHandler
     {
         private const float damageTakenMultiplier = 2f;
         private const float xpMultiplier = 2f;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -17,9 +15,7 @@ namespace PerkHandlers
             EffectsManager.Instance.Effect = GamePostEffect.EffectType.OldFilm;
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
 
         public void OnFinish(HeroController hero, PerkConfig info)
         {

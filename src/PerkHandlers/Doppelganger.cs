@@ -1,13 +1,11 @@
 namespace PerkHandlers
 {
-    /// <summary>
-    /// A double with the hero's weapon stands beside it and aims where the hero aims while active.
-    /// </summary>
+    /// <summary>A double with the hero's weapon stands beside it and aims with it.</summary>
     public class Doppelganger : IPerkHandler
     {
         private HeroController doppelganger;
 
-        public bool IsActive { get { return doppelganger.IsAlive; } }
+        public bool IsActive => doppelganger.IsAlive;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {

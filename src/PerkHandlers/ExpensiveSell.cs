@@ -1,22 +1,18 @@
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Turrets sell for double while active.
-    /// </summary>
+    /// <summary>Turrets sell for double.</summary>
     public class ExpensiveSell : IPerkHandler
     {
         private const float sellPriceMultiplier = 2f;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
             TdManager.Instance.SellPriceMultiplier *= sellPriceMultiplier;
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
 
         public void OnFinish(HeroController hero, PerkConfig info)
         {

@@ -1,23 +1,16 @@
 namespace PerkHandlers
 {
-    /// <summary>
-    /// The next turret bought costs nothing.
-    /// </summary>
+    /// <summary>The next turret bought costs nothing.</summary>
     public class FreeTurret : IPerkHandler
     {
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
             TdManager.Instance.FreeTurrets++;
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
-
-        public void OnFinish(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
+        public void OnFinish(HeroController hero, PerkConfig info) { }
     }
 }

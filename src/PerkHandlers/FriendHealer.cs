@@ -1,17 +1,13 @@
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Heals the living teammates by 5 percent of their maximum health a second while active.
-    /// </summary>
+    /// <summary>Heals the living teammates by 5 percent of their maximum health a second.</summary>
     public class FriendHealer : IPerkHandler
     {
         private const float healPerSecond = 0.05f;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
-        public void OnStart(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnStart(HeroController hero, PerkConfig info) { }
 
         public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
         {
@@ -22,8 +18,6 @@ namespace PerkHandlers
             }
         }
 
-        public void OnFinish(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnFinish(HeroController hero, PerkConfig info) { }
     }
 }

@@ -1,23 +1,16 @@
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Heals the hero to full health.
-    /// </summary>
+    /// <summary>Heals the hero to full health.</summary>
     public class Healer : IPerkHandler
     {
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
             hero.Heal(hero.HeroStateInfo.MaxHealth);
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
-
-        public void OnFinish(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
+        public void OnFinish(HeroController hero, PerkConfig info) { }
     }
 }

@@ -1,14 +1,12 @@
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Doubles the magazine size and makes the hero 25 percent slower while active.
-    /// </summary>
+    /// <summary>Double magazine size, 25 percent slower.</summary>
     public class Heavyload : IPerkHandler
     {
         private const float magazineMultiplier = 2f;
         private const float speedMultiplier = 0.75f;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -16,9 +14,7 @@ namespace PerkHandlers
             hero.SpeedMultiplier *= speedMultiplier;
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
 
         public void OnFinish(HeroController hero, PerkConfig info)
         {

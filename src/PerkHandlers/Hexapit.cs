@@ -1,31 +1,22 @@
-using UnityEngine;
-
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Sinks a wide pit of hexes ahead of the hero while active; zombies that step in fall.
-    /// </summary>
+    /// <summary>Sinks a wide pit of hexes ahead of the hero; zombies that step in fall.</summary>
     public class Hexapit : IPerkHandler
     {
         private const float distance = 4f;
-        /// <summary>
-        /// Radius of the pit.
-        /// </summary>
         private const float size = 3f;
         private const float height = -2f;
         private int id;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
-            Vector2 aim = hero.AimDirection != Vector2.zero ? hero.AimDirection.normalized : hero.transform.forward.XZ().normalized;
+            var aim = hero.Heading;
             id = HexManager.Instance.CreateHexes(HexShape.Disc, hero.Position + aim * distance, aim, size, height);
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
 
         public void OnFinish(HeroController hero, PerkConfig info)
         {

@@ -1,14 +1,12 @@
 namespace PerkHandlers
 {
-    /// <summary>
-    /// No damage taken, double damage dealt and half xp, under the city of sin effect, while active.
-    /// </summary>
+    /// <summary>No damage taken, double damage, half xp, under the city of sin effect.</summary>
     public class InfernalContract : IPerkHandler
     {
         private const float damageMultiplier = 2f;
         private const float xpMultiplier = 0.5f;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -18,9 +16,7 @@ namespace PerkHandlers
             EffectsManager.Instance.Effect = GamePostEffect.EffectType.CityOfSin;
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
 
         public void OnFinish(HeroController hero, PerkConfig info)
         {

@@ -1,11 +1,9 @@
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Brings every fallen teammate back with full health.
-    /// </summary>
+    /// <summary>Brings every fallen teammate back with full health.</summary>
     public class InstantRevive : IPerkHandler
     {
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -13,12 +11,7 @@ namespace PerkHandlers
                 HeroesManager.Instance.ResurrectHero(deadHero, deadHero.HeroStateInfo.MaxHealth);
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
-
-        public void OnFinish(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
+        public void OnFinish(HeroController hero, PerkConfig info) { }
     }
 }

@@ -1,11 +1,9 @@
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Night falls and zombies lose sight of the heroes while active.
-    /// </summary>
+    /// <summary>Night falls and zombies lose sight of the heroes.</summary>
     public class Invisible : IPerkHandler
     {
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -13,9 +11,7 @@ namespace PerkHandlers
             EffectsManager.Instance.Effect = GamePostEffect.EffectType.NightMode;
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
 
         public void OnFinish(HeroController hero, PerkConfig info)
         {

@@ -2,18 +2,14 @@ using UnityEngine;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Drains 3 percent of each teammate's maximum health a second into the hero while active.
-    /// </summary>
+    /// <summary>Drains 3 percent of each teammate's maximum health a second into the hero.</summary>
     public class LifeStealer : IPerkHandler
     {
         private const float drainPerSecond = 0.03f;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
-        public void OnStart(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnStart(HeroController hero, PerkConfig info) { }
 
         public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
         {
@@ -32,8 +28,6 @@ namespace PerkHandlers
             hero.Heal(stolen);
         }
 
-        public void OnFinish(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnFinish(HeroController hero, PerkConfig info) { }
     }
 }

@@ -3,23 +3,16 @@ using System.Linq;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Drops a mine at the hero every two seconds; mines left at the end are removed.
-    /// </summary>
+    /// <summary>Drops a mine every two seconds; mines left at the end are removed.</summary>
     public class Miner : IPerkHandler
     {
-        /// <summary>
-        /// Seconds between two mines; the first is dropped at once.
-        /// </summary>
         private const float interval = 2f;
         private List<BaseArenaUnitController> mines = new List<BaseArenaUnitController>();
         private float time;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
-        public void OnStart(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnStart(HeroController hero, PerkConfig info) { }
 
         public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
         {

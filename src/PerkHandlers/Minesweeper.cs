@@ -2,21 +2,14 @@ using System.Linq;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Mines near the hero are removed unexploded while active.
-    /// </summary>
+    /// <summary>Mines near the hero are removed unexploded.</summary>
     public class Minesweeper : IPerkHandler
     {
-        /// <summary>
-        /// Distance from the hero within which mines are cleared.
-        /// </summary>
         private const float radius = 5f;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
-        public void OnStart(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnStart(HeroController hero, PerkConfig info) { }
 
         public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
         {
@@ -27,8 +20,6 @@ namespace PerkHandlers
             }
         }
 
-        public void OnFinish(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnFinish(HeroController hero, PerkConfig info) { }
     }
 }

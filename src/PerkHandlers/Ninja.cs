@@ -1,14 +1,12 @@
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Makes the hero 30 percent faster and lets it dodge a quarter of all attacks while active.
-    /// </summary>
+    /// <summary>30 percent faster, and a quarter of all attacks dodged.</summary>
     public class Ninja : IPerkHandler
     {
         private const float speedMultiplier = 1.3f;
         private const float dodgeChance = 0.25f;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -16,9 +14,7 @@ namespace PerkHandlers
             hero.DodgeChance += dodgeChance;
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
 
         public void OnFinish(HeroController hero, PerkConfig info)
         {

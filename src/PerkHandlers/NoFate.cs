@@ -1,11 +1,9 @@
 namespace PerkHandlers
 {
-    /// <summary>
-    /// No hit can kill the hero, under the glitch effect, while active.
-    /// </summary>
+    /// <summary>No hit can kill the hero, under the glitch effect.</summary>
     public class NoFate : IPerkHandler
     {
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -13,9 +11,7 @@ namespace PerkHandlers
             EffectsManager.Instance.Effect = GamePostEffect.EffectType.Glitch;
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
 
         public void OnFinish(HeroController hero, PerkConfig info)
         {

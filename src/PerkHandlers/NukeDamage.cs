@@ -2,30 +2,20 @@ using VELTENOR.Entities;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// A nuke hits every zombie on the arena.
-    /// </summary>
+    /// <summary>A nuke hits every zombie on the arena.</summary>
     public class NukeDamage : IPerkHandler
     {
-        /// <summary>
-        /// Covers the whole arena.
-        /// </summary>
         private const float radius = 100f;
         private const float damage = 1000f;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
             ProjectilesManager.Instance.DamageArea(hero.Position, radius, damage, CollisionLayer.Zombie);
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
-
-        public void OnFinish(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
+        public void OnFinish(HeroController hero, PerkConfig info) { }
     }
 }

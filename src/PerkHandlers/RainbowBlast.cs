@@ -2,19 +2,14 @@ using VELTENOR.Entities;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// A blast around the hero and a hex wave rolling out from it.
-    /// </summary>
+    /// <summary>A blast around the hero and a hex wave rolling out from it.</summary>
     public class RainbowBlast : IPerkHandler
     {
         private const float radius = 8f;
         private const float damage = 200f;
-        /// <summary>
-        /// Speed, amplitude, width and duration.
-        /// </summary>
         private HexWaveConfig wave = new HexWaveConfig(10f, 1f, 2f, 2.5f);
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -22,12 +17,7 @@ namespace PerkHandlers
             HexManager.Instance.CreateWave(hero.Position, ref wave);
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
-
-        public void OnFinish(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
+        public void OnFinish(HeroController hero, PerkConfig info) { }
     }
 }

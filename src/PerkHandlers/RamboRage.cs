@@ -1,13 +1,11 @@
 namespace PerkHandlers
 {
-    /// <summary>
-    /// The hero fires twice as fast from an endless magazine while active.
-    /// </summary>
+    /// <summary>The hero fires twice as fast from an endless magazine.</summary>
     public class RamboRage : IPerkHandler
     {
         private const float fireRateMultiplier = 2f;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -15,9 +13,7 @@ namespace PerkHandlers
             hero.FireRateMultiplier *= fireRateMultiplier;
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
 
         public void OnFinish(HeroController hero, PerkConfig info)
         {

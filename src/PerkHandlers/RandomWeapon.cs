@@ -2,9 +2,7 @@ using UnityEngine;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Gives the hero a random weapon of the timed-perk ones, other than the one it holds.
-    /// </summary>
+    /// <summary>Gives the hero a random timed-perk weapon other than the one it holds.</summary>
     public class RandomWeapon : IPerkHandler
     {
         private static readonly WeaponType[] types =
@@ -13,7 +11,7 @@ namespace PerkHandlers
             WeaponType.Flaregun, WeaponType.Pipyakagun, WeaponType.Volcano, WeaponType.Spreadgun
         };
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -28,12 +26,7 @@ namespace PerkHandlers
             hero.SetWeapon(type, false);
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
-
-        public void OnFinish(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
+        public void OnFinish(HeroController hero, PerkConfig info) { }
     }
 }

@@ -1,11 +1,9 @@
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Gives every living turret that holds a weapon a fresh, full magazine of it.
-    /// </summary>
+    /// <summary>Gives every armed turret a full magazine.</summary>
     public class ReloadTurrets : IPerkHandler
     {
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -16,12 +14,7 @@ namespace PerkHandlers
             }
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
-
-        public void OnFinish(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
+        public void OnFinish(HeroController hero, PerkConfig info) { }
     }
 }

@@ -3,12 +3,10 @@ using System.Linq;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Shuffles the weapons of the living heroes who hold one among them.
-    /// </summary>
+    /// <summary>Shuffles the weapons among the armed living heroes.</summary>
     public class ShuffleWeapons : IPerkHandler
     {
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -18,12 +16,7 @@ namespace PerkHandlers
                 armedHeroes[i].SetWeapon(types[i], false);
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
-
-        public void OnFinish(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
+        public void OnFinish(HeroController hero, PerkConfig info) { }
     }
 }

@@ -1,14 +1,12 @@
 namespace PerkHandlers
 {
-    /// <summary>
-    /// The hero takes 40 percent less damage but moves 20 percent slower while active.
-    /// </summary>
+    /// <summary>40 percent less damage taken, 20 percent slower.</summary>
     public class SlowMetabolism : IPerkHandler
     {
         private const float speedMultiplier = 0.8f;
         private const float damageTakenMultiplier = 0.6f;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -16,9 +14,7 @@ namespace PerkHandlers
             hero.DamageTakenMultiplier *= damageTakenMultiplier;
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
 
         public void OnFinish(HeroController hero, PerkConfig info)
         {

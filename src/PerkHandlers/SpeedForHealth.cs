@@ -2,15 +2,13 @@ using UnityEngine;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Halves the maximum health of the hero and makes it 50 percent faster while active.
-    /// </summary>
+    /// <summary>Half the maximum health, 50 percent faster.</summary>
     public class SpeedForHealth : IPerkHandler
     {
         private const float maxHealthMultiplier = 0.5f;
         private const float speedMultiplier = 1.5f;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -20,9 +18,7 @@ namespace PerkHandlers
             hero.SpeedMultiplier *= speedMultiplier;
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
 
         public void OnFinish(HeroController hero, PerkConfig info)
         {

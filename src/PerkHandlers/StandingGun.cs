@@ -1,15 +1,13 @@
 namespace PerkHandlers
 {
-    /// <summary>
-    /// The hero stands still and fires twice as fast while active.
-    /// </summary>
+    /// <summary>The hero stands still and fires twice as fast.</summary>
     public class StandingGun : IPerkHandler
     {
         private const float fireRateMultiplier = 2f;
 
         private bool movingEnabled;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -18,9 +16,7 @@ namespace PerkHandlers
             hero.FireRateMultiplier *= fireRateMultiplier;
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
 
         public void OnFinish(HeroController hero, PerkConfig info)
         {

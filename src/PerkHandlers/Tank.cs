@@ -2,16 +2,14 @@ using VELTENOR.Entities;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Zombies go for the hero first, and it takes half damage, while active.
-    /// </summary>
+    /// <summary>Zombies go for the hero first, and it takes half damage.</summary>
     public class Tank : IPerkHandler
     {
         private const float damageTakenMultiplier = 0.5f;
 
         private ZombieTargetPriority oldPriority;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -20,9 +18,7 @@ namespace PerkHandlers
             hero.DamageTakenMultiplier *= damageTakenMultiplier;
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
 
         public void OnFinish(HeroController hero, PerkConfig info)
         {

@@ -2,14 +2,12 @@ using UnityEngine;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Halves the time scale while active; the hero's perks still last as long in real time.
-    /// </summary>
+    /// <summary>Half the time scale; the hero's perks still last as long in real time.</summary>
     public class Timelapse : IPerkHandler
     {
         private const float timeScaleMultiplier = 0.5f;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -17,9 +15,7 @@ namespace PerkHandlers
             PerksManager.Instance.SetDurationMultiplier(hero, PerksManager.Instance.GetDurationMultiplier(hero) * timeScaleMultiplier);
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
 
         public void OnFinish(HeroController hero, PerkConfig info)
         {

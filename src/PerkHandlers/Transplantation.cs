@@ -3,12 +3,10 @@ using UnityEngine;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Swaps health with the healthiest living teammate, each kept within its maximum.
-    /// </summary>
+    /// <summary>Swaps health with the healthiest living teammate, each within its maximum.</summary>
     public class Transplantation : IPerkHandler
     {
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -22,12 +20,7 @@ namespace PerkHandlers
             }
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
-
-        public void OnFinish(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
+        public void OnFinish(HeroController hero, PerkConfig info) { }
     }
 }

@@ -1,13 +1,11 @@
 namespace PerkHandlers
 {
-    /// <summary>
-    /// The hero turns into a turret that stands still and aims at the nearest zombie while active.
-    /// </summary>
+    /// <summary>The hero turns into a turret that stands still and aims at the nearest zombie.</summary>
     public class Turret : IPerkHandler
     {
         private bool movingEnabled;
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -17,9 +15,7 @@ namespace PerkHandlers
             hero.AutoAim = true;
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
 
         public void OnFinish(HeroController hero, PerkConfig info)
         {

@@ -2,16 +2,14 @@ using System.Collections.Generic;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// Turrets alive at the start deal double damage while active.
-    /// </summary>
+    /// <summary>Turrets alive at the start deal double damage.</summary>
     public class UpgradeTurrets : IPerkHandler
     {
         private const float damageMultiplier = 2f;
 
         private List<TurretController> turrets = new List<TurretController>();
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
@@ -20,9 +18,7 @@ namespace PerkHandlers
                 turret.DamageMultiplier *= damageMultiplier;
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
 
         public void OnFinish(HeroController hero, PerkConfig info)
         {

@@ -2,29 +2,19 @@ using UnityEngine;
 
 namespace PerkHandlers
 {
-    /// <summary>
-    /// A big hex wave rolls in from the arena's east edge.
-    /// </summary>
+    /// <summary>A big hex wave rolls in from the arena's east edge.</summary>
     public class WaveEast : IPerkHandler
     {
-        /// <summary>
-        /// Speed, amplitude, width and duration: the rim crosses the whole arena.
-        /// </summary>
         private HexWaveConfig wave = new HexWaveConfig(15f, 1.5f, 3f, 4f);
 
-        public bool IsActive { get { return true; } }
+        public bool IsActive => true;
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
             HexManager.Instance.CreateWave(Vector2.right * HexManager.Instance.ArenaRadius, ref wave);
         }
 
-        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime)
-        {
-        }
-
-        public void OnFinish(HeroController hero, PerkConfig info)
-        {
-        }
+        public void OnUpdate(HeroController hero, PerkConfig info, float deltaTime) { }
+        public void OnFinish(HeroController hero, PerkConfig info) { }
     }
 }

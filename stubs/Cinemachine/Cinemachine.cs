@@ -6,12 +6,8 @@ namespace Cinemachine
 {
     public class CinemachineVirtualCamera : MonoBehaviour
     {
-        [SerializeField] private Transform m_Follow, m_LookAt;
-        [SerializeField] private int m_Priority = 10;
-
-        public Transform Follow { get => m_Follow; set => m_Follow = value; }
-        public Transform LookAt { get => m_LookAt; set => m_LookAt = value; }
-        public int Priority { get => m_Priority; set => m_Priority = value; }
+        public Transform Follow { get; set; }
+        public Transform LookAt { get; set; }
     }
 
     public class CinemachineTargetGroup : MonoBehaviour
@@ -20,8 +16,7 @@ namespace Cinemachine
         public struct Target
         {
             public Transform target;
-            public float weight;
-            public float radius;
+            public float weight, radius;
         }
 
         public Target[] m_Targets = new Target[0];

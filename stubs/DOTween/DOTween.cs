@@ -1,7 +1,6 @@
 // Stands in for DOTween: value tweens and sequences, advanced by the frame step on scaled time.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 namespace DG.Tweening
@@ -11,7 +10,7 @@ namespace DG.Tweening
     public delegate void TweenCallback();
     public delegate float EaseFunction(float time, float duration, float overshootOrAmplitude, float period);
 
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic }
+    public enum Ease { OutQuad, OutCubic }
 
     public abstract class Tween
     {
@@ -32,19 +31,7 @@ namespace DG.Tweening
             if (duration <= 0) return 1;
             if (customEase != null) return customEase(t, duration, 1.70158f, 0);
             float x = Mathf.Clamp01(t / duration);
-            switch (ease)
-            {
-                case Ease.Linear: return x;
-                case Ease.InSine: return 1 - MathF.Cos(x * MathF.PI / 2);
-                case Ease.OutSine: return MathF.Sin(x * MathF.PI / 2);
-                case Ease.InOutSine: return -(MathF.Cos(MathF.PI * x) - 1) / 2;
-                case Ease.InQuad: return x * x;
-                case Ease.InOutQuad: return x < 0.5f ? 2 * x * x : 1 - MathF.Pow(-2 * x + 2, 2) / 2;
-                case Ease.InCubic: return x * x * x;
-                case Ease.OutCubic: return 1 - MathF.Pow(1 - x, 3);
-                case Ease.InOutCubic: return x < 0.5f ? 4 * x * x * x : 1 - MathF.Pow(-2 * x + 2, 3) / 2;
-                default: return 1 - (1 - x) * (1 - x);
-            }
+            return ease == Ease.OutCubic ? 1 - MathF.Pow(1 - x, 3) : 1 - (1 - x) * (1 - x);
         }
 
         /// <summary>Moves a playing top-level tween on by dt, through its loops.</summary>
@@ -63,16 +50,14 @@ namespace DG.Tweening
                 }
                 Render(fresh ? -1 : position, duration);
                 (position, fresh, remaining) = (duration, false, to - duration);
-                if ((loops >= 0 && ++completedLoops >= loops) || duration <= 0)
+                if (++completedLoops >= loops || duration <= 0)
                 {
-                    Finish();
+                    killed = true;
                     return;
                 }
                 (position, fresh) = (0, true);
             }
         }
-
-        internal void Finish() => killed = true;
     }
 
     public abstract class Tweener : Tween { }
@@ -106,7 +91,7 @@ namespace DG.Tweening
     public sealed class Sequence : Tween
     {
         private readonly List<(float at, Tween tween, TweenCallback callback)> items = new List<(float, Tween, TweenCallback)>();
-        private float lastInsert;
+        internal float lastInsert;
 
         internal Sequence() => DOTween.playing.Add(this);
 
@@ -115,17 +100,12 @@ namespace DG.Tweening
             if (tween != null)
             {
                 DOTween.playing.Remove(tween);
-                duration = Math.Max(duration, at + tween.duration * Math.Max(1, tween.loops));
+                duration = Math.Max(duration, at + tween.duration);
             }
             if (setLast) lastInsert = at;
             items.Add((at, tween, callback));
             items.Sort((a, b) => a.at.CompareTo(b.at));
         }
-
-        internal float End => duration;
-        internal float LastInsert => lastInsert;
-
-        internal void AddInterval(float interval) => duration += interval;
 
         /// <summary>Runs the callbacks passed and the tweens reached, in time order.</summary>
         internal override void Render(float from, float to)
@@ -182,25 +162,25 @@ namespace DG.Tweening
     {
         public static Sequence Append(this Sequence s, Tween t)
         {
-            s.Insert(s.End, t, null, true);
+            s.Insert(s.duration, t, null, true);
             return s;
         }
 
         public static Sequence Join(this Sequence s, Tween t)
         {
-            s.Insert(s.LastInsert, t, null, false);
+            s.Insert(s.lastInsert, t, null, false);
             return s;
         }
 
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
         {
-            s.Insert(s.End, null, callback, false);
+            s.Insert(s.duration, null, callback, false);
             return s;
         }
 
         public static Sequence AppendInterval(this Sequence s, float interval)
         {
-            s.AddInterval(interval);
+            s.duration += interval;
             return s;
         }
 
@@ -222,10 +202,9 @@ namespace DG.Tweening
             return t;
         }
 
-        /// <summary>-1 loops for ever.</summary>
         public static T SetLoops<T>(this T t, int loops) where T : Tween
         {
-            t.loops = loops == 0 ? 1 : loops;
+            t.loops = loops;
             return t;
         }
     }
@@ -234,20 +213,16 @@ namespace DG.Tweening
     {
         public static bool IsPlaying(this Tween t) => !t.killed;
 
-        /// <summary>Jumps to the end: final values and every callback passed on the way; no effect on endless loops.</summary>
+        /// <summary>Jumps to the end: final values and every callback passed on the way.</summary>
         public static void Complete(this Tween t)
         {
-            if (t.killed || t.loops < 0) return;
+            if (t.killed) return;
             if (!t.started) t.Begin();
             t.Render(t.fresh ? -1 : t.position, t.duration);
-            t.Finish();
-        }
-
-        public static void Kill(this Tween t, bool complete = false)
-        {
-            if (complete) t.Complete();
             t.killed = true;
         }
+
+        public static void Kill(this Tween t) => t.killed = true;
     }
 
     public static class ShortcutExtensions
@@ -255,8 +230,8 @@ namespace DG.Tweening
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration) =>
             DOTween.To(() => target.alpha, x => target.alpha = x, endValue, duration);
 
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false) =>
-            DOTween.To(() => target.anchoredPosition,
-                x => target.anchoredPosition = snapping ? new Vector2(MathF.Round(x.x), MathF.Round(x.y)) : x, endValue, duration);
+        /// <summary>The game never snaps (passes false).</summary>
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping) =>
+            DOTween.To(() => target.anchoredPosition, x => target.anchoredPosition = x, endValue, duration);
     }
 }

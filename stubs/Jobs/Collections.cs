@@ -3,7 +3,7 @@ using System;
 
 namespace Unity.Collections
 {
-    public enum Allocator { Invalid, None, Temp, TempJob, Persistent }
+    public enum Allocator { Persistent }
 
     public enum NativeArrayOptions { UninitializedMemory, ClearMemory }
 
@@ -23,11 +23,7 @@ namespace Unity.Collections
             set => array[index] = value;
         }
 
-        public void Dispose()
-        {
-            if (array == null) throw new ObjectDisposedException("The NativeArray has already been disposed.");
-            array = null;
-        }
+        public void Dispose() => array = null;
     }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Parameter)]

@@ -1,14 +1,12 @@
 // Stands in for Unity.Jobs and UnityEngine.Jobs: a scheduled job runs at once on the calling thread.
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace Unity.Jobs
 {
-    /// <summary>Jobs run when scheduled, so every handle is already complete.</summary>
     public struct JobHandle
     {
-        /// <summary>Nothing to wait for: the job already ran in Schedule.</summary>
+        /// <summary>Nothing to wait for: jobs run in Schedule.</summary>
         public void Complete() { }
     }
 
@@ -34,7 +32,7 @@ namespace UnityEngine.Jobs
     {
         private List<Transform> transforms;
 
-        public TransformAccessArray(int capacity, int desiredJobCount = -1) { transforms = new List<Transform>(capacity); }
+        public TransformAccessArray(int capacity) { transforms = new List<Transform>(capacity); }
 
         public int length => transforms.Count;
 
@@ -55,7 +53,6 @@ namespace UnityEngine.Jobs
         public void Dispose() => transforms = null;
     }
 
-    /// <summary>Writes go straight to the transform.</summary>
     public struct TransformAccess
     {
         private readonly Transform transform;

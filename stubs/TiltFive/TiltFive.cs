@@ -23,16 +23,10 @@ namespace TiltFive
             public HashSet<WandButton> pressed = new HashSet<WandButton>(), down = new HashSet<WandButton>();
         }
 
-        internal sealed class PlayerState
-        {
-            public bool glasses;
-        }
-
         private static readonly Dictionary<(PlayerIndex, ControllerIndex), WandState> wands = new Dictionary<(PlayerIndex, ControllerIndex), WandState>();
-        private static readonly Dictionary<PlayerIndex, PlayerState> players = new Dictionary<PlayerIndex, PlayerState>();
+        internal static readonly Dictionary<PlayerIndex, bool> glasses = new Dictionary<PlayerIndex, bool>();
 
         internal static WandState Wand(PlayerIndex p, ControllerIndex c) => wands.TryGetValue((p, c), out var w) ? w : wands[(p, c)] = new WandState();
-        internal static PlayerState Player(PlayerIndex p) => players.TryGetValue(p, out var s) ? s : players[p] = new PlayerState();
 
         /// <summary>Presses made between frames read as down for the whole next frame.</summary>
         internal static void BeginFrame()
@@ -42,47 +36,41 @@ namespace TiltFive
 
         private static WandState Connected(ControllerIndex c, PlayerIndex p) => Wand(p, c) is { connected: true } w ? w : null;
 
-        public static float GetTrigger(ControllerIndex controllerIndex = ControllerIndex.Right, PlayerIndex playerIndex = PlayerIndex.One) =>
-            Connected(controllerIndex, playerIndex)?.trigger ?? 0;
+        public static float GetTrigger(ControllerIndex controllerIndex, PlayerIndex playerIndex) => Connected(controllerIndex, playerIndex)?.trigger ?? 0;
 
-        public static Vector2 GetStickTilt(ControllerIndex controllerIndex = ControllerIndex.Right, PlayerIndex playerIndex = PlayerIndex.One) =>
-            Connected(controllerIndex, playerIndex)?.stick ?? Vector2.zero;
+        public static Vector2 GetStickTilt(ControllerIndex controllerIndex, PlayerIndex playerIndex) => Connected(controllerIndex, playerIndex)?.stick ?? Vector2.zero;
 
-        public static bool GetButtonDown(WandButton button, ControllerIndex controllerIndex = ControllerIndex.Right, PlayerIndex playerIndex = PlayerIndex.One) =>
+        public static bool GetButtonDown(WandButton button, ControllerIndex controllerIndex, PlayerIndex playerIndex) =>
             Connected(controllerIndex, playerIndex)?.down.Contains(button) ?? false;
 
         /// <summary>The TryGet forms fail while that wand is not connected.</summary>
-        public static bool TryGetButtonDown(WandButton button, out bool buttonDown, ControllerIndex controllerIndex = ControllerIndex.Right, PlayerIndex playerIndex = PlayerIndex.One)
+        public static bool TryGetButtonDown(WandButton button, out bool buttonDown, ControllerIndex controllerIndex, PlayerIndex playerIndex)
         {
-            var w = Connected(controllerIndex, playerIndex);
-            buttonDown = w != null && w.down.Contains(button);
-            return w != null;
+            buttonDown = GetButtonDown(button, controllerIndex, playerIndex);
+            return Connected(controllerIndex, playerIndex) != null;
         }
 
-        public static bool TryGetTrigger(out float triggerDisplacement, ControllerIndex controllerIndex = ControllerIndex.Right, PlayerIndex playerIndex = PlayerIndex.One)
+        public static bool TryGetTrigger(out float triggerDisplacement, ControllerIndex controllerIndex, PlayerIndex playerIndex)
         {
-            var w = Connected(controllerIndex, playerIndex);
-            triggerDisplacement = w?.trigger ?? 0;
-            return w != null;
+            triggerDisplacement = GetTrigger(controllerIndex, playerIndex);
+            return Connected(controllerIndex, playerIndex) != null;
         }
 
-        public static bool TryGetStickTilt(out Vector2 stickTilt, ControllerIndex controllerIndex = ControllerIndex.Right, PlayerIndex playerIndex = PlayerIndex.One)
+        public static bool TryGetStickTilt(out Vector2 stickTilt, ControllerIndex controllerIndex, PlayerIndex playerIndex)
         {
-            var w = Connected(controllerIndex, playerIndex);
-            stickTilt = w?.stick ?? Vector2.zero;
-            return w != null;
+            stickTilt = GetStickTilt(controllerIndex, playerIndex);
+            return Connected(controllerIndex, playerIndex) != null;
         }
     }
 
     public static class Player
     {
-        /// <summary>Whether the player's glasses are connected.</summary>
-        public static bool IsConnected(PlayerIndex playerIndex) => Input.Player(playerIndex).glasses;
+        public static bool IsConnected(PlayerIndex playerIndex) => Input.glasses.GetValueOrDefault(playerIndex);
     }
 
     public static class Wand
     {
-        public static bool TryCheckConnected(out bool connected, PlayerIndex playerIndex, ControllerIndex controllerIndex = ControllerIndex.Right)
+        public static bool TryCheckConnected(out bool connected, PlayerIndex playerIndex, ControllerIndex controllerIndex)
         {
             connected = Input.Wand(playerIndex, controllerIndex).connected;
             return playerIndex != PlayerIndex.None;
@@ -95,7 +83,6 @@ namespace TiltFive
     {
         private static T instance;
 
-        /// <summary>The scene's instance, found on first use.</summary>
         public static T Instance => instance != null ? instance : instance = FindObjectOfType<T>();
     }
 

@@ -7,21 +7,10 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData : AbstractEventData
     {
-        private readonly EventSystem eventSystem;
-        private GameObject selected;
-        private bool selectedSet;
+        public BaseEventData(EventSystem eventSystem) { }
 
-        public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
-
-        /// <summary>
-        /// The selection this event is about: the event system's one until the sender sets its own
-        /// (the Tilt Five event data fill in their player's selection).
-        /// </summary>
-        public GameObject selectedObject
-        {
-            get => selectedSet ? selected : eventSystem?.currentSelectedGameObject;
-            set { selected = value; selectedSet = true; }
-        }
+        /// <summary>The selection the event is about, as its sender set it; nothing reads it back.</summary>
+        public GameObject selectedObject { get; set; }
     }
 
     public class AxisEventData : BaseEventData

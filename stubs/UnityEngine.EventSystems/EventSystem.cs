@@ -8,17 +8,15 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         [SerializeField] private GameObject m_FirstSelected;
-        private GameObject selected;
         private bool selecting;
 
         /// <summary>Set when an event system is enabled, cleared when it is disabled.</summary>
         public static EventSystem current { get; set; }
 
-        public GameObject currentSelectedGameObject => selected;
+        public GameObject currentSelectedGameObject { get; private set; }
 
         public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
 
-        /// <summary>Sends a deselect to the old selection and a select to the new one.</summary>
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
         {
             if (selecting)
@@ -26,12 +24,12 @@ namespace UnityEngine.EventSystems
                 Debug.LogError($"Attempting to select {selected} while already selecting an object.");
                 return;
             }
-            if (selected == this.selected) return;
+            if (selected == currentSelectedGameObject) return;
             selecting = true;
             try
             {
-                ExecuteEvents.Execute(this.selected, pointer, ExecuteEvents.deselectHandler);
-                this.selected = selected;
+                ExecuteEvents.Execute(currentSelectedGameObject, pointer, ExecuteEvents.deselectHandler);
+                currentSelectedGameObject = selected;
                 ExecuteEvents.Execute(selected, pointer, ExecuteEvents.selectHandler);
             }
             finally { selecting = false; }
@@ -40,7 +38,7 @@ namespace UnityEngine.EventSystems
         protected virtual void OnEnable()
         {
             current = this;
-            if (selected == null && m_FirstSelected != null) SetSelectedGameObject(m_FirstSelected);
+            if (currentSelectedGameObject == null && m_FirstSelected != null) SetSelectedGameObject(m_FirstSelected);
         }
 
         protected virtual void OnDisable()

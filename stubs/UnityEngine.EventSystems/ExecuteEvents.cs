@@ -1,5 +1,4 @@
 // Stands in for UnityEngine.EventSystems.ExecuteEvents and the handler interfaces.
-using System.Linq;
 
 namespace UnityEngine.EventSystems
 {
@@ -28,7 +27,7 @@ namespace UnityEngine.EventSystems
         {
             if (target == null) return false;
             var handlers = target.GetComponents<T>();
-            foreach (var handler in handlers.Where(h => !(h is Object o && o.destroyed)))
+            foreach (var handler in handlers)
             {
                 try { functor(handler, eventData); }
                 catch (System.Exception e) { Debug.LogException(e); }

@@ -14,8 +14,6 @@ namespace UnityEngine.UI
 
         public Mode mode;
         public Selectable selectOnUp, selectOnDown, selectOnLeft, selectOnRight;
-
-        public static Navigation defaultNavigation => new Navigation { mode = Mode.Automatic };
     }
 
     public class Selectable : UIBehaviour, IMoveHandler
@@ -23,16 +21,13 @@ namespace UnityEngine.UI
         private static readonly List<Selectable> enabledSelectables = new List<Selectable>();
 
         [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private Navigation m_Navigation = Navigation.defaultNavigation;
+        [SerializeField] private Navigation m_Navigation = new Navigation { mode = Navigation.Mode.Automatic };
         private bool groupsAllowInteraction = true;
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         public Navigation navigation { get => m_Navigation; set => m_Navigation = value; }
 
-        /// <summary>
-        /// False when it, or an enabled CanvasGroup on it or above it, is not interactable. As in Unity the groups'
-        /// state is taken when the selectable is enabled and at each canvas update (the end of a frame).
-        /// </summary>
+        /// <summary>The canvas groups' state is taken on enable and at the end of each frame, as in Unity.</summary>
         public virtual bool IsInteractable() => m_Interactable && groupsAllowInteraction;
 
         protected virtual void OnEnable()
@@ -59,7 +54,6 @@ namespace UnityEngine.UI
             return true;
         }
 
-        /// <summary>Moves the selection the event is about to the selectable in its direction: deselect here, select there.</summary>
         public virtual void OnMove(AxisEventData eventData)
         {
             var next = eventData.moveDir switch
@@ -72,7 +66,6 @@ namespace UnityEngine.UI
             };
             if (next == null || next == this) return;
             ExecuteEvents.Execute(gameObject, eventData, ExecuteEvents.deselectHandler);
-            eventData.selectedObject = next.gameObject;
             ExecuteEvents.Execute(next.gameObject, eventData, ExecuteEvents.selectHandler);
         }
 
@@ -81,10 +74,7 @@ namespace UnityEngine.UI
         public virtual Selectable FindSelectableOnUp() => Find(m_Navigation.selectOnUp, Navigation.Mode.Vertical, -1);
         public virtual Selectable FindSelectableOnDown() => Find(m_Navigation.selectOnDown, Navigation.Mode.Vertical, 1);
 
-        /// <summary>
-        /// Explicit: the set target. Automatic, or the mode of this axis: the next (down/right) or previous (up/left)
-        /// active, interactable, navigable selectable among the siblings, in sibling order.
-        /// </summary>
+        /// <summary>Explicit: the target; Automatic or this axis: the next (down/right) or previous usable sibling.</summary>
         private Selectable Find(Selectable explicitTarget, Navigation.Mode axisMode, int step)
         {
             var mode = m_Navigation.mode;
@@ -102,7 +92,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Button : Selectable, ISubmitHandler, IPointerClickHandler
+    public class Button : Selectable, ISubmitHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
@@ -111,10 +101,7 @@ namespace UnityEngine.UI
 
         public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
 
-        public virtual void OnSubmit(BaseEventData eventData) => Press();
-        public virtual void OnPointerClick(PointerEventData eventData) => Press();
-
-        private void Press()
+        public virtual void OnSubmit(BaseEventData eventData)
         {
             if (isActiveAndEnabled && IsInteractable()) m_OnClick.Invoke();
         }

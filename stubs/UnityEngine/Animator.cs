@@ -72,7 +72,7 @@ namespace UnityEngine
             ApplyTriggers();
             if (state == null || dt <= 0) return;
             var current = state;
-            float from = entered ? -1 : stateTime, to = stateTime + dt, end = current.loop ? to : Math.Min(to, current.length);
+            float from = entered ? -1 : stateTime, to = stateTime + dt, end = Math.Min(to, current.length);
             entered = false;
             stateTime = to;
             foreach (var e in current.events.OrderBy(e => e.time))
@@ -82,13 +82,6 @@ namespace UnityEngine
                     if (!c.destroyed) Engine.Send(c, e.method);
                 if (!isActiveAndEnabled || state != current || entered) return;
             }
-            if (to < current.length - 1e-4f) return;
-            if (current.loop && current.length > 0)
-            {
-                stateTime = to % current.length;
-                entered = true;
-            }
-            else if (current.next != null) Play(current.next);
         }
     }
 }

@@ -8,8 +8,7 @@ namespace UnityEngine
 {
     public class AssetBundle : Object
     {
-        private static readonly Dictionary<string, AssetBundle> open = new Dictionary<string, AssetBundle>();
-        private string file;
+        private static readonly HashSet<string> open = new HashSet<string>();
         private string[] scenes;
 
         public bool isStreamedSceneAssetBundle => scenes.Length > 0;
@@ -24,36 +23,23 @@ namespace UnityEngine
                 Debug.LogError($"Unable to open archive file: {path}");
                 return null;
             }
-            if (open.ContainsKey(full))
+            if (!open.Add(full))
             {
                 Debug.LogError($"The AssetBundle '{path}' can't be loaded because another AssetBundle with the same files is already loaded.");
                 return null;
             }
             var json = JObject.Parse(File.ReadAllText(full));
-            var bundle = new AssetBundle
-            {
-                name = Path.GetFileName(path),
-                file = full,
-                scenes = json["scenes"]?.Values<string>().ToArray() ?? new string[0],
-            };
-            return open[full] = bundle;
+            return new AssetBundle { name = Path.GetFileName(path), scenes = json["scenes"]?.Values<string>().ToArray() ?? new string[0] };
         }
 
         public static AssetBundleCreateRequest LoadFromFileAsync(string path)
         {
             var request = new AssetBundleCreateRequest();
-            Engine.operations.Add((request, () =>
+            return Engine.Later(request, () =>
             {
                 request.assetBundle = LoadFromFile(path);
                 return true;
-            }));
-            return request;
-        }
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-            open.Remove(file);
-            destroyed = true;
+            });
         }
     }
 

@@ -1,6 +1,5 @@
 // Stands in for UnityEngine.AudioClip and AudioSource: no sound, only timing (a source plays for its clip's length in real time).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -15,21 +14,11 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1;
-        public bool loop, mute;
+        public bool loop;
         [NonSerialized] private float startedAt = float.NaN, pausedAt = float.NaN;
-        [NonSerialized] private readonly List<(AudioClip clip, float endsAt)> oneShots = new List<(AudioClip, float)>();
 
-        /// <summary>True while the clip has time left (or loops), or a one-shot is still sounding.</summary>
-        public bool isPlaying
-        {
-            get
-            {
-                float now = float.IsNaN(pausedAt) ? Time.unscaledTime : pausedAt;
-                oneShots.RemoveAll(s => s.endsAt <= now);
-                bool main = !float.IsNaN(startedAt) && clip != null && (loop || now - startedAt < clip.length);
-                return isActiveAndEnabled && float.IsNaN(pausedAt) && (main || oneShots.Count > 0);
-            }
-        }
+        public bool isPlaying => isActiveAndEnabled && float.IsNaN(pausedAt) && !float.IsNaN(startedAt) && clip != null
+            && (loop || Time.unscaledTime - startedAt < clip.length);
 
         public void Play()
         {
@@ -38,18 +27,7 @@ namespace UnityEngine
             pausedAt = float.NaN;
         }
 
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1);
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip != null && isActiveAndEnabled) oneShots.Add((clip, Time.unscaledTime + clip.length));
-        }
-
-        public void Stop()
-        {
-            startedAt = pausedAt = float.NaN;
-            oneShots.Clear();
-        }
+        public void Stop() => startedAt = pausedAt = float.NaN;
 
         public void Pause()
         {
@@ -60,9 +38,7 @@ namespace UnityEngine
         public void UnPause()
         {
             if (float.IsNaN(pausedAt)) return;
-            float paused = Time.unscaledTime - pausedAt;
-            startedAt += paused;
-            for (int i = 0; i < oneShots.Count; i++) oneShots[i] = (oneShots[i].clip, oneShots[i].endsAt + paused);
+            startedAt += Time.unscaledTime - pausedAt;
             pausedAt = float.NaN;
         }
 

@@ -7,18 +7,13 @@ namespace UnityEngine
 {
     public class Component : Object
     {
-        [NonSerialized] internal GameObject gameObjectRef;
-
-        public GameObject gameObject { get => gameObjectRef; internal set => gameObjectRef = value; }
-        public Transform transform => gameObjectRef?.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        [field: NonSerialized] public GameObject gameObject { get; internal set; }
+        public Transform transform => gameObject?.transform;
 
         public bool CompareTag(string tag) => gameObject.tag == tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
-        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
+        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => gameObject.GetComponentInParent<T>(includeInactive);
     }
@@ -48,7 +43,6 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            if (routine == null) throw new NullReferenceException("routine is null");
             if (!Engine.Live(gameObject) || !gameObject.activeInHierarchy)
             {
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{name}' is inactive!");
@@ -65,28 +59,11 @@ namespace UnityEngine
             if (routine != null && routine.owner == this) routine.done = true;
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in Coroutine.all.Where(c => c.owner == this && c.root == routine)) co.done = true;
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var co in Coroutine.all.Where(c => c.owner == this)) co.done = true;
         }
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            var so = (ScriptableObject)Serial.New(type);
-            so.name = "";
-            Engine.Send(so, "Awake");
-            Engine.Send(so, "OnEnable");
-            return so;
-        }
-    }
+    public class ScriptableObject : Object { }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         internal static readonly List<Coroutine> all = new List<Coroutine>();
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         private object waitingFor;
         private float resumeAt;
@@ -21,7 +20,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            root = routine;
             stack.Push(routine);
         }
 

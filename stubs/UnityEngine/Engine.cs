@@ -9,9 +9,7 @@ namespace UnityEngine
 {
     internal sealed class SceneData
     {
-        public string path, name;
         public bool loaded, deferring;
-        public int handle;
     }
 
     internal static class Engine
@@ -22,18 +20,18 @@ namespace UnityEngine
         internal static readonly List<SceneData> scenes = new List<SceneData>();
         internal static readonly Dictionary<string, Action> registry = new Dictionary<string, Action>();
         internal static readonly List<(AsyncOperation op, Func<bool> run)> operations = new List<(AsyncOperation, Func<bool>)>();
-        internal static readonly SceneData dontDestroy = new SceneData { name = "DontDestroyOnLoad", path = "", loaded = true, handle = -1 };
+        internal static readonly SceneData dontDestroy = new SceneData { loaded = true };
         internal static SceneData active, building, implicitScene;
-        internal static int prefabDepth, sceneCount;
+        internal static int prefabDepth;
 
-        /// <summary>The scene a new object goes into: none inside a prefab scope, else the one being built, else the active one.</summary>
+        /// <summary>None inside a prefab scope, else the scene being built, else the active one.</summary>
         internal static SceneData CreationScene()
         {
             if (prefabDepth > 0) return null;
             if (building != null) return building;
             if (active == null)
             {
-                active = implicitScene = new SceneData { name = "", path = "", loaded = true, handle = ++sceneCount };
+                active = implicitScene = new SceneData { loaded = true };
                 scenes.Add(active);
             }
             return active;
@@ -83,7 +81,6 @@ namespace UnityEngine
             Send(b, "OnDisable");
         }
 
-        /// <summary>The object's subtree just became active in the hierarchy.</summary>
         internal static void Activated(GameObject go)
         {
             foreach (var c in go.components.ToArray())
@@ -119,9 +116,6 @@ namespace UnityEngine
                     go.destroyed = true;
                     objects.Remove(go);
                     break;
-                case Transform:
-                    Debug.LogError("Destroying the transform component is not allowed.");
-                    break;
                 case Component c:
                     DestroyComponent(c);
                     c.gameObject.components.Remove(c);
@@ -152,7 +146,7 @@ namespace UnityEngine
                 return null;
             }
             if (single) foreach (var s in scenes.Where(x => x != implicitScene).ToArray()) UnloadScene(s);
-            var scene = new SceneData { path = path, name = SceneName(path), handle = ++sceneCount, deferring = true };
+            var scene = new SceneData { deferring = true };
             scenes.Add(scene);
             var outer = building;
             building = scene;
@@ -175,6 +169,13 @@ namespace UnityEngine
             return scene;
         }
 
+        /// <summary>Queues an operation that runs at the start of each frame until it returns true.</summary>
+        internal static T Later<T>(T op, Func<bool> run) where T : AsyncOperation
+        {
+            operations.Add((op, run));
+            return op;
+        }
+
         internal static string SceneName(string path) => System.IO.Path.GetFileNameWithoutExtension(path);
 
         internal static void UnloadScene(SceneData scene)
@@ -187,7 +188,6 @@ namespace UnityEngine
             if (active == implicitScene) implicitScene = null;
         }
 
-        /// <summary>One frame of the player loop.</summary>
         internal static void Step(float dt)
         {
             Time.Advance(dt);
@@ -197,9 +197,7 @@ namespace UnityEngine
             var ops = operations.ToArray();
             operations.Clear();
             foreach (var (op, run) in ops)
-            {
                 if (run()) op.Finish(); else operations.Add((op, run));
-            }
 
             for (bool more = true; more;)
             {

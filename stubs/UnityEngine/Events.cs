@@ -6,10 +6,9 @@ using System.Reflection;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    internal enum ArgumentKind { None, Int, Float, String, Bool, Object }
+    internal enum ArgumentKind { None, Int, Bool, Object }
 
     /// <summary>A call set up in the scene: a target object, a method name and an optional fixed argument.</summary>
     [Serializable]
@@ -19,8 +18,6 @@ namespace UnityEngine.Events
         public string methodName;
         public ArgumentKind kind;
         public int intArgument;
-        public float floatArgument;
-        public string stringArgument;
         public bool boolArgument;
         public Object objectArgument;
 
@@ -37,8 +34,6 @@ namespace UnityEngine.Events
             switch (kind)
             {
                 case ArgumentKind.Int: method = Taking(typeof(int)); args = new object[] { intArgument }; break;
-                case ArgumentKind.Float: method = Taking(typeof(float)); args = new object[] { floatArgument }; break;
-                case ArgumentKind.String: method = Taking(typeof(string)); args = new object[] { stringArgument }; break;
                 case ArgumentKind.Bool: method = Taking(typeof(bool)); args = new object[] { boolArgument }; break;
                 case ArgumentKind.Object:
                     method = methods.FirstOrDefault(m => m.GetParameters().Length == 1 && typeof(Object).IsAssignableFrom(m.GetParameters()[0].ParameterType));
@@ -78,8 +73,6 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void Invoke() => Call(null, Type.EmptyTypes);
     }
 

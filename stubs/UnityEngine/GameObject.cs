@@ -17,8 +17,6 @@ namespace UnityEngine
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => activeSelfFlag && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, Engine.CreationScene(), false) { }
 
         public GameObject(string name, params Type[] components) : this(name, Engine.CreationScene(), components.Contains(typeof(RectTransform)))
@@ -49,8 +47,7 @@ namespace UnityEngine
         {
             if (typeof(Transform).IsAssignableFrom(componentType)) return componentType.IsInstanceOfType(transform) ? transform : null;
             foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             var c = AddRaw(componentType);
             if (Engine.Live(this) && activeInHierarchy) Engine.Awaken(c);
             return c;
@@ -66,8 +63,6 @@ namespace UnityEngine
                 if (was) Engine.Deactivated(this); else Engine.Activated(this);
             }
         }
-
-        public bool CompareTag(string tag) => this.tag == tag;
 
         internal void SetScene(SceneData scene)
         {
@@ -87,7 +82,7 @@ namespace UnityEngine
             return component != null;
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) => Below(includeInactive).SelectMany(g => g.Alive().OfType<T>()).FirstOrDefault();
+        public T GetComponentInChildren<T>() => Below(false).SelectMany(g => g.Alive().OfType<T>()).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Below(includeInactive).SelectMany(g => g.Alive().OfType<T>()).ToArray();
         public T GetComponentInParent<T>(bool includeInactive = false) => Above(includeInactive).SelectMany(g => g.Alive().OfType<T>()).FirstOrDefault();
 

@@ -5,21 +5,17 @@ using System.Linq;
 using System.Reflection;
 using TiltFive;
 using UnityEngine.Events;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
     /// <summary>The host's controls: scenes, prefabs, frames, start-up methods, devices, animator tables and scene wiring.</summary>
     public static class HostPlayer
     {
-        public const float FrameTime = 1f / 60f;
-        private static readonly HashSet<MethodInfo> initialized = new HashSet<MethodInfo>();
-
         /// <summary>The build callback creates the scene's objects; their Awake/OnEnable run when it returns.</summary>
         public static void RegisterScene(string path, Action build) => Engine.registry[path] = build;
 
-        /// <summary>Builds the scene at once (single mode) and makes it the active scene.</summary>
-        public static Scene LoadFirstScene(string path) => new Scene(Engine.LoadScene(path, true));
+        /// <summary>Builds the scene at once and makes it the active scene.</summary>
+        public static void LoadFirstScene(string path) => Engine.LoadScene(path, true);
 
         /// <summary>Objects created inside the scope are prefabs: in no scene, never found, nothing runs on them.</summary>
         public static IDisposable PrefabScope()
@@ -30,34 +26,26 @@ namespace UnityEngine
 
         private sealed class Scope : IDisposable
         {
-            private bool closed;
-
-            public void Dispose()
-            {
-                if (!closed) Engine.prefabDepth--;
-                closed = true;
-            }
+            public void Dispose() => Engine.prefabDepth--;
         }
 
-        /// <summary>One frame: time, pending loads, Start, Update, coroutines, tweens, animators, LateUpdate, destroys.</summary>
-        public static void Step(float dt = FrameTime) => Engine.Step(dt);
+        /// <summary>One frame of 1/60 s: pending loads, Start, Update, coroutines, tweens, animators, LateUpdate, destroys.</summary>
+        public static void Step() => Engine.Step(1f / 60f);
 
-        /// <summary>Runs each [RuntimeInitializeOnLoadMethod(BeforeSceneLoad)] static method of the assemblies once.</summary>
+        /// <summary>Runs each [RuntimeInitializeOnLoadMethod(BeforeSceneLoad)] static method of the assemblies.</summary>
         public static void RunBeforeSceneLoad(params Assembly[] assemblies)
         {
             foreach (var method in assemblies.SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters)
                          .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
             {
                 if (method.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()?.loadType != RuntimeInitializeLoadType.BeforeSceneLoad) continue;
-                if (!initialized.Add(method)) continue;
                 try { method.Invoke(null, null); }
                 catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
             }
         }
 
-        public static void SetSystemLanguage(SystemLanguage language) => Application.language = language;
+        public static void SetSystemLanguage(SystemLanguage language) => Application.systemLanguage = language;
 
-        /// <summary>Set once the game called Application.Quit.</summary>
         public static bool QuitRequested => Application.quitRequested;
 
         /// <summary>What the player does on exit: saves PlayerPrefs.</summary>
@@ -98,17 +86,17 @@ namespace UnityEngine
 
         public static void SetMousePosition(Vector3 position) => Input.mousePosition = position;
 
-        public static void SetGlassesConnected(PlayerIndex player, bool connected) => TiltFive.Input.Player(player).glasses = connected;
+        public static void SetGlassesConnected(PlayerIndex player, bool connected) => TiltFive.Input.glasses[player] = connected;
 
-        public static void SetWandConnected(PlayerIndex player, bool connected, ControllerIndex wand = ControllerIndex.Right) => TiltFive.Input.Wand(player, wand).connected = connected;
+        /// <summary>The right wand, the only one the game reads.</summary>
+        private static TiltFive.Input.WandState Wand(PlayerIndex player) => TiltFive.Input.Wand(player, ControllerIndex.Right);
 
-        public static void SetWandStick(PlayerIndex player, Vector2 tilt, ControllerIndex wand = ControllerIndex.Right) => TiltFive.Input.Wand(player, wand).stick = tilt;
-
-        public static void SetWandTrigger(PlayerIndex player, float value, ControllerIndex wand = ControllerIndex.Right) => TiltFive.Input.Wand(player, wand).trigger = value;
+        public static void SetWandConnected(PlayerIndex player, bool connected) => Wand(player).connected = connected;
+        public static void SetWandStick(PlayerIndex player, Vector2 tilt) => Wand(player).stick = tilt;
+        public static void SetWandTrigger(PlayerIndex player, float value) => Wand(player).trigger = value;
 
         /// <summary>A tap of a wand button: down for the whole next frame.</summary>
-        public static void PressWandButton(PlayerIndex player, TiltFive.Input.WandButton button, ControllerIndex wand = ControllerIndex.Right) =>
-            TiltFive.Input.Wand(player, wand).pressed.Add(button);
+        public static void PressWandButton(PlayerIndex player, TiltFive.Input.WandButton button) => Wand(player).pressed.Add(button);
 
         /// <summary>Gives the animator its states; an enabled animator restarts at the default state.</summary>
         public static void SetAnimatorTable(Animator animator, AnimatorTable table)
@@ -120,23 +108,14 @@ namespace UnityEngine
         /// <summary>The blank asset of that type and name, the same one Resources gives for that name.</summary>
         public static T Asset<T>(string name) where T : Object => (T)Resources.Placeholder(typeof(T), name);
 
-        public static AudioClip Clip(string name, float length)
-        {
-            var clip = Asset<AudioClip>(name);
-            clip.clipLength = length;
-            return clip;
-        }
-
-        /// <summary>Wires an event as a scene does: target.method(), or target.method(argument) for an int, float, string, bool or object argument.</summary>
-        public static void AddPersistentListener(UnityEventBase unityEvent, Object target, string method, object argument = null)
+        /// <summary>Wires an event as a scene does: target.method(), or target.method(argument) for an int, bool or object argument.</summary>
+        public static void AddPersistentListener(UnityEventBase unityEvent, Object target, string method, object argument)
         {
             var call = new PersistentCall { target = target, methodName = method };
             switch (argument)
             {
                 case null: break;
                 case int i: (call.kind, call.intArgument) = (ArgumentKind.Int, i); break;
-                case float f: (call.kind, call.floatArgument) = (ArgumentKind.Float, f); break;
-                case string s: (call.kind, call.stringArgument) = (ArgumentKind.String, s); break;
                 case bool b: (call.kind, call.boolArgument) = (ArgumentKind.Bool, b); break;
                 case Object o: (call.kind, call.objectArgument) = (ArgumentKind.Object, o); break;
                 default: throw new ArgumentException($"A persistent call cannot take a {argument.GetType().Name}.");
@@ -144,7 +123,7 @@ namespace UnityEngine
             unityEvent.persistentCalls.Add(call);
         }
 
-        /// <summary>An animator's states (name, length in seconds, loop or next state, events) and triggers (name to state).</summary>
+        /// <summary>An animator's states (name, length in seconds, events) and triggers (name to state); a state holds at its end.</summary>
         [Serializable]
         public sealed class AnimatorTable
         {
@@ -154,9 +133,9 @@ namespace UnityEngine
 
             public AnimatorTable(string defaultState) { this.defaultState = defaultState; }
 
-            public AnimatorTable State(string name, float length, string next = null, bool loop = false, params (float time, string method)[] events)
+            public AnimatorTable State(string name, float length, params (float time, string method)[] events)
             {
-                states.Add(new AnimatorState { name = name, length = length, next = next, loop = loop, events = events.Select(e => new AnimatorEvent { time = e.time, method = e.method }).ToList() });
+                states.Add(new AnimatorState { name = name, length = length, events = events.Select(e => new AnimatorEvent { time = e.time, method = e.method }).ToList() });
                 return this;
             }
 
@@ -170,9 +149,8 @@ namespace UnityEngine
         [Serializable]
         public sealed class AnimatorState
         {
-            public string name, next;
+            public string name;
             public float length;
-            public bool loop;
             public List<AnimatorEvent> events = new List<AnimatorEvent>();
         }
 

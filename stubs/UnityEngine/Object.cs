@@ -25,26 +25,13 @@ namespace UnityEngine
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => $"{name} ({GetType().FullName})";
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, true);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays);
+        public static T Instantiate<T>(T original, Transform parent) where T : Component => Instantiate(original, parent, false);
 
-        private static Object Clone(Object original, Transform parent, bool worldPositionStays)
+        /// <summary>Copies the component's whole object, as Unity does, and gives the copy's component.</summary>
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Component
         {
             if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            switch (original)
-            {
-                case GameObject go:
-                    return Serial.CloneTree(go, parent, worldPositionStays, out _);
-                case Component c:
-                    Serial.CloneTree(c.gameObject, parent, worldPositionStays, out var map);
-                    return map[c];
-                default:
-                    var copy = (Object)Serial.New(original.GetType());
-                    Serial.CopyFields(original, copy, new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance));
-                    copy.name = original.name + "(Clone)";
-                    return copy;
-            }
+            return (T)Serial.CloneTree(original.gameObject, parent, worldPositionStays)[original];
         }
 
         /// <summary>Destroys at the end of the current frame, as Unity does.</summary>
@@ -55,21 +42,21 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            var go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go == null) return;
+            if (target is not GameObject go) return;
             if (go.transform.parent != null) { Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects."); return; }
             if (go.sceneData != null) go.SetScene(Engine.dontDestroy);
         }
 
-        public static T FindObjectOfType<T>() where T : Object => FindAll<T>(false).FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => FindAll<T>().FirstOrDefault();
 
-        public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object => FindAll<T>(includeInactive).ToArray();
+        public static T[] FindObjectsOfType<T>() where T : Object => FindAll<T>().ToArray();
 
-        private static IEnumerable<T> FindAll<T>(bool includeInactive) where T : Object
+        /// <summary>On active objects only.</summary>
+        private static IEnumerable<T> FindAll<T>() where T : Object
         {
             foreach (var go in Engine.objects.ToArray())
             {
-                if (go.destroyed || !(includeInactive || go.activeInHierarchy)) continue;
+                if (go.destroyed || !go.activeInHierarchy) continue;
                 if (go is T g) yield return g;
                 foreach (var c in go.components) if (c is T t && !c.destroyed) yield return t;
             }

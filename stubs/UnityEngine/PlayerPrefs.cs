@@ -26,18 +26,9 @@ namespace UnityEngine
             }
         }
 
-        public static void SetInt(string key, int value) => Data[key] = new JValue(value);
-        public static void SetFloat(string key, float value) => Data[key] = new JValue((double)value);
-        public static void SetString(string key, string value) => Data[key] = new JValue(value);
+        public static void SetInt(string key, int value) => Data[key] = value;
 
-        public static int GetInt(string key, int defaultValue = 0) => Get(key, JTokenType.Integer) is JToken t ? (int)t : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => Get(key, JTokenType.Float) is JToken t ? (float)t : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Get(key, JTokenType.String) is JToken t ? (string)t : defaultValue;
-
-        private static JToken Get(string key, JTokenType type) => Data.TryGetValue(key, out var t) && t.Type == type ? t : null;
-
-        public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteKey(string key) => Data.Remove(key);
+        public static int GetInt(string key, int defaultValue) => Data.TryGetValue(key, out var t) && t.Type == JTokenType.Integer ? (int)t : defaultValue;
 
         public static void Save()
         {

@@ -17,14 +17,11 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        /// <summary>The screen the rays are cast through; the stand-in has no window.</summary>
-        internal const float ScreenWidth = 1920, ScreenHeight = 1080;
-
-        internal const float FieldOfView = 60;
+        /// <summary>The screen the rays are cast through (the stand-in has no window) and the vertical field of view.</summary>
+        private const float ScreenWidth = 1920, ScreenHeight = 1080, FieldOfView = 60;
 
         public int cullingMask = -1;
 
-        /// <summary>The first enabled camera on an object tagged MainCamera.</summary>
         public static Camera main => Engine.behaviours.OfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));
 
         /// <summary>A perspective ray from the camera through a screen point (pixels, origin bottom left).</summary>

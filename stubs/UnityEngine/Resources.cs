@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -10,10 +9,7 @@ namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        public string text { get; internal set; } = "";
-
-        public TextAsset() { }
-        public TextAsset(string text) { this.text = text; }
+        public string text { get; internal set; }
     }
 
     public static class Resources
@@ -23,31 +19,22 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
-        /// <summary>
-        /// Reads Resources/&lt;path&gt;.json: the whole text for a TextAsset, the serialized fields of a ScriptableObject.
-        /// The same path gives the same object.
-        /// </summary>
+        /// <summary>Reads Resources/&lt;path&gt;.json as a TextAsset or a ScriptableObject's fields; once per path.</summary>
         public static Object Load(string path, Type type)
         {
             if (loaded.TryGetValue((path, type), out var asset)) return asset;
             var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
             if (!File.Exists(file)) return null;
             var text = File.ReadAllText(file);
-            if (typeof(TextAsset).IsAssignableFrom(type))
-                asset = new TextAsset(text) { name = Path.GetFileName(path) };
-            else if (typeof(ScriptableObject).IsAssignableFrom(type))
-            {
-                var so = (ScriptableObject)Serial.New(type);
-                so.name = Path.GetFileName(path);
-                loaded[(path, type)] = so;
-                Serial.Populate(so, JObject.Parse(text));
-                Engine.Send(so, "Awake");
-                Engine.Send(so, "OnEnable");
-                return so;
-            }
-            else
-                throw new ArgumentException($"Resources.Load cannot make a {type.Name} from JSON.");
-            return loaded[(path, type)] = asset;
+            if (typeof(TextAsset).IsAssignableFrom(type)) return loaded[(path, type)] = new TextAsset { text = text, name = Path.GetFileName(path) };
+            if (!typeof(ScriptableObject).IsAssignableFrom(type)) throw new ArgumentException($"Resources.Load cannot make a {type.Name} from JSON.");
+            var so = (ScriptableObject)Serial.New(type);
+            so.name = Path.GetFileName(path);
+            loaded[(path, type)] = so;
+            Serial.Populate(so, JObject.Parse(text));
+            Engine.Send(so, "Awake");
+            Engine.Send(so, "OnEnable");
+            return so;
         }
 
         public static AsyncOperation UnloadUnusedAssets()
@@ -57,12 +44,7 @@ namespace UnityEngine
             return op;
         }
 
-        internal static string PathOf(Object asset) => loaded.FirstOrDefault(p => ReferenceEquals(p.Value, asset)).Key.Item1;
-
-        /// <summary>
-        /// A reference in JSON: a resource path for a ScriptableObject/TextAsset, a name for any other asset
-        /// (a blank placeholder of that name); an AudioClip may be {"name":..,"length":..}.
-        /// </summary>
+        /// <summary>A resource path for a ScriptableObject/TextAsset, else a placeholder's name; a clip may be {"name":..,"length":..}.</summary>
         internal static Object Reference(Type type, JToken token)
         {
             if (typeof(ScriptableObject).IsAssignableFrom(type) || typeof(TextAsset).IsAssignableFrom(type))
@@ -96,7 +78,5 @@ namespace UnityEngine
         }
 
         public static void FromJsonOverwrite(string json, object objectToOverwrite) => Serial.Populate(objectToOverwrite, JObject.Parse(json));
-
-        public static string ToJson(object obj, bool prettyPrint = false) => Serial.Write(obj, true).ToString(prettyPrint ? Formatting.Indented : Formatting.None);
     }
 }

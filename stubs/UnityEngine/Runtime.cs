@@ -7,11 +7,9 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(Text(message));
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + Text(message));
         public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Console.WriteLine("Error: " + Text(message));
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
 
         private static string Text(object message) => message?.ToString() ?? "Null";
@@ -19,9 +17,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random rng = new System.Random();
-
-        public static void InitState(int seed) => rng = new System.Random(seed);
+        private static readonly System.Random rng = new System.Random();
 
         /// <summary>From 0 to 1, both included.</summary>
         public static float value => rng.Next(0, (1 << 24) + 1) / (float)(1 << 24);
@@ -35,29 +31,18 @@ namespace UnityEngine
 
     public static class Time
     {
-        private static float scale = 1;
-
+        public static float timeScale { get; set; } = 1;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static int frameCount { get; private set; }
 
-        public static float timeScale
-        {
-            get => scale;
-            set
-            {
-                if (value < 0) throw new ArgumentException("Time.timeScale is out of range. Needs to be between 0 and 100.");
-                scale = value;
-            }
-        }
-
         internal static void Advance(float dt)
         {
             frameCount++;
             unscaledDeltaTime = dt;
-            deltaTime = dt * scale;
+            deltaTime = dt * timeScale;
             time += deltaTime;
             unscaledTime += dt;
         }
@@ -66,10 +51,8 @@ namespace UnityEngine
     public static class Application
     {
         internal static bool quitRequested;
-        internal static SystemLanguage language = SystemLanguage.English;
 
-        public static SystemLanguage systemLanguage => language;
-        public static bool isPlaying => true;
+        public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 
         /// <summary>The folder named by GAME_DATA_DIR, else a folder in the user's local application data.</summary>
@@ -93,7 +76,7 @@ namespace UnityEngine
         Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown,
     }
 
-    public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
+    public enum RuntimeInitializeLoadType { BeforeSceneLoad }
 
     public interface ISerializationCallbackReceiver
     {

@@ -19,10 +19,7 @@ namespace UnityEngine
         private static bool IsStub(Type t) => t.Assembly == typeof(Serial).Assembly;
         internal static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
 
-        /// <summary>
-        /// Unity's rules for the game's types: public or [SerializeField], not static, const, readonly or [NonSerialized],
-        /// of a serializable type. The stand-ins' own fields are all serialized unless [NonSerialized].
-        /// </summary>
+        /// <summary>Unity's rules for the game's fields; the stand-ins' own fields are all serialized unless [NonSerialized].</summary>
         internal static FieldInfo[] Fields(Type type)
         {
             if (fields.TryGetValue(type, out var found)) return found;
@@ -35,9 +32,7 @@ namespace UnityEngine
         private static bool IsSerialized(FieldInfo f)
         {
             if (f.IsDefined(typeof(NonSerializedAttribute)) || !IsSerializable(f.FieldType)) return false;
-            if (IsStub(f.DeclaringType)) return true;
-            bool marked = f.IsDefined(typeof(SerializeField), false);
-            return marked || (f.IsPublic && !f.IsInitOnly);
+            return IsStub(f.DeclaringType) || f.IsDefined(typeof(SerializeField), false) || (f.IsPublic && !f.IsInitOnly);
         }
 
         internal static bool IsSerializable(Type t)
@@ -47,7 +42,7 @@ namespace UnityEngine
             ok = t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
                 || (t.IsArray && t.GetArrayRank() == 1 && IsElement(t.GetElementType()))
                 || (IsList(t) && IsElement(t.GetGenericArguments()[0]))
-                || (t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !t.IsInterface && !t.ContainsGenericParameters
+                || (t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !t.ContainsGenericParameters
                     && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System"));
             return serializable[t] = ok;
         }
@@ -85,14 +80,8 @@ namespace UnityEngine
                     return value;
                 case Object o:
                     return map.TryGetValue(o, out var mapped) ? mapped : o;
-                case Array a:
-                    var array = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
-                    for (int i = 0; i < a.Length; i++) array.SetValue(Copy(a.GetValue(i), map), i);
-                    return array;
-                case IList l when IsList(l.GetType()):
-                    var list = (IList)Activator.CreateInstance(l.GetType());
-                    foreach (var item in l) list.Add(Copy(item, map));
-                    return list;
+                case IList l when l is Array || IsList(l.GetType()):
+                    return Collection(l.GetType(), l.Cast<object>().Select(x => Copy(x, map)));
             }
             if (IsPlain(value.GetType())) return value;
             var copy = New(value.GetType());
@@ -101,9 +90,9 @@ namespace UnityEngine
         }
 
         /// <summary>Copies a hierarchy as Instantiate does; the map takes every original object to its copy.</summary>
-        internal static GameObject CloneTree(GameObject src, Transform parent, bool worldPositionStays, out Dictionary<Object, Object> map)
+        internal static Dictionary<Object, Object> CloneTree(GameObject src, Transform parent, bool worldPositionStays)
         {
-            map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+            var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var root = CloneObject(src, parent != null ? parent.gameObject.sceneData : Engine.CreationScene(), map);
             foreach (var pair in map.ToArray())
                 if (pair.Key is Component c) CopyFields(c, pair.Value, map);
@@ -120,7 +109,7 @@ namespace UnityEngine
                 root.transform.rotation = rotation;
             }
             if (Engine.Live(root) && root.activeInHierarchy) Engine.Activated(root);
-            return root;
+            return map;
         }
 
         private static GameObject CloneObject(GameObject src, SceneData scene, Dictionary<Object, Object> map)
@@ -140,6 +129,16 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>A new array or List&lt;T&gt; of type t holding the items.</summary>
+        private static IList Collection(Type t, IEnumerable<object> items)
+        {
+            var list = items.ToList();
+            var result = t.IsArray ? Array.CreateInstance(t.GetElementType(), list.Count) : (IList)Activator.CreateInstance(t);
+            for (int i = 0; i < list.Count; i++)
+                if (t.IsArray) result[i] = list[i]; else result.Add(list[i]);
+            return result;
+        }
+
         internal static object Read(Type t, JToken token, object existing)
         {
             if (token.Type == JTokenType.Null) return t.IsValueType ? existing ?? New(t) : null;
@@ -147,20 +146,7 @@ namespace UnityEngine
             if (t.IsEnum) return token.Type == JTokenType.String ? Enum.Parse(t, (string)token, true) : Enum.ToObject(t, token.ToObject<long>());
             if (t.IsPrimitive) return token.ToObject(t);
             if (typeof(Object).IsAssignableFrom(t)) return Resources.Reference(t, token);
-            if (t.IsArray)
-            {
-                var e = t.GetElementType();
-                var items = token.Select(x => Read(e, x, null)).ToArray();
-                var array = Array.CreateInstance(e, items.Length);
-                for (int i = 0; i < items.Length; i++) array.SetValue(items[i], i);
-                return array;
-            }
-            if (IsList(t))
-            {
-                var list = (IList)Activator.CreateInstance(t);
-                foreach (var x in token) list.Add(Read(t.GetGenericArguments()[0], x, null));
-                return list;
-            }
+            if (t.IsArray || IsList(t)) return Collection(t, token.Select(x => Read(t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0], x, null)));
             var obj = existing ?? New(t);
             Populate(obj, (JObject)token);
             return obj;
@@ -172,28 +158,6 @@ namespace UnityEngine
             foreach (var f in Fields(obj.GetType()))
                 if (json.TryGetValue(f.Name, out var token)) f.SetValue(obj, Read(f.FieldType, token, f.GetValue(obj)));
             if (obj is ISerializationCallbackReceiver receiver) receiver.OnAfterDeserialize();
-        }
-
-        internal static JToken Write(object value, bool top = false)
-        {
-            switch (value)
-            {
-                case null:
-                    return JValue.CreateNull();
-                case string s:
-                    return new JValue(s);
-                case Object o when !top:
-                    return Object.Alive(o) ? new JValue(Resources.PathOf(o) ?? o.name) : JValue.CreateNull();
-                case Enum e:
-                    return new JValue(Convert.ToInt64(e));
-                case IList l:
-                    return new JArray(l.Cast<object>().Select(x => Write(x)));
-            }
-            if (value.GetType().IsPrimitive) return new JValue(value);
-            if (value is ISerializationCallbackReceiver receiver) receiver.OnBeforeSerialize();
-            var json = new JObject();
-            foreach (var f in Fields(value.GetType())) json[f.Name] = Write(f.GetValue(value));
-            return json;
         }
     }
 }

@@ -12,11 +12,9 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
         [SerializeField] private Vector3 m_LocalPosition;
         [SerializeField] private Quaternion m_LocalRotation = Quaternion.identity;
-        [SerializeField] private Vector3 m_LocalScale = Vector3.one;
 
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
         public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
-        public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
 
         public Vector3 position
         {
@@ -32,22 +30,16 @@ namespace UnityEngine
 
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
+        /// <summary>Scale is always one: nothing sets it.</summary>
         public Vector3 TransformPoint(Vector3 p)
         {
-            var local = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
+            var local = m_LocalPosition + m_LocalRotation * p;
             return parentRef == null ? local : parentRef.TransformPoint(local);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 p)
-        {
-            var q = parentRef == null ? p : parentRef.InverseTransformPoint(p);
-            var v = Quaternion.Inverse(m_LocalRotation) * (q - m_LocalPosition);
-            return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
-        }
-
-        private static float Div(float a, float b) => b == 0 ? 0 : a / b;
+        public Vector3 InverseTransformPoint(Vector3 p) =>
+            Quaternion.Inverse(m_LocalRotation) * ((parentRef == null ? p : parentRef.InverseTransformPoint(p)) - m_LocalPosition);
 
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 
@@ -58,10 +50,8 @@ namespace UnityEngine
         }
 
         public Transform parent { get => parentRef; set => SetParent(value, true); }
-        public Transform root => parentRef == null ? this : parentRef.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => parentRef?.children.IndexOf(this) ?? 0;
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         public void SetSiblingIndex(int index)
@@ -78,8 +68,6 @@ namespace UnityEngine
         }
 
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-
-        public void SetParent(Transform parent) => SetParent(parent, true);
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
@@ -113,7 +101,6 @@ namespace UnityEngine
 
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
 
-        /// <summary>The size the host set, around a centred pivot.</summary>
-        public Rect rect => new Rect(-m_SizeDelta.x / 2, -m_SizeDelta.y / 2, m_SizeDelta.x, m_SizeDelta.y);
+        public Rect rect => new Rect { height = m_SizeDelta.y };
     }
 }

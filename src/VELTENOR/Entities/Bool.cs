@@ -1,8 +1,6 @@
 namespace VELTENOR.Entities
 {
-    /// <summary>
-    /// One-byte boolean for component arrays.
-    /// </summary>
+    /// <summary>One-byte boolean for component arrays.</summary>
     public enum Bool : byte
     {
         False,

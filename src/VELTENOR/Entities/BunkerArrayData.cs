@@ -15,14 +15,14 @@ namespace VELTENOR.Entities
         public NativeArray<int> hashes;
         public NativeArray<DamageData> damageDatas;
 
-        public int Count { get { return count; } }
-        public NativeArray<Vector2> Positions { get { return positions; } }
-        public NativeArray<Vector2> Headings { get { return headings; } }
-        public NativeArray<float> Speeds { get { return speeds; } }
-        public NativeArray<float> Radiuses { get { return radiuses; } }
-        public NativeArray<CollisionLayer> CollisionsLayers { get { return collisionsLayers; } }
-        public NativeArray<ZombieTargetPriority> Priorities { get { return priorities; } }
-        public NativeArray<int> Hashes { get { return hashes; } }
-        public NativeArray<DamageData> DamageDatas { get { return damageDatas; } }
+        public int Count => count;
+        public NativeArray<Vector2> Positions => positions;
+        public NativeArray<Vector2> Headings => headings;
+        public NativeArray<float> Speeds => speeds;
+        public NativeArray<float> Radiuses => radiuses;
+        public NativeArray<CollisionLayer> CollisionsLayers => collisionsLayers;
+        public NativeArray<ZombieTargetPriority> Priorities => priorities;
+        public NativeArray<int> Hashes => hashes;
+        public NativeArray<DamageData> DamageDatas => damageDatas;
     }
 }

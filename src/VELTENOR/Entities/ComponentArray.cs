@@ -1,12 +1,7 @@
-using System;
-
 namespace VELTENOR.Entities
 {
-    /// <summary>
-    /// Packed array of object references, removed by swap-back like ComponentDataArray. Copies of
-    /// this struct share the same storage.
-    /// </summary>
-    public struct ComponentArray<T> : IDisposable where T : class
+    /// <summary>Packed object references, removed by swap-back like ComponentDataArray.</summary>
+    public struct ComponentArray<T> : IComponentArray where T : class
     {
         private sealed class Storage
         {
@@ -18,26 +13,25 @@ namespace VELTENOR.Entities
 
         public ComponentArray(int capacity)
         {
-            storage = new Storage { array = new T[Math.Max(capacity, 1)] };
+            storage = new Storage { array = new T[System.Math.Max(capacity, 1)] };
         }
+
+        public int Count => storage.count;
+
+        public T[] Array => storage.array;
 
         public void CreateData(T data)
         {
             if (storage.count == storage.array.Length)
             {
-                Array.Resize(ref storage.array, storage.array.Length * 2);
+                System.Array.Resize(ref storage.array, storage.array.Length * 2);
             }
             storage.array[storage.count++] = data;
         }
 
-        /// <summary>
-        /// The freed last slot keeps its old reference, so a caller still looping over an older
-        /// count reads the moved object rather than null.
-        /// </summary>
         public void DestroyData(int index)
         {
-            int last = --storage.count;
-            storage.array[index] = storage.array[last];
+            storage.array[index] = storage.array[--storage.count];
         }
 
         public void GetData(int index, out T data)
@@ -53,7 +47,7 @@ namespace VELTENOR.Entities
 
         public void Dispose()
         {
-            Array.Clear(storage.array, 0, storage.array.Length);
+            System.Array.Clear(storage.array, 0, storage.array.Length);
             storage.count = 0;
         }
     }

@@ -1,14 +1,12 @@
-using System;
 using Unity.Collections;
 
 namespace VELTENOR.Entities
 {
     /// <summary>
-    /// Packed array of component values. Destroying a slot moves the last value into it, as
-    /// TransformAccessArray.RemoveAtSwapBack does, so parallel arrays stay aligned. Copies of this
-    /// struct share the same storage.
+    /// Packed component values; destroying a slot moves the last value into it, as
+    /// TransformAccessArray.RemoveAtSwapBack does. Copies of this struct share the storage.
     /// </summary>
-    public struct ComponentDataArray<T> : IDisposable where T : struct
+    public struct ComponentDataArray<T> : IComponentArray where T : struct
     {
         private sealed class Storage
         {
@@ -20,14 +18,15 @@ namespace VELTENOR.Entities
 
         public ComponentDataArray(int capacity)
         {
-            storage = new Storage { array = new NativeArray<T>(Math.Max(capacity, 1), Allocator.Persistent) };
+            storage = new Storage { array = new NativeArray<T>(System.Math.Max(capacity, 1), Allocator.Persistent) };
         }
 
         public int Count => storage.count;
 
-        /// <summary>
-        /// Appends a value; a full array doubles its storage, so views taken before are stale.
-        /// </summary>
+        /// <summary>The live storage; only the first Count entries are valid.</summary>
+        public NativeArray<T> Array => storage.array;
+
+        /// <summary>A full array doubles its storage, so views taken before are stale.</summary>
         public void CreateData(ref T data)
         {
             if (storage.count == storage.array.Length)
@@ -43,14 +42,14 @@ namespace VELTENOR.Entities
             storage.array[storage.count++] = data;
         }
 
-        /// <summary>
-        /// The freed last slot keeps its old value, so a caller still looping over an older count
-        /// reads the moved value again rather than garbage.
-        /// </summary>
+        public void CreateData(T data)
+        {
+            CreateData(ref data);
+        }
+
         public void DestroyData(int index)
         {
-            int last = --storage.count;
-            storage.array[index] = storage.array[last];
+            storage.array[index] = storage.array[--storage.count];
         }
 
         public void GetData(int index, out T data)
@@ -63,9 +62,6 @@ namespace VELTENOR.Entities
             storage.array[index] = data;
         }
 
-        /// <summary>
-        /// Gives the live storage; only the first count entries are valid.
-        /// </summary>
         public void GetDataArray(out NativeArray<T> array, out int count)
         {
             array = storage.array;

@@ -1,5 +1,4 @@
 using Unity.Collections;
-using UnityEngine;
 
 namespace VELTENOR.Entities
 {
@@ -8,7 +7,5 @@ namespace VELTENOR.Entities
         public int count;
         public NativeArray<float> times;
         public NativeArray<float> durations;
-        public NativeArray<Vector2> positions;
-        public NativeArray<float> radiuses;
     }
 }

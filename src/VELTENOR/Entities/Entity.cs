@@ -1,8 +1,6 @@
 namespace VELTENOR.Entities
 {
-    /// <summary>
-    /// Handle of an entity; the id is its slot index in the system that holds it.
-    /// </summary>
+    /// <summary>Handle of an entity; the id is its slot index in the system that holds it.</summary>
     public struct Entity
     {
         public int id;

@@ -2,41 +2,34 @@ using System;
 
 namespace VELTENOR.Entities
 {
-    /// <summary>
-    /// The entities of a system, kept in step with its component arrays: destroying one moves the
-    /// last entity into the freed slot and gives it that slot's id.
-    /// </summary>
+    /// <summary>The entities of a system; an id is a slot of its packed arrays, so a count is all it keeps.</summary>
     public struct EntityArray : IDisposable
     {
-        private ComponentDataArray<Entity> entities;
+        private int count;
 
         public EntityArray(int capacity)
         {
-            entities = new ComponentDataArray<Entity>(capacity);
+            count = 0;
         }
 
         public void CreateEntity(Entity entity)
         {
-            entities.CreateData(ref entity);
+            count++;
         }
 
         public void DestroyEntity(Entity entity)
         {
-            entities.DestroyData(entity.id);
-            if (entity.id < entities.Count)
-            {
-                entities.ChangeData(entity.id, ref entity);
-            }
+            count--;
         }
 
         public bool HasEntity(Entity entity)
         {
-            return entity.id >= 0 && entity.id < entities.Count;
+            return entity.id >= 0 && entity.id < count;
         }
 
         public void Dispose()
         {
-            entities.Dispose();
+            count = 0;
         }
     }
 }

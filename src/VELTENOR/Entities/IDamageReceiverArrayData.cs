@@ -3,9 +3,6 @@ using UnityEngine;
 
 namespace VELTENOR.Entities
 {
-    /// <summary>
-    /// Arrays of things that take damage through their DamageData slots.
-    /// </summary>
     public interface IDamageReceiverArrayData
     {
         int Count { get; }

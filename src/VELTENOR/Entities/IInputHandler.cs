@@ -2,9 +2,7 @@ using UnityEngine;
 
 namespace VELTENOR.Entities
 {
-    /// <summary>
-    /// One input source of a player; Update runs once per frame before the queries.
-    /// </summary>
+    /// <summary>One input source of a player; Update runs once per frame before the queries.</summary>
     public interface IInputHandler
     {
         Vector2 MoveDirection(int playerIndex);

@@ -3,9 +3,7 @@ using UnityEngine;
 
 namespace VELTENOR.Entities
 {
-    /// <summary>
-    /// Arrays of the things zombies go for and attack (heroes or the bunker).
-    /// </summary>
+    /// <summary>Arrays of what zombies go for: the heroes or the bunker.</summary>
     public interface IZombiesTargetsArrayData
     {
         int Count { get; }

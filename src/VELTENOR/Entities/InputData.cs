@@ -2,9 +2,6 @@ using UnityEngine;
 
 namespace VELTENOR.Entities
 {
-    /// <summary>
-    /// One frame of a player's input, written by InputSystem.
-    /// </summary>
     public struct InputData
     {
         public Vector2 moveDirection;

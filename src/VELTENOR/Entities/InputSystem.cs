@@ -4,10 +4,8 @@ using UnityEngine;
 namespace VELTENOR.Entities
 {
     /// <summary>
-    /// Keeps each player slot's input handlers for the mode and writes every player hero's
-    /// InputData once per frame. A slot in play reads the gamepad and the keyboard and mouse
-    /// together: the first non-zero direction wins and the buttons add up; an idle slot has the
-    /// empty handler.
+    /// Writes the player heroes' InputData each frame from the gamepad and the keyboard and mouse:
+    /// the first non-zero direction wins and the buttons add up.
     /// </summary>
     public sealed class InputSystem : SystemBase
     {
@@ -15,9 +13,7 @@ namespace VELTENOR.Entities
 
         private readonly IInputHandler[][] handlers = new IInputHandler[playersCount][];
 
-        /// <summary>
-        /// Player 0 plays in every mode; players 1 to 3 only in co-op.
-        /// </summary>
+        /// <summary>Player 0 plays in every mode; players 1 to 3 only in co-op.</summary>
         public ModeType ModeType
         {
             set
@@ -52,10 +48,7 @@ namespace VELTENOR.Entities
 
         public override void OnDestroyManager()
         {
-            for (int i = 0; i < playersCount; i++)
-            {
-                handlers[i] = null;
-            }
+            System.Array.Clear(handlers, 0, playersCount);
         }
 
         private static InputData ReadInput(IInputHandler[] playerHandlers, int playerIndex, Vector2 heroPosition)
@@ -72,19 +65,14 @@ namespace VELTENOR.Entities
                 {
                     input.aimDirection = handler.AimDirection(playerIndex);
                 }
-                input.usePerk = Or(input.usePerk, handler.UsePerk(playerIndex));
-                input.useMelee = Or(input.useMelee, handler.UseMelee(playerIndex));
-                input.useReload = Or(input.useReload, handler.UseReload(playerIndex));
-                input.useResurrect = Or(input.useResurrect, handler.UseResurrect(playerIndex));
-                input.buyTurret = Or(input.buyTurret, handler.BuyTurret(playerIndex));
-                input.swapTurretWeapon = Or(input.swapTurretWeapon, handler.SwapTurretWeapon(playerIndex));
+                input.usePerk |= handler.UsePerk(playerIndex);
+                input.useMelee |= handler.UseMelee(playerIndex);
+                input.useReload |= handler.UseReload(playerIndex);
+                input.useResurrect |= handler.UseResurrect(playerIndex);
+                input.buyTurret |= handler.BuyTurret(playerIndex);
+                input.swapTurretWeapon |= handler.SwapTurretWeapon(playerIndex);
             }
             return input;
-        }
-
-        private static Bool Or(Bool a, Bool b)
-        {
-            return a == Bool.True || b == Bool.True ? Bool.True : Bool.False;
         }
     }
 }

@@ -4,13 +4,16 @@ using UnityEngine;
 namespace VELTENOR.Entities
 {
     /// <summary>
-    /// Walks the zombies and charges the rhinos towards the targets of ZombiesTargetsSystem
-    /// (the nearest of the highest priority), keeps them apart and off the obstacles, and adds
-    /// their attacks to the targets' damage data. Freezing wears off over time. A zombie on a
-    /// sunk hex falls: it takes its whole health as damage.
+    /// Walks the zombies and charges the rhinos at their targets, off each other and the
+    /// obstacles, and adds their attacks to the targets' damage. A zombie on a sunk hex falls.
     /// </summary>
     public sealed class MoveZombiesSystem : SystemBase
     {
+        private float deltaTime;
+        private float recovery;
+        private float speedMultiplier;
+        private bool ableSee;
+
         public override void OnCreateManager(int capacitys)
         {
             // nothing
@@ -25,6 +28,10 @@ namespace VELTENOR.Entities
             systems.ObstaclesSystem.GetDataArraysUnsafe(out ObstacleArrayData obstacles);
             systems.ZombiesSystem.GetDataArraysUnsafe(out ZombieArrayData zombies);
             systems.RhinosSystem.GetDataArraysUnsafe(out RhinoArrayData rhinos);
+            deltaTime = Time.deltaTime;
+            recovery = ZombiesManager.Instance.FreezingRecoverySpeed * deltaTime;
+            speedMultiplier = systems.ZombiesSystem.SpeedMultiplier;
+            ableSee = ZombiesManager.Instance.AbleSee;
             MoveZombies(ref zombies, targets, ref obstacles);
             MoveRhinos(ref rhinos, targets, ref obstacles);
             return inputDeps;
@@ -37,10 +44,6 @@ namespace VELTENOR.Entities
 
         private void MoveZombies(ref ZombieArrayData zombies, IZombiesTargetsArrayData targets, ref ObstacleArrayData obstacles)
         {
-            float deltaTime = Time.deltaTime;
-            float recovery = ZombiesManager.Instance.FreezingRecoverySpeed * deltaTime;
-            float speedMultiplier = SystemsManager.Instance.ZombiesSystem.SpeedMultiplier;
-            bool ableSee = ZombiesManager.Instance.AbleSee;
             float fallHeight = ZombiesManager.Instance.FallHeight;
             HexManager hexManager = HexManager.Instance;
             for (int i = 0; i < zombies.count; i++)
@@ -74,8 +77,7 @@ namespace VELTENOR.Entities
                     // Stops at the edge of its reach instead of walking into the target.
                     Vector2 delta = zombies.headings[i] * Mathf.Min(speed * deltaTime, distance - reach);
                     Vector2 newPosition = Tools.AvoidCollisions(position, delta, zombies.radiuses[i], zombies.count, zombies.positions, zombies.radiuses);
-                    newPosition = Tools.AvoidCollisions(position, newPosition - position, zombies.radiuses[i], obstacles.count, obstacles.positions, obstacles.radiuses);
-                    zombies.positions[i] = newPosition;
+                    zombies.positions[i] = Tools.AvoidCollisions(position, newPosition - position, zombies.radiuses[i], obstacles.count, obstacles.positions, obstacles.radiuses);
                 }
                 zombies.speeds[i] = speed;
                 zombies.distancesToTargetSqr[i] = distance * distance;
@@ -88,16 +90,11 @@ namespace VELTENOR.Entities
         }
 
         /// <summary>
-        /// A rhino takes its damage here, turns towards its target no faster than its rotation
-        /// speed and runs along its heading; ramming the target is an impact (it stands until the
-        /// controller clears it), reaching the arena's edge turns it back inwards.
+        /// A rhino takes its damage here, turns at its rotation speed and runs along its heading;
+        /// ramming the target is an impact until cleared, the arena's edge turns it back.
         /// </summary>
         private void MoveRhinos(ref RhinoArrayData rhinos, IZombiesTargetsArrayData targets, ref ObstacleArrayData obstacles)
         {
-            float deltaTime = Time.deltaTime;
-            float recovery = ZombiesManager.Instance.FreezingRecoverySpeed * deltaTime;
-            float speedMultiplier = SystemsManager.Instance.ZombiesSystem.SpeedMultiplier;
-            bool ableSee = ZombiesManager.Instance.AbleSee;
             float arenaRadius = HexManager.Instance.ArenaRadius;
             for (int i = 0; i < rhinos.count; i++)
             {
@@ -163,9 +160,7 @@ namespace VELTENOR.Entities
             }
         }
 
-        /// <summary>
-        /// Index of the nearest target of the highest priority, or -1 when there is none.
-        /// </summary>
+        /// <summary>Index of the nearest target of the highest priority, or -1.</summary>
         private static int ChooseTarget(IZombiesTargetsArrayData targets, Vector2 position)
         {
             int best = -1;

@@ -3,10 +3,7 @@ using UnityEngine;
 
 namespace VELTENOR.Entities
 {
-    /// <summary>
-    /// A circle that blocks movement. unit is set for arena units (projectiles damage them);
-    /// idChanged, if given, is called with the new id when the slot moves on another's destroy.
-    /// </summary>
+    /// <summary>A blocking circle; idChanged gets the new id when another's destroy moves its slot.</summary>
     public struct ObstacleEntityData
     {
         public Vector2 position;

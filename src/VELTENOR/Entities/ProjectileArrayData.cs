@@ -3,11 +3,7 @@ using UnityEngine;
 
 namespace VELTENOR.Entities
 {
-    /// <summary>
-    /// Projectile arrays. A move that touches something sets the state Collided, the layer it
-    /// touched in hitsLayers and the receiver's index in hitIndexes (zombies first, then rhinos,
-    /// for the Zombie layer).
-    /// </summary>
+    /// <summary>Projectile arrays; a Zombie hit index counts the zombies first, then the rhinos.</summary>
     public struct ProjectileArrayData
     {
         public int count;

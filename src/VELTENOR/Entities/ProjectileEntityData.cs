@@ -10,14 +10,9 @@ namespace VELTENOR.Entities
         public float acceleration;
         public float radius;
         public float damage;
-        /// <summary>
-        /// Speed factor a hit leaves on flesh (1 = none), see DamageData.freezing.
-        /// </summary>
+        /// <summary>Speed factor a hit leaves on flesh (1 = none).</summary>
         public float freezing;
         public float duration;
-        /// <summary>
-        /// Layers the projectile can hit.
-        /// </summary>
         public CollisionLayer targetsLayer;
         public ProjectileConfig config;
         public ProjectileMoveDelegate move;

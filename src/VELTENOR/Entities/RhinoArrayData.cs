@@ -27,11 +27,11 @@ namespace VELTENOR.Entities
         public TransformAccessArray transforms;
         public RhinoBossZombieController[] rhinos;
 
-        public int Count { get { return count; } }
-        public NativeArray<Vector2> Positions { get { return positions; } }
-        public NativeArray<float> Radiuses { get { return radiuses; } }
-        public NativeArray<CollisionLayer> CollisionsLayers { get { return collisionsLayers; } }
-        public NativeArray<int> Hashes { get { return hashes; } }
-        public NativeArray<DamageData> DamageDatas { get { return damageDatas; } }
+        public int Count => count;
+        public NativeArray<Vector2> Positions => positions;
+        public NativeArray<float> Radiuses => radiuses;
+        public NativeArray<CollisionLayer> CollisionsLayers => collisionsLayers;
+        public NativeArray<int> Hashes => hashes;
+        public NativeArray<DamageData> DamageDatas => damageDatas;
     }
 }

@@ -8,9 +8,7 @@ namespace VELTENOR.Entities
         public Vector2 heading;
         public float radius;
         public float preferSpeed;
-        /// <summary>
-        /// Turning rate in degrees per second before RotationSpeedMultiplier.
-        /// </summary>
+        /// <summary>Turning rate in degrees per second before RotationSpeedMultiplier.</summary>
         public float maxRotationSpeed;
         public int hash;
         public Transform transform;

@@ -3,10 +3,7 @@ using UnityEngine.Jobs;
 
 namespace VELTENOR.Entities
 {
-    /// <summary>
-    /// Rhino bosses: zombies that charge along their heading and turn at a limited rate.
-    /// </summary>
-    public sealed class RhinosSystem : DataSystemBase<RhinoEntityData, RhinoArrayData>
+    public sealed class RhinosSystem : ArraysSystemBase<RhinoEntityData, RhinoArrayData>
     {
         private ComponentDataArray<Vector2> positions;
         private ComponentDataArray<Vector2> headings;
@@ -27,156 +24,88 @@ namespace VELTENOR.Entities
         private ComponentDataArray<DamageData> damageDatas;
         private TransformAccessArray transforms;
         private ComponentArray<RhinoBossZombieController> rhinos;
-        private EntityArray entities;
 
         public override void OnCreateManager(int capacitys)
         {
-            positions = new ComponentDataArray<Vector2>(capacitys);
-            headings = new ComponentDataArray<Vector2>(capacitys);
-            headPositions = new ComponentDataArray<Vector2>(capacitys);
-            speeds = new ComponentDataArray<float>(capacitys);
-            radiuses = new ComponentDataArray<float>(capacitys);
-            preferSpeeds = new ComponentDataArray<float>(capacitys);
-            freezings = new ComponentDataArray<float>(capacitys);
-            distancesToTargetSqr = new ComponentDataArray<float>(capacitys);
-            maxRotationSpeeds = new ComponentDataArray<float>(capacitys);
-            rotationSpeedMultipliers = new ComponentDataArray<float>(capacitys);
-            rotationSpeeds = new ComponentDataArray<float>(capacitys);
-            lastRotationsLefts = new ComponentDataArray<Bool>(capacitys);
-            impacts = new ComponentDataArray<Bool>(capacitys);
-            impactsArenaBorder = new ComponentDataArray<Bool>(capacitys);
-            collisionsLayers = new ComponentDataArray<CollisionLayer>(capacitys);
-            hashes = new ComponentDataArray<int>(capacitys);
-            damageDatas = new ComponentDataArray<DamageData>(capacitys);
+            positions = Add(new ComponentDataArray<Vector2>(capacitys));
+            headings = Add(new ComponentDataArray<Vector2>(capacitys));
+            headPositions = Add(new ComponentDataArray<Vector2>(capacitys));
+            speeds = Add(new ComponentDataArray<float>(capacitys));
+            radiuses = Add(new ComponentDataArray<float>(capacitys));
+            preferSpeeds = Add(new ComponentDataArray<float>(capacitys));
+            freezings = Add(new ComponentDataArray<float>(capacitys));
+            distancesToTargetSqr = Add(new ComponentDataArray<float>(capacitys));
+            maxRotationSpeeds = Add(new ComponentDataArray<float>(capacitys));
+            rotationSpeedMultipliers = Add(new ComponentDataArray<float>(capacitys));
+            rotationSpeeds = Add(new ComponentDataArray<float>(capacitys));
+            lastRotationsLefts = Add(new ComponentDataArray<Bool>(capacitys));
+            impacts = Add(new ComponentDataArray<Bool>(capacitys));
+            impactsArenaBorder = Add(new ComponentDataArray<Bool>(capacitys));
+            collisionsLayers = Add(new ComponentDataArray<CollisionLayer>(capacitys));
+            hashes = Add(new ComponentDataArray<int>(capacitys));
+            damageDatas = Add(new ComponentDataArray<DamageData>(capacitys));
             transforms = new TransformAccessArray(capacitys);
-            rhinos = new ComponentArray<RhinoBossZombieController>(capacitys);
-            entities = new EntityArray(capacitys);
+            rhinos = Add(new ComponentArray<RhinoBossZombieController>(capacitys));
         }
 
         public override void OnDestroyManager()
         {
-            positions.Dispose();
-            headings.Dispose();
-            headPositions.Dispose();
-            speeds.Dispose();
-            radiuses.Dispose();
-            preferSpeeds.Dispose();
-            freezings.Dispose();
-            distancesToTargetSqr.Dispose();
-            maxRotationSpeeds.Dispose();
-            rotationSpeedMultipliers.Dispose();
-            rotationSpeeds.Dispose();
-            lastRotationsLefts.Dispose();
-            impacts.Dispose();
-            impactsArenaBorder.Dispose();
-            collisionsLayers.Dispose();
-            hashes.Dispose();
-            damageDatas.Dispose();
+            base.OnDestroyManager();
             transforms.Dispose();
-            rhinos.Dispose();
-            entities.Dispose();
         }
 
-        /// <summary>
-        /// A new rhino stands still, unfrozen, with no impact and its target unknown.
-        /// </summary>
         public override void CreateEntity(Entity entity, ref RhinoEntityData data)
         {
             dependency.Complete();
-            float zero = 0;
-            float one = 1;
-            float far = float.MaxValue;
-            Bool no = Bool.False;
-            CollisionLayer layer = CollisionLayer.Zombie;
-            DamageData damageData = Tools.defaultDamageData;
-            entities.CreateEntity(entity);
             positions.CreateData(ref data.position);
             headings.CreateData(ref data.heading);
             headPositions.CreateData(ref data.position);
-            speeds.CreateData(ref zero);
+            speeds.CreateData(0);
             radiuses.CreateData(ref data.radius);
             preferSpeeds.CreateData(ref data.preferSpeed);
-            freezings.CreateData(ref one);
-            distancesToTargetSqr.CreateData(ref far);
+            freezings.CreateData(1);
+            distancesToTargetSqr.CreateData(float.MaxValue);
             maxRotationSpeeds.CreateData(ref data.maxRotationSpeed);
-            rotationSpeedMultipliers.CreateData(ref one);
-            rotationSpeeds.CreateData(ref zero);
-            lastRotationsLefts.CreateData(ref no);
-            impacts.CreateData(ref no);
-            impactsArenaBorder.CreateData(ref no);
-            collisionsLayers.CreateData(ref layer);
+            rotationSpeedMultipliers.CreateData(1);
+            rotationSpeeds.CreateData(0);
+            lastRotationsLefts.CreateData(Bool.False);
+            impacts.CreateData(Bool.False);
+            impactsArenaBorder.CreateData(Bool.False);
+            collisionsLayers.CreateData(CollisionLayer.Zombie);
             hashes.CreateData(ref data.hash);
-            damageDatas.CreateData(ref damageData);
+            damageDatas.CreateData(Tools.defaultDamageData);
             transforms.Add(data.transform);
             rhinos.CreateData(data.rhino);
         }
 
         public override void DestroyEntity(Entity entity)
         {
-            dependency.Complete();
-            int index = entity.id;
-            entities.DestroyEntity(entity);
-            positions.DestroyData(index);
-            headings.DestroyData(index);
-            headPositions.DestroyData(index);
-            speeds.DestroyData(index);
-            radiuses.DestroyData(index);
-            preferSpeeds.DestroyData(index);
-            freezings.DestroyData(index);
-            distancesToTargetSqr.DestroyData(index);
-            maxRotationSpeeds.DestroyData(index);
-            rotationSpeedMultipliers.DestroyData(index);
-            rotationSpeeds.DestroyData(index);
-            lastRotationsLefts.DestroyData(index);
-            impacts.DestroyData(index);
-            impactsArenaBorder.DestroyData(index);
-            collisionsLayers.DestroyData(index);
-            hashes.DestroyData(index);
-            damageDatas.DestroyData(index);
-            transforms.RemoveAtSwapBack(index);
-            rhinos.DestroyData(index);
-        }
-
-        public override bool HasEntity(Entity entity)
-        {
-            return entities.HasEntity(entity);
-        }
-
-        public override void GetEntityData(Entity entity, out RhinoEntityData data)
-        {
-            dependency.Complete();
-            int index = entity.id;
-            positions.GetData(index, out data.position);
-            headings.GetData(index, out data.heading);
-            radiuses.GetData(index, out data.radius);
-            preferSpeeds.GetData(index, out data.preferSpeed);
-            maxRotationSpeeds.GetData(index, out data.maxRotationSpeed);
-            hashes.GetData(index, out data.hash);
-            data.transform = transforms[index];
-            rhinos.GetData(index, out data.rhino);
+            base.DestroyEntity(entity);
+            transforms.RemoveAtSwapBack(entity.id);
         }
 
         public override void GetDataArraysUnsafe(out RhinoArrayData dataArray)
         {
-            positions.GetDataArray(out dataArray.positions, out dataArray.count);
-            headings.GetDataArray(out dataArray.headings, out dataArray.count);
-            headPositions.GetDataArray(out dataArray.headPositions, out dataArray.count);
-            speeds.GetDataArray(out dataArray.speeds, out dataArray.count);
-            radiuses.GetDataArray(out dataArray.radiuses, out dataArray.count);
-            preferSpeeds.GetDataArray(out dataArray.preferSpeeds, out dataArray.count);
-            freezings.GetDataArray(out dataArray.freezings, out dataArray.count);
-            distancesToTargetSqr.GetDataArray(out dataArray.distancesToTargetSqr, out dataArray.count);
-            maxRotationSpeeds.GetDataArray(out dataArray.maxRotationSpeeds, out dataArray.count);
-            rotationSpeedMultipliers.GetDataArray(out dataArray.rotationSpeedMultipliers, out dataArray.count);
-            rotationSpeeds.GetDataArray(out dataArray.rotationSpeeds, out dataArray.count);
-            lastRotationsLefts.GetDataArray(out dataArray.lastRotationsLefts, out dataArray.count);
-            impacts.GetDataArray(out dataArray.impacts, out dataArray.count);
-            impactsArenaBorder.GetDataArray(out dataArray.impactsArenaBorder, out dataArray.count);
-            collisionsLayers.GetDataArray(out dataArray.collisionsLayers, out dataArray.count);
-            hashes.GetDataArray(out dataArray.hashes, out dataArray.count);
-            damageDatas.GetDataArray(out dataArray.damageDatas, out dataArray.count);
+            dataArray.count = positions.Count;
+            dataArray.positions = positions.Array;
+            dataArray.headings = headings.Array;
+            dataArray.headPositions = headPositions.Array;
+            dataArray.speeds = speeds.Array;
+            dataArray.radiuses = radiuses.Array;
+            dataArray.preferSpeeds = preferSpeeds.Array;
+            dataArray.freezings = freezings.Array;
+            dataArray.distancesToTargetSqr = distancesToTargetSqr.Array;
+            dataArray.maxRotationSpeeds = maxRotationSpeeds.Array;
+            dataArray.rotationSpeedMultipliers = rotationSpeedMultipliers.Array;
+            dataArray.rotationSpeeds = rotationSpeeds.Array;
+            dataArray.lastRotationsLefts = lastRotationsLefts.Array;
+            dataArray.impacts = impacts.Array;
+            dataArray.impactsArenaBorder = impactsArenaBorder.Array;
+            dataArray.collisionsLayers = collisionsLayers.Array;
+            dataArray.hashes = hashes.Array;
+            dataArray.damageDatas = damageDatas.Array;
             dataArray.transforms = transforms;
-            rhinos.GetDataArray(out dataArray.rhinos, out dataArray.count);
+            dataArray.rhinos = rhinos.Array;
         }
     }
 }
