@@ -9,62 +9,30 @@ using WandButton = TiltFive.Input.WandButton;
 namespace GameHost;
 
 /// <summary>The Unity player's part: start options, scenes, devices and frames, driven by commands (one a line).</summary>
-internal static class Program
+public static class Program
 {
     private const string Usage =
-        "usage: Host [--offline] [--signed-out] [--language NAME] [--data DIR] [COMMAND_FILE]\n" +
+        "usage: Host [--offline] [--signed-out] [--language NAME] [--data DIR] [--seed N] [COMMAND_FILE]\n" +
         "commands: frames N | wand P stick X Y | wand P trigger V | wand P press BUTTON | wand P glasses|wand on|off\n" +
         "          axis NAME V | press NAME | hold NAME on|off | mouse X Y | pause on|off | show | quit";
 
+    /// <summary>Where show and the program's own lines go.</summary>
+    public static TextWriter Output { get; set; } = Console.Out;
+
     private static int Main(string[] args)
     {
-        string commandFile = null;
-        var language = SystemLanguage.English;
+        string commandFile;
         try
         {
-            for (int i = 0; i < args.Length; i++)
-            {
-                switch (args[i])
-                {
-                    case "--offline": NetworkServicesManager.Offline = true; break;
-                    case "--signed-out": NetworkServicesManager.SignedOut = true; break;
-                    case "--language": language = Enum.Parse<SystemLanguage>(args[++i], true); break;
-                    case "--data":
-                        var dir = Path.GetFullPath(args[++i]);
-                        Directory.CreateDirectory(dir);
-                        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-                        break;
-                    case "-h":
-                    case "--help":
-                        Console.WriteLine(Usage);
-                        return 0;
-                    default:
-                        if (args[i].StartsWith("-") || commandFile != null) throw new ArgumentException($"unknown option {args[i]}");
-                        commandFile = args[i];
-                        break;
-                }
-            }
+            commandFile = Start(args);
         }
-        catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException)
+        catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
         {
             Console.Error.WriteLine(e is IndexOutOfRangeException ? "an option lacks its value" : e.Message);
             Console.Error.WriteLine(Usage);
             return 2;
         }
-
-        HostPlayer.SetSystemLanguage(language);
-        HostPlayer.RegisterInputNames(new[] { "MoveHorizontal", "MoveVertical", "AimHorizontal", "AimVertical", "ShowPerks", "Melee", "Reload",
-                "Resurrect", "BuyTurret", "SwapTurretWeapon", "Shoot" }.SelectMany(n => Enumerable.Range(1, 4).Select(i => n + i))
-            .Concat(new[] { "Horizontal", "Vertical", "Submit", "Cancel", "Pause" }).ToArray());
-        HostPlayer.RunBeforeSceneLoad(typeof(GameManager).Assembly);
-        Scenes.Register();
-        HostPlayer.LoadFirstScene(Scenes.Loading);
-        for (var p = PlayerIndex.One; p <= PlayerIndex.Four; p++)
-        {
-            HostPlayer.SetGlassesConnected(p, true);
-            HostPlayer.SetWandConnected(p, true);
-        }
-
+        if (commandFile == "") return 0;
         using var input = commandFile != null ? File.OpenText(commandFile) : Console.In;
         try
         {
@@ -78,8 +46,53 @@ internal static class Program
         return 0;
     }
 
+    /// <summary>Takes the start options and starts the player in the Loading scene; returns the command file (null: standard input, "": help shown).</summary>
+    public static string Start(params string[] args)
+    {
+        string commandFile = null;
+        var language = SystemLanguage.English;
+        HostPlayer.Reset();
+        NetworkServicesManager.Offline = NetworkServicesManager.SignedOut = false;
+        for (int i = 0; i < args.Length; i++)
+        {
+            switch (args[i])
+            {
+                case "--offline": NetworkServicesManager.Offline = true; break;
+                case "--signed-out": NetworkServicesManager.SignedOut = true; break;
+                case "--language": language = Enum.Parse<SystemLanguage>(args[++i], true); break;
+                case "--seed": UnityEngine.Random.InitState(int.Parse(args[++i])); break;
+                case "--data":
+                    var dir = Path.GetFullPath(args[++i]);
+                    Directory.CreateDirectory(dir);
+                    Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+                    break;
+                case "-h":
+                case "--help":
+                    Output.WriteLine(Usage);
+                    return "";
+                default:
+                    if (args[i].StartsWith("-") || commandFile != null) throw new ArgumentException($"unknown option {args[i]}");
+                    commandFile = args[i];
+                    break;
+            }
+        }
+        HostPlayer.SetSystemLanguage(language);
+        HostPlayer.RegisterInputNames(new[] { "MoveHorizontal", "MoveVertical", "AimHorizontal", "AimVertical", "ShowPerks", "Melee", "Reload",
+                "Resurrect", "BuyTurret", "SwapTurretWeapon", "Shoot" }.SelectMany(n => Enumerable.Range(1, 4).Select(i => n + i))
+            .Concat(new[] { "Horizontal", "Vertical", "Submit", "Cancel", "Pause" }).ToArray());
+        HostPlayer.RunBeforeSceneLoad(typeof(GameManager).Assembly);
+        Scenes.Register();
+        HostPlayer.LoadFirstScene(Scenes.Loading);
+        for (var p = PlayerIndex.One; p <= PlayerIndex.Four; p++)
+        {
+            HostPlayer.SetGlassesConnected(p, true);
+            HostPlayer.SetWandConnected(p, true);
+        }
+        return commandFile;
+    }
+
     /// <summary>Runs one command; false ends the program.</summary>
-    private static bool Run(string line)
+    public static bool Run(string line)
     {
         if (line.Length == 0 || line.StartsWith("#")) return true;
         var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -93,7 +106,7 @@ internal static class Program
                         HostPlayer.Step();
                         if (HostPlayer.QuitRequested)
                         {
-                            Console.WriteLine($"exit at frame {Time.frameCount}");
+                            Output.WriteLine($"exit at frame {Time.frameCount}");
                             return false;
                         }
                     }
@@ -104,14 +117,14 @@ internal static class Program
                 case "hold": HostPlayer.HoldButton(w[1], OnOff(w[2])); return true;
                 case "mouse": HostPlayer.SetMousePosition(new Vector3(Float(w[1]), Float(w[2]), 0)); return true;
                 case "pause": HostPlayer.ApplicationPause(OnOff(w[1])); return true;
-                case "show": Show.Print(Console.Out); return true;
+                case "show": Show.Print(Output); return true;
                 case "quit": return false;
                 default: throw new ArgumentException("unknown command");
             }
         }
         catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is OverflowException)
         {
-            Console.WriteLine($"error: {line}: {(e is IndexOutOfRangeException ? "missing argument" : e.Message)}");
+            Output.WriteLine($"error: {line}: {(e is IndexOutOfRangeException ? "missing argument" : e.Message)}");
             return true;
         }
     }

@@ -26,6 +26,12 @@ namespace TiltFive
         private static readonly Dictionary<(PlayerIndex, ControllerIndex), WandState> wands = new Dictionary<(PlayerIndex, ControllerIndex), WandState>();
         internal static readonly Dictionary<PlayerIndex, bool> glasses = new Dictionary<PlayerIndex, bool>();
 
+        internal static void Reset()
+        {
+            wands.Clear();
+            glasses.Clear();
+        }
+
         internal static WandState Wand(PlayerIndex p, ControllerIndex c) => wands.TryGetValue((p, c), out var w) ? w : wands[(p, c)] = new WandState();
 
         /// <summary>Presses made between frames read as down for the whole next frame.</summary>

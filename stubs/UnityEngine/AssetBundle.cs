@@ -9,6 +9,8 @@ namespace UnityEngine
     public class AssetBundle : Object
     {
         private static readonly HashSet<string> open = new HashSet<string>();
+
+        internal static void Reset() => open.Clear();
         private string[] scenes;
 
         public bool isStreamedSceneAssetBundle => scenes.Length > 0;

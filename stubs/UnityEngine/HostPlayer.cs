@@ -51,6 +51,27 @@ namespace UnityEngine
         /// <summary>What the player does on exit: saves PlayerPrefs.</summary>
         public static void Shutdown() => PlayerPrefs.Save();
 
+        /// <summary>Ends the game as a quit does, without saving, and clears the player's state, so that tests can start one game after another in a process.</summary>
+        public static void Reset()
+        {
+            foreach (var go in Engine.objects.ToArray()) Engine.DestroyNow(go);
+            Engine.toDestroy.Clear();
+            Engine.scenes.Clear();
+            Engine.registry.Clear();
+            Engine.operations.Clear();
+            Engine.active = Engine.building = Engine.implicitScene = null;
+            Coroutine.all.Clear();
+            DG.Tweening.DOTween.playing.Clear();
+            Time.Reset();
+            Input.Reset();
+            TiltFive.Input.Reset();
+            PlayerPrefs.Reset();
+            Resources.Reset();
+            AssetBundle.Reset();
+            Application.quitRequested = false;
+            Application.systemLanguage = SystemLanguage.English;
+        }
+
         /// <summary>Sends OnApplicationPause(paused) to every behaviour on an active object.</summary>
         public static void ApplicationPause(bool paused)
         {

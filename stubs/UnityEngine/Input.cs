@@ -18,6 +18,13 @@ namespace UnityEngine
         public static bool GetButton(string buttonName) => axes.ContainsKey(buttonName) ? held.Contains(buttonName) : throw Missing("Button", buttonName);
         public static bool GetButtonDown(string buttonName) => axes.ContainsKey(buttonName) ? down.Contains(buttonName) : throw Missing("Button", buttonName);
 
+        internal static void Reset()
+        {
+            axes.Clear();
+            ResetInputAxes();
+            mousePosition = Vector3.zero;
+        }
+
         /// <summary>Zeroes every axis and drops held buttons and pending presses.</summary>
         public static void ResetInputAxes()
         {

@@ -10,6 +10,8 @@ namespace UnityEngine
         private static JObject data;
         private static string loadedFrom;
 
+        internal static void Reset() => data = null;
+
         private static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 
         /// <summary>Loaded on first use, and again when the data folder changes.</summary>

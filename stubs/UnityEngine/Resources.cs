@@ -17,6 +17,12 @@ namespace UnityEngine
         private static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
         private static readonly Dictionary<(string, Type), Object> placeholders = new Dictionary<(string, Type), Object>();
 
+        internal static void Reset()
+        {
+            loaded.Clear();
+            placeholders.Clear();
+        }
+
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
         /// <summary>Reads Resources/&lt;path&gt;.json as a TextAsset or a ScriptableObject's fields; once per path.</summary>

@@ -17,7 +17,9 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static readonly System.Random rng = new System.Random();
+        private static System.Random rng = new System.Random();
+
+        public static void InitState(int seed) => rng = new System.Random(seed);
 
         /// <summary>From 0 to 1, both included.</summary>
         public static float value => rng.Next(0, (1 << 24) + 1) / (float)(1 << 24);
@@ -37,6 +39,13 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static int frameCount { get; private set; }
+
+        internal static void Reset()
+        {
+            timeScale = 1;
+            deltaTime = unscaledDeltaTime = time = unscaledTime = 0;
+            frameCount = 0;
+        }
 
         internal static void Advance(float dt)
         {
