@@ -14,11 +14,11 @@ public class Issue9Tests
     private static HeroController Hero(int i) => HeroesManager.Instance.GetHero(i);
     private static T Field<T>(string name) => (T)typeof(GameManager).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Game);
 
-    /// <summary>Moves the selection down n times in every player's menu and presses it.</summary>
+    /// <summary>Moves player 1's selection down n times and presses it.</summary>
     private static string Pick(int n) => string.Concat(Enumerable.Repeat("wand 1 stick 0 -1\nframes 2\nwand 1 stick 0 0\nframes 2\n", n)) + "wand 1 trigger 1\nframes 2\nwand 1 trigger 0\nframes 30\n";
 
-    private static string Move(int player, float x, float y, int frames) =>
-        $"axis MoveHorizontal{player} {x}\naxis MoveVertical{player} {y}\nframes {frames}\naxis MoveHorizontal{player} 0\naxis MoveVertical{player} 0\nframes 2\n";
+    private static string Move(int player, float x, float y, int frames) => System.FormattableString.Invariant(
+        $"axis MoveHorizontal{player} {x}\naxis MoveVertical{player} {y}\nframes {frames}\naxis MoveHorizontal{player} 0\naxis MoveVertical{player} 0\nframes 2\n");
 
     private static string Line(string output, string start) => output.Split('\n').Last(l => l.StartsWith(start)).Trim();
 
