@@ -5,6 +5,7 @@ public class ActivePerk
 {
     private readonly HeroController hero;
     private float time;
+    private float duration;
     private bool finished;
 
     public ActivePerk(HeroController hero, PerkConfig info, IPerkHandler handler, float duration)
@@ -17,7 +18,19 @@ public class ActivePerk
 
     public PerkConfig Info { get; }
     public IPerkHandler Handler { get; }
-    public float Duration { get; set; }
+    /// <summary>A new duration keeps the progress made, so the time left is rescaled with it.</summary>
+    public float Duration
+    {
+        get => duration;
+        set
+        {
+            if (duration > 0f)
+            {
+                time *= value / duration;
+            }
+            duration = value;
+        }
+    }
     public float Progress => Duration > 0f ? Mathf.Clamp01(time / Duration) : 1f;
 
     /// <summary>Returns false once finished; the handler is never updated past the perk's end.</summary>
