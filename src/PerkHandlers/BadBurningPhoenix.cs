@@ -2,11 +2,11 @@ using VELTENOR.Entities;
 
 namespace PerkHandlers
 {
-    /// <summary>A fire burst around the hero that burns heroes too.</summary>
+    /// <summary>A fire burst around the hero that burns heroes too: half the health of a full one.</summary>
     public class BadBurningPhoenix : IPerkHandler
     {
         private const float radius = 5f;
-        private const float damage = 300f;
+        private const float damage = 50f;
 
         public bool IsActive => true;
 
