@@ -512,7 +512,7 @@ public sealed class LeaderboardsMenuHandler : MenuHandler
     /// </summary>
     public void OnBack()
     {
-        ShowMenu(MenuType.Main, CloseOptions.Hide);
+        ShowMenu(MenuType.Main, CloseOptions.HideAll);
     }
 
     /// <summary>
