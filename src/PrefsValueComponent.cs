@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// <summary>Shows a saved option or statistic in the int or bool text wrapper; refreshes when enabled and on OnValueChanged.</summary>
+/// <summary>Shows a saved option or statistic in the int or bool text wrapper; refreshes after being enabled and on OnValueChanged.</summary>
 public class PrefsValueComponent : MonoBehaviour, IValueChanged
 {
     [Header("Saved value")]
@@ -11,19 +11,22 @@ public class PrefsValueComponent : MonoBehaviour, IValueChanged
     [SerializeField] private TextWrapperComponent<int> intText;
     [SerializeField] private TextWrapperComponent<bool> boolText;
 
-    private bool started;
+    private bool refresh;
 
-    /// <summary>The first refresh waits for Start, when the wrappers have run their Awake.</summary>
-    private void Start()
-    {
-        started = true;
-        Refresh();
-    }
-
+    /// <summary>
+    /// The refresh waits for the next Update, when the wrappers have run their Awake and the menu's
+    /// activation has saved what it counts (the statistics views).
+    /// </summary>
     private void OnEnable()
     {
-        if (started)
+        refresh = true;
+    }
+
+    private void Update()
+    {
+        if (refresh)
         {
+            refresh = false;
             Refresh();
         }
     }
