@@ -34,8 +34,8 @@ internal sealed class Menus
             [MenuType.Leaderboards] = menus.Leaderboards(),
             [MenuType.TILT5Credits] = menus.Credits(MenuType.TILT5Credits, typeof(Tilt5CreditsMenuHandler), "TILT5", ("CREDITS_NEXT", "OnNext")),
             [MenuType.BSCredits] = menus.Credits(MenuType.BSCredits, typeof(BSCreditsMenuHandler), "BS", ("CREDITS_PREVIOUS", "OnPrev")),
-            [MenuType.Pause] = menus.List(MenuType.Pause, typeof(PauseMenuHandler), "GAME_PAUSE", false,
-                ("GAME_RESUME", "OnResume"), ("GAME_RESTART", "OnRestart"), ("GAME_MAIN_MENU", "OnMainMenu")),
+            [MenuType.Pause] = Hotkeys(menus.List(MenuType.Pause, typeof(PauseMenuHandler), "GAME_PAUSE", false,
+                ("GAME_RESUME", "OnResume"), ("GAME_RESTART", "OnRestart"), ("GAME_MAIN_MENU", "OnMainMenu"))),
             [MenuType.Result] = menus.Result(),
             [MenuType.Perks] = menus.Perks(),
             [MenuType.Popup] = menus.Popup(),
@@ -271,7 +271,16 @@ internal sealed class Menus
             Set(handler, field + "desc", Text(perk, "Desc"));
         }
         Button(list, "MENU_BACK", "OnBack");
-        return End();
+        return Hotkeys(End());
+    }
+
+    /// <summary>The Submit and Cancel hints under a HotkeyComponent, which the menu tells its player.</summary>
+    private static MenuComponent Hotkeys(MenuComponent menu)
+    {
+        var hotkeys = UI("Hotkeys", menu.gameObject, typeof(HotkeyComponent));
+        foreach (var binding in new[] { "Submit", "Cancel" })
+            Json(Obj(binding, hotkeys, typeof(HotkeySpriteRendererComponent)).GetComponent<HotkeySpriteRendererComponent>(), $"{{bindingType:'{binding}'}}");
+        return menu;
     }
 
     private MenuComponent Popup()

@@ -133,6 +133,7 @@ internal static class Show
             if (go.GetComponent<TMP_Text>() is { } tmp && tmp.enabled && tmp.text.Length > 0) items.Add(Quote(tmp.text));
             if (go.GetComponent<Text>() is { } text && text.enabled && text.text.Length > 0) items.Add(Quote(text.text));
             if (go.GetComponent<Image>() is { } image && image.enabled && image.sprite != null) items.Add($"[{image.sprite.name}]");
+            if (go.GetComponent<SpriteRenderer>() is { } renderer && renderer.sprite != null) items.Add($"[{renderer.sprite.name}]");
             return true;
         });
         return string.Concat(items.Select(i => " " + i));
