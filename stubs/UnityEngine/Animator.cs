@@ -53,14 +53,14 @@ namespace UnityEngine
             entered = true;
         }
 
-        /// <summary>A set trigger with a target state moves there at once and is used up.</summary>
+        /// <summary>A set trigger with a target state moves there at once and is used up; while that state plays, it stays set.</summary>
         private void ApplyTriggers()
         {
             if (!isActiveAndEnabled || table == null) return;
             foreach (var id in triggers.ToArray())
             {
                 var target = names.TryGetValue(id, out var name) ? table.triggers.FirstOrDefault(t => t.trigger == name) : null;
-                if (target == null) continue;
+                if (target == null || target.state == state?.name) continue;
                 triggers.Remove(id);
                 Play(target.state);
             }
