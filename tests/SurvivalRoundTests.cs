@@ -6,9 +6,9 @@ using UnityEngine;
 using VELTENOR.Entities;
 using Xunit;
 
-/// <summary>Issue 8: jobs 3, 6, 16 and their rules.</summary>
+/// <summary>The Survival round (job 3), hero control (job 6) and arena units (job 16), and the rules they rest on.</summary>
 [Collection("InGame")]
-public class Issue8Tests
+public class SurvivalRoundTests
 {
     private const string Click = "wand 1 trigger 1\nframes 2\nwand 1 trigger 0\nframes 2\n", Down = "wand 1 stick 0 -1\nframes 2\nwand 1 stick 0 0\nframes 2\n";
     private const string Arm = "axis MoveVertical1 1\nframes 40\naxis MoveVertical1 0\nframes 1\n";

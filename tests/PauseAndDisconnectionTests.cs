@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>Jobs 7 (pause) and 8 (a player disconnected), and the rules they rest on.</summary>
 [Collection("InGame")]
-public class Issue10Tests
+public class PauseAndDisconnectionTests
 {
     private const string Click = "wand 1 trigger 1\nframes 2\nwand 1 trigger 0\nframes 2\n";
     private const string Down = "wand 1 stick 0 -1\nframes 2\nwand 1 stick 0 0\nframes 2\n";

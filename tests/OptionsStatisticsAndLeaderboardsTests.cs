@@ -7,9 +7,9 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 12: options, statistics, leaderboards and popups (jobs 10-12), and the rules they rest on.</summary>
+/// <summary>Options, statistics, leaderboards and popups (jobs 10-12), and the rules they rest on.</summary>
 [Collection("InGame")]
-public class Issue12Tests
+public class OptionsStatisticsAndLeaderboardsTests
 {
     const string Down = "0 -1", Up = "0 1", Right = "1 0", Left = "-1 0";
     const string A = "wand 1 press A\nframes 30\n", B = "wand 1 press B\nframes 5\n";

@@ -4,9 +4,9 @@ using UnityEngine;
 using VELTENOR.Entities;
 using Xunit;
 
-/// <summary>Issue 9: the vault defence (job 4) and co-op (job 5) rounds, and the rules they rest on.</summary>
+/// <summary>The vault defence (job 4) and co-op (job 5) rounds, and the rules they rest on.</summary>
 [Collection("InGame")]
-public class Issue9Tests
+public class VaultDefenceAndCoopRoundTests
 {
     private const string Play = "frames 600\nwand 1 trigger 1\nframes 2\nwand 1 trigger 0\nframes 30\n";
     private static GameManager Game => GameManager.Instance;

@@ -8,7 +8,7 @@ using Xunit;
 
 /// <summary>Jobs 13, 14, 15 and 17: announcer, localization and texts, button bindings, seasonal content.</summary>
 [Collection("InGame")]
-public class Issue13Tests
+public class AnnouncerLocalizationBindingsAndSeasonalTests
 {
     private const string Click = "wand 1 trigger 1\nframes 2\nwand 1 trigger 0\nframes 30\n";
     private const string Down = "wand 1 stick 0 -1\nframes 2\nwand 1 stick 0 0\nframes 5\n";

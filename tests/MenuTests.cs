@@ -7,9 +7,9 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 7: launch (job 1), the menus with the wands (job 2) and the rules they rest on.</summary>
+/// <summary>The launch (job 1), the menus with the wands (job 2) and the rules they rest on.</summary>
 [Collection("InGame")]
-public class Issue7Tests
+public class MenuTests
 {
     /// <summary>Skips the first two splashes; the Game scene is in once the last one starts.</summary>
     private const string Skip = "frames 1\npress Submit\nframes 65\npress Submit\nframes 80";

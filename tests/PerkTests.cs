@@ -8,7 +8,7 @@ using static PerkType;
 
 /// <summary>Job 9: perks; the rules of PerksManager/PerksController; the handlers.</summary>
 [Collection("InGame")]
-public class Issue11Tests
+public class PerkTests
 {
     private const string Down = "wand 1 stick 0 -1\nframes 1\nwand 1 stick 0 0\nframes 1\n";
     private static PerksManager Perks => PerksManager.Instance;
