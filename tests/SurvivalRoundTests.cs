@@ -77,6 +77,27 @@ public class SurvivalRoundTests
     }
 
     [Fact]
+    public void AZombieFromAnyAngleEndsWithinItsReachAndHitsTheHero()
+    {
+        Survival();
+        ZombiesWavesManager.Instance.Pause();
+        InGame.Run(Axes(1, "Move", new Vector2(-1, 0.3f)) + "frames 7\n" + Axes(1, "Move", default) + "frames 1");
+        var system = SystemsManager.Instance.ZombiesSystem;
+        for (int i = 0; i < 40; i++)
+        {
+            ZombiesManager.Instance.KillAll();
+            InGame.Run("frames 3");
+            Hero.HeroStateInfo.Health = 100;
+            var position = Hero.Position + MathTools.Rotate(Vector2.right, i * Mathf.PI / 20) * 2.5f;
+            ZombiesManager.Instance.Spawn(0, 1);
+            system.GetDataArraysUnsafe(out ZombieArrayData zombies);
+            system.ChangeEntityPosition(new Entity(zombies.count - 1), ref position);
+            InGame.Run("frames 150");
+            Assert.True(Hero.HeroStateInfo.Health < 100, $"the zombie from angle {i} never hit");
+        }
+    }
+
+    [Fact]
     public void Job6_TwoPlayersHeroControl()
     {
         InGame.Start("--seed", "1");

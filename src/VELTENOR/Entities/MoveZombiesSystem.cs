@@ -74,8 +74,8 @@ namespace VELTENOR.Entities
                 float speed = inReach ? 0 : zombies.preferSpeeds[i] * zombies.freezings[i] * speedMultiplier;
                 if (speed > 0)
                 {
-                    // Stops at the edge of its reach instead of walking into the target.
-                    Vector2 delta = zombies.headings[i] * Mathf.Min(speed * deltaTime, distance - reach);
+                    // Stops just inside its reach, whatever the rounding, instead of walking into the target.
+                    Vector2 delta = zombies.headings[i] * Mathf.Min(speed * deltaTime, distance - reach * 0.99f);
                     Vector2 newPosition = Tools.AvoidCollisions(position, delta, zombies.radiuses[i], zombies.count, zombies.positions, zombies.radiuses);
                     zombies.positions[i] = Tools.AvoidCollisions(position, newPosition - position, zombies.radiuses[i], obstacles.count, obstacles.positions, obstacles.radiuses);
                 }
