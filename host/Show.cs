@@ -100,6 +100,9 @@ internal static class Show
             if (scroll != null) line += $" scroll {F(scroll.verticalNormalizedPosition)}";
             o.WriteLine(line);
         }
+        var cameras = CamerasManager.Instance;
+        var board = new[] { cameras.firstPlayerTiltGameBoard, cameras.secondPlayerTiltGameBoard, cameras.thirdPlayerTiltGameBoard, cameras.fourthPlayerTiltGameBoard }[(int)player - 1];
+        if (board != null) o.WriteLine($"{p} board {F(board.transform.position.x)},{F(board.transform.position.z)}");
         var hud = root.transform.Cast<Transform>().FirstOrDefault(t => t.CompareTag(Scenes.HudTag));
         if (hud == null) return;
         var items = new List<string>();

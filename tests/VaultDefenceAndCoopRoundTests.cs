@@ -82,6 +82,7 @@ public class VaultDefenceAndCoopRoundTests
         for (int i = 0; i < players; i++)
             Assert.Contains($"hero {i} alive 100/100 unarmed at {(i % 2 == 0 ? "-1.00" : "1.00")},{(i < 2 ? "1.00" : "-1.00")} Idle", o);
         Assert.DoesNotContain($"hero {players} ", o);
+        for (int p = 1; p <= 4; p++) Assert.Contains($"P{p} board 0.00,{(players == 2 ? "1.00" : "0.00")}", o);
         Assert.Equal(players, AutoSingletonBehaviour<PadsManager>.Instance.Service.PadsCount);
 
         TiltFive.TiltFiveManager2.Instance.spectatorSettings.spectatedPlayer = (TiltFive.PlayerIndex)players;
@@ -93,6 +94,8 @@ public class VaultDefenceAndCoopRoundTests
             for (int i = 0; i < 4; i++) Assert.Equal(i == g && i < players ? 1 : 0, weights[g][i]);
         var monitors = new[] { "first", "second", "third", "fourth" }.Select(n => Field<CinemachineVirtualCamera>(n + "PlayerGameMonitorCamera").gameObject.activeSelf);
         Assert.Equal(Enumerable.Range(1, 4).Select(p => p == players), monitors);
+        o = InGame.Run("show");
+        for (int i = 0; i < players; i++) Assert.Contains(System.FormattableString.Invariant($"P{i + 1} board {Hero(i).Position.x:0.00},{Hero(i).Position.y:0.00}"), o);
 
         // Hero 1 presses resurrect too far from the fallen hero 0, then close to it.
         Hero(0).Kill();
