@@ -42,7 +42,23 @@ public class PlayerDisconnectedMenuHandler : PauseMenuHandler
         backButton.interactable = false;
         backButton.gameObject.SetActive(false);
 
-        EventSystem.current.SetSelectedGameObject(mainMenuButton.gameObject);
+        Select(mainMenuButton);
+    }
+
+    /// <summary>
+    /// Moves this menu's player's selection, which its wand reads from the TiltFiveEventSystem.
+    /// </summary>
+    private void Select(Selectable selectable)
+    {
+        TiltFiveEventSystem eventSystem = EventSystem.current as TiltFiveEventSystem;
+        PlayerIndex playerIndex = GetComponentInParent<PlayerIdentifier>().PlayerIndex;
+        TiltFiveInputModule.TiltFiveBaseEventData eventData = new TiltFiveInputModule.TiltFiveBaseEventData(eventSystem, playerIndex);
+        if (eventSystem.TryGetSelected(playerIndex, out Selectable selected) && selected != null)
+        {
+            ExecuteEvents.Execute(selected.gameObject, eventData, ExecuteEvents.deselectHandler);
+        }
+        eventSystem.SetSelected(playerIndex, selectable);
+        ExecuteEvents.Execute(selectable.gameObject, eventData, ExecuteEvents.selectHandler);
     }
 
     private void SetStatusIndicators(out int missingPlayerCount)
@@ -111,7 +127,7 @@ public class PlayerDisconnectedMenuHandler : PauseMenuHandler
         // makes later is not overwritten.
         if (isReady && previousConnectionState != isReady)
         {
-            EventSystem.current.SetSelectedGameObject(resumeButton.gameObject);
+            Select(resumeButton);
         }
 
         previousConnectionState = isReady;

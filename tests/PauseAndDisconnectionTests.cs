@@ -1,7 +1,6 @@
 using System.Linq;
 using TiltFive;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 /// <summary>Jobs 7 (pause) and 8 (a player disconnected), and the rules they rest on.</summary>
@@ -10,7 +9,6 @@ public class PauseAndDisconnectionTests
 {
     private const string Click = "wand 1 trigger 1\nframes 2\nwand 1 trigger 0\nframes 2\n";
     private const string Down = "wand 1 stick 0 -1\nframes 2\nwand 1 stick 0 0\nframes 2\n";
-    private const string Up = "wand 1 stick 0 1\nframes 2\nwand 1 stick 0 0\nframes 2\n";
 
     private static string[] Show(string commands) => HostRunner.Shows(InGame.Run(commands + "show")).Last();
 
@@ -66,13 +64,13 @@ public class PauseAndDisconnectionTests
         Assert.Contains(wand, l => l.EndsWith("timescale 0.00"));
         Assert.Contains(Show("wand 2 glasses off\nframes 2\n"), l => l.StartsWith("P2 menu") && l.EndsWith("\"Ready\" \"Missing / Glasses\""));
         var back = Show("wand 2 wand on\nwand 2 glasses on\nframes 2\n");
-        Assert.Contains(back, l => l.StartsWith("P2 menu") && l.EndsWith("| \"All players connected! / Resume game?\" \"Resume\" \"Back\""));
-        Assert.Equal("Resume", EventSystem.current.currentSelectedGameObject.name);
-        var resumed = Show(Up + Click);
+        Assert.Contains(back, l => l.StartsWith("P2 menu") && l.EndsWith("| \"All players connected! / Resume game?\" \"Main menu\" \"Back\""));
+        AllIn(back, "Tilt5PlayerMonitor sel Resume \"Resume\" #000000");
+        var resumed = Show(Click);
         Assert.Contains("state Started mode Coop logo off", resumed);
         Assert.Contains(resumed, l => l.EndsWith("timescale 1.00"));
-        AllIn(Show("wand 2 wand off\nframes 2\n"), "Tilt5PlayerMonitor");
-        Assert.Contains("state Menu mode Coop logo on", Show(Down + Click));
+        AllIn(Show("wand 2 wand off\nframes 2\n"), "Tilt5PlayerMonitor sel Main");
+        Assert.Contains("state Menu mode Coop logo on", Show(Click));
     }
 
     [Fact]
