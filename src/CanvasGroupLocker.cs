@@ -1,7 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>Makes the player's other showing canvas groups non-interactable while a menu is active, then restores them.</summary>
+/// <summary>
+/// Makes the player's other showing canvas groups stop blocking raycasts while a menu is active, then restores them.
+/// Their controls stay interactable, so a menu under this one can take a selection in the frame this one closes.
+/// </summary>
 public class CanvasGroupLocker
 {
     private readonly Dictionary<CanvasGroup, bool> lockedGroups = new Dictionary<CanvasGroup, bool>();
@@ -19,8 +22,8 @@ public class CanvasGroupLocker
         {
             if (!group.transform.IsChildOf(t) && !t.IsChildOf(group.transform) && !lockedGroups.ContainsKey(group))
             {
-                lockedGroups.Add(group, group.interactable);
-                group.interactable = false;
+                lockedGroups.Add(group, group.blocksRaycasts);
+                group.blocksRaycasts = false;
             }
         }
     }
@@ -31,7 +34,7 @@ public class CanvasGroupLocker
         {
             if (locked.Key != null)
             {
-                locked.Key.interactable = locked.Value;
+                locked.Key.blocksRaycasts = locked.Value;
             }
         }
 

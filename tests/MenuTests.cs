@@ -141,13 +141,13 @@ public class MenuTests
             var credits = Selected(PlayerIndex.One).GetComponentInParent<MenuComponent>();
             Assert.Equal("Next", Selected(PlayerIndex.One).name);
             Assert.True(main.IsShowing());
-            Assert.False(main.GetComponent<CanvasGroup>().interactable);
-            Assert.True(credits.GetComponent<CanvasGroup>().interactable);
+            Assert.False(main.GetComponent<CanvasGroup>().blocksRaycasts);
+            Assert.True(credits.GetComponent<CanvasGroup>().blocksRaycasts);
             Assert.Same(credits.transform, credits.transform.parent.GetChild(credits.transform.parent.childCount - 1));
             if (close) MenuManager.Instance.Close(credits.gameObject);
             else MenuManager.Instance.Hide(PlayerIndex.One, MenuType.TILT5Credits);
             Assert.False(credits.IsShowing());
-            Assert.True(main.GetComponent<CanvasGroup>().interactable);
+            Assert.True(main.GetComponent<CanvasGroup>().blocksRaycasts);
             Assert.Same(play, Selected(PlayerIndex.One));
         }
     }
@@ -167,14 +167,14 @@ public class MenuTests
         var inner = Group("Inner", menu);
         var other = Group("Other", root);
         var off = Group("Off", root);
-        off.interactable = false;
+        off.blocksRaycasts = false;
         var foreign = Group("Foreign", Group("Player2", null, typeof(PlayerIdentifier)));
         var locker = new CanvasGroupLocker();
         locker.LockAllButNotInTransform(menu.transform);
         locker.LockAllButNotInTransform(menu.transform);
-        Assert.Equal(new[] { true, true, true, false, false, true }, new[] { root, menu, inner, other, off, foreign }.Select(g => g.interactable));
+        Assert.Equal(new[] { true, true, true, false, false, true }, new[] { root, menu, inner, other, off, foreign }.Select(g => g.blocksRaycasts));
         locker.UnlockAll();
-        Assert.Equal(new[] { true, true, true, true, false, true }, new[] { root, menu, inner, other, off, foreign }.Select(g => g.interactable));
+        Assert.Equal(new[] { true, true, true, true, false, true }, new[] { root, menu, inner, other, off, foreign }.Select(g => g.blocksRaycasts));
     }
 
     [Fact]

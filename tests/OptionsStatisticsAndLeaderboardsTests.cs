@@ -100,7 +100,10 @@ public class OptionsStatisticsAndLeaderboardsTests
         Assert.Contains("state Menu", output);
         Assert.Contains("P1 menu Main sel - |", output);
         Assert.Contains($"P1 menu Popup sel Ok \"OK\" #000000 | \"Error\" \"{message}\"", output);
-        Assert.DoesNotContain("P1 menu Popup", InGame.Run(A + "show"));
+        var closed = InGame.Run(A + "show");
+        Assert.DoesNotContain("P1 menu Popup", closed);
+        Assert.Contains("P1 menu Main sel Play", closed);
+        Assert.Contains("P4 menu Main sel Options", InGame.Run("wand 2 press A\nwand 3 press A\nwand 4 press A\nframes 2\nwand 4 stick 0 -1\nframes 2\nshow"));
     }
 
     private sealed class Ranks : IRankingService
