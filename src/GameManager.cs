@@ -129,16 +129,16 @@ public sealed class GameManager : SceneSingletonBehaviour<GameManager>
         controlsMenuMonitorCamera.LookAt = targetGroups[0].transform;
 
         firstPlayerGameTiltCamera = InitializeGameTiltCamera(firstPlayerGameCameraTiltPrefab, virtualCamerasTransform);
-        firstPlayerGameMonitorCamera = InitializeGameMonitorCamera(firstPlayerGameCameraMonitorPrefab, virtualCamerasTransform);
+        firstPlayerGameMonitorCamera = InitializeGameMonitorCamera(firstPlayerGameCameraMonitorPrefab, virtualCamerasTransform, targetGroups[0]);
 
         secondPlayerGameTiltCamera = InitializeGameTiltCamera(secondPlayerGameCameraTiltPrefab, virtualCamerasTransform);
-        secondPlayerGameMonitorCamera = InitializeGameMonitorCamera(secondPlayerGameCameraMonitorPrefab, virtualCamerasTransform);
+        secondPlayerGameMonitorCamera = InitializeGameMonitorCamera(secondPlayerGameCameraMonitorPrefab, virtualCamerasTransform, targetGroups[1]);
 
         thirdPlayerGameTiltCamera = InitializeGameTiltCamera(thirdPlayerGameCameraTiltPrefab, virtualCamerasTransform);
-        thirdPlayerGameMonitorCamera = InitializeGameMonitorCamera(thirdPlayerGameCameraMonitorPrefab, virtualCamerasTransform);
+        thirdPlayerGameMonitorCamera = InitializeGameMonitorCamera(thirdPlayerGameCameraMonitorPrefab, virtualCamerasTransform, targetGroups[2]);
 
         fourthPlayerGameTiltCamera = InitializeGameTiltCamera(fourthPlayerGameCameraTiltPrefab, virtualCamerasTransform);
-        fourthPlayerGameMonitorCamera = InitializeGameMonitorCamera(fourthPlayerGameCameraMonitorPrefab, virtualCamerasTransform);
+        fourthPlayerGameMonitorCamera = InitializeGameMonitorCamera(fourthPlayerGameCameraMonitorPrefab, virtualCamerasTransform, targetGroups[3]);
 
         // Tilt boards are optional. Each board that exists follows the target group of its own
         // player.
@@ -603,8 +603,8 @@ public sealed class GameManager : SceneSingletonBehaviour<GameManager>
     {
         var playerGameTiltCamera = Instantiate(playerGameCameraTiltPrefab, virtualCamerasTransform, false);
         playerGameTiltCamera.gameObject.SetActive(false);
-        // Every game camera starts on group 0. A prefab or a later step must point it at another
-        // group if needed.
+        // Every game tilt camera starts on group 0. A prefab or a later step must point it at
+        // another group if needed.
         playerGameTiltCamera.Follow = targetGroups[0].transform;
         playerGameTiltCamera.LookAt = targetGroups[0].transform;
         playerGameTiltCamera.GetComponent<TargetObjectFollower>().target = SceneSingletonBehaviour<CamerasManager>.Instance.tiltCamera.transform;
@@ -612,12 +612,15 @@ public sealed class GameManager : SceneSingletonBehaviour<GameManager>
         return playerGameTiltCamera;
     }
 
-    private CinemachineVirtualCamera InitializeGameMonitorCamera(CinemachineVirtualCamera playerGameCameraMonitorPrefab, Transform virtualCamerasTransform)
+    /// <summary>
+    /// A player's monitor camera follows that player's group, so spectating the player frames its hero.
+    /// </summary>
+    private CinemachineVirtualCamera InitializeGameMonitorCamera(CinemachineVirtualCamera playerGameCameraMonitorPrefab, Transform virtualCamerasTransform, CinemachineTargetGroup targetGroup)
     {
         var playerGameMonitorCamera = Instantiate(playerGameCameraMonitorPrefab, virtualCamerasTransform, false);
         playerGameMonitorCamera.gameObject.SetActive(false);
-        playerGameMonitorCamera.Follow = targetGroups[0].transform;
-        playerGameMonitorCamera.LookAt = targetGroups[0].transform;
+        playerGameMonitorCamera.Follow = targetGroup.transform;
+        playerGameMonitorCamera.LookAt = targetGroup.transform;
 
         return playerGameMonitorCamera;
     }

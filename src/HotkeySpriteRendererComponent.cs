@@ -27,11 +27,12 @@ public sealed class HotkeySpriteRendererComponent : MonoBehaviour, IButtonBindin
         if (sprite)
         {
             spriteRenderer.sprite = sprite;
+            gameObject.SetActive(true);
         }
         else
         {
-            // With no sprite for this binding, the whole object is hidden, and a later rebinding
-            // that succeeds does not show it again.
+            // With no sprite for this binding, the whole object is hidden until a rebinding gives
+            // one.
             gameObject.SetActive(false);
         }
     }

@@ -60,8 +60,7 @@ public class LoadingController : MonoBehaviour
 			}
 		);
 
-		// Reads Infos[1], so it needs at least two scene bundle entries.
-		Debug.Log($"scenesBundles.Infos.Length={scenesBundles.Infos.Length} Path={scenesBundles.Infos[1].Path}");
+		Debug.Log($"scenesBundles.Infos.Length={scenesBundles.Infos.Length} Path={scenesBundles.Infos[0].Path}");
 		// Random.Range with int arguments excludes the maximum, so any entry from 0 to Length-1
 		// can be picked.
 		yield return AssetBundleTools.LoadBundle(scenesBundles.Infos[Random.Range(0, scenesBundles.Infos.Length)],

@@ -140,10 +140,11 @@ public class MenuComponent : MonoBehaviour
             PlayerIndex tfPlayerIndex = GetPlayerIndex();
 
             TiltFiveEventSystem tfEventSystem = eventSystem as TiltFiveEventSystem;
-            // Clears the player's selection only when it is inside this menu, leaving selections
-            // in other menus alone.
+            // Remembers and cancels the player's selection only when it is inside this menu,
+            // leaving selections in other menus alone.
             if (tfEventSystem != null && tfEventSystem.TryGetSelected(tfPlayerIndex, out Selectable sel) && sel.transform.IsChildOf(transform))
             {
+                lastSelected = new System.WeakReference(sel.gameObject);
                 tfEventSystem.TryCancelSelection(tfPlayerIndex);
             }
 

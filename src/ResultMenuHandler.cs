@@ -252,8 +252,8 @@ public class ResultMenuHandler : MenuHandler
 	}
 
 	/// <summary>
-	/// Reveal order is selector, then header, then value, each appended to the main sequence after
-	/// all score rows.
+	/// Reveal order is selector, then header, then value (when the row has one), each appended to
+	/// the main sequence after all score rows.
 	/// </summary>
 	private void HighScoreAndBadgeAnimation(HighLine line, float duration)
 	{
@@ -264,7 +264,8 @@ public class ResultMenuHandler : MenuHandler
 		sequence
 			.Append(line.highSelector.DOAnchorPos(Vector2.zero, duration, false).SetEase(OutElasticMenu));
 		sequence.Append(line.header.DOAnchorPos(Vector2.zero, duration, false).SetEase(OutElasticMenu));
-		sequence.Append(value2.DOAnchorPos(Vector2.zero, duration, false).SetEase(OutElasticMenu));
+		if (value2 != null)
+			sequence.Append(value2.DOAnchorPos(Vector2.zero, duration, false).SetEase(OutElasticMenu));
 	}
 
 	private void LinePositionAnimation(Sequence sequence, Line line, int value1, int value2)

@@ -15,9 +15,8 @@ public class TestOfflineRankingService : IRankingService
 
     public TestOfflineRankingService(IAccount ownAccount, uint ranksCount, uint scoreDiff)
     {
-        // Float Range is inclusive of the maximum, so the cast can produce ranksCount, leaving the
-        // own account out of the lists.
-        uint ownRankIndex = (uint)UnityEngine.Random.Range(0.0f, ranksCount);
+        // Int Range excludes the maximum, so the own account always lies in the lists.
+        uint ownRankIndex = (uint)UnityEngine.Random.Range(0, (int)ranksCount);
         ownRank = new DefaultRank(ownAccount, ownRankIndex + 1, (ranksCount - ownRankIndex) * scoreDiff, null);
 
         friendRanks = new DefaultRank[ranksCount];

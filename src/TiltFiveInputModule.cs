@@ -129,10 +129,8 @@ public class TiltFiveInputModule : CustomInputModule
         foreach (Input.WandButton button in SubmitButtons)
         {
             submitPressed |= Input.TryGetButtonDown(button, out bool buttonDown, controllerIndex, playerIndex) && buttonDown;
-            // This runs inside the loop, so the trigger only counts when SubmitButtons has at
-            // least one entry. It can also consume the trigger edge on the first pass.
-            submitPressed |= UseWandTriggerSubmit && GetTriggerDown(playerIndex);
         }
+        submitPressed |= UseWandTriggerSubmit && GetTriggerDown(playerIndex);
 
         return submitPressed;
     }
@@ -274,13 +272,14 @@ public class TiltFiveInputModule : CustomInputModule
         float xMag = Mathf.Abs(vector2.x);
         float yMag = Mathf.Abs(vector2.y);
 
-        // Returns the weaker axis; at an exact tie it returns the vertical axis.
+        // Returns the weaker axis; at an exact tie it returns the vertical axis. A weaker axis of
+        // zero gives None.
         if (xMag >= yMag)
         {
-            return vector2.y >= 0 ? MoveDirection.Up : MoveDirection.Down;
+            return vector2.y > 0 ? MoveDirection.Up : vector2.y < 0 ? MoveDirection.Down : MoveDirection.None;
         }
 
-        return vector2.x >= 0.0f ? MoveDirection.Right : MoveDirection.Left;
+        return vector2.x > 0.0f ? MoveDirection.Right : vector2.x < 0.0f ? MoveDirection.Left : MoveDirection.None;
     }
 
     /// <summary>

@@ -57,6 +57,12 @@ public class AnnouncerLocalizationBindingsAndSeasonalTests
         o = InGame.Run("press Pause\nframes 5\nshow");
         for (int p = 1; p <= 4; p++)
             Assert.EndsWith("\"Main menu\" [WandTrigger] [WandButtonB]", Line(o, $"P{p} menu Pause"));
+
+        // Hints without a sprite hide, and show again when the menu gives its player's sprites.
+        foreach (var hotkey in UnityEngine.Object.FindObjectsOfType<HotkeyComponent>()) hotkey.SetPlayerIndex(-1);
+        Assert.EndsWith("\"Main menu\"", Line(InGame.Run("show"), "P1 menu Pause"));
+        MenuManager.Instance.Show(PlayerIndex.One, MenuType.Pause);
+        Assert.EndsWith("\"Main menu\" [WandTrigger] [WandButtonB]", Line(InGame.Run("frames 1\nshow"), "P1 menu Pause"));
     }
 
     [Fact]

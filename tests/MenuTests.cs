@@ -63,11 +63,22 @@ public class MenuTests
     }
 
     [Fact]
+    public void LoadingWithOneSceneBundleLoadsTheGameScene()
+    {
+        InGame.Start("--seed", "1");
+        var one = new AssetBundleSettings();
+        JsonUtility.FromJsonOverwrite("{infos:[{path:'Bundles/arena_night.bundle'}]}", one);
+        typeof(LoadingController).GetField("scenesBundles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(Object.FindObjectOfType<LoadingController>(), one);
+        Assert.Contains("state Menu", InGame.Run(Skip + "\nframes 5\nshow"));
+    }
+
+    [Fact]
     public void Job2_PlayersOneAndThreeWalkTheMainMenuPagesWithTheWandsThenExit()
     {
         string A(int p, int frames = 40) => $"wand {p} press A\nframes {frames}\nshow\n";
         var output = HostRunner.Run(Skip + "\n" + Move(1, "0 -1") + "show\nframes 20\n" + A(1, 1) + "frames 40\n" +
-            Move(1, "0 -1", 5) + A(1) + Move(1, "0 -1", 2) + A(1) + A(1) + A(1) + Move(1, "0 -1", 3) + A(1) +
+            Move(1, "0 -1", 5) + A(1) + Move(1, "0 -1") + A(1) + A(1) + A(1) + Move(1, "0 -1", 3) + A(1) +
             Move(1, "0 -1", 3) + A(1) + Move(1, "1 0", 6) + A(1) +
             Move(3, "0 -1", 4) + A(3) + A(3) + A(3) + Move(3, "0 -1") + A(3) + Move(3, "0 -1", 5) + "wand 3 press A\nframes 5\n");
         var shows = HostRunner.Shows(output).Select(s => string.Join("\n", s)).ToArray();
@@ -78,14 +89,15 @@ public class MenuTests
         Assert.EndsWith("sounds ui_select", shows[0]);
         Assert.StartsWith("P1 menu Options sel MusicVolume", P(1, 1));
         Assert.EndsWith("sounds ui_click", shows[1]);
-        Assert.StartsWith("P1 menu Main sel Play", P(2, 1));
+        Assert.StartsWith("P1 menu Main sel Options", P(2, 1));
         Assert.StartsWith("P1 menu Statistics sel Back", P(3, 1));
         Assert.StartsWith("P1 menu Main sel Play", P(4, 1));
         Assert.StartsWith("P1 menu ModeSelect sel Survival", P(5, 1));
         Assert.StartsWith("P1 menu Main sel Play", P(6, 1));
         Assert.StartsWith("P1 menu Leaderboards sel Survival", P(7, 1));
         Assert.Contains("ranks 50", P(7, 3));
-        for (int p = 1; p <= 4; p++) Assert.StartsWith($"P{p} menu Main sel Play", P(8, p));
+        Assert.StartsWith("P1 menu Main sel Scoreboards", P(8, 1));
+        for (int p = 2; p <= 4; p++) Assert.StartsWith($"P{p} menu Main sel Play", P(8, p));
         Assert.StartsWith("P3 menu TILT5Credits sel Next", P(9, 3));
         Assert.StartsWith("P3 menu BSCredits sel Previous", P(10, 3));
         Assert.StartsWith("P3 menu TILT5Credits sel Next", P(11, 3));
@@ -111,6 +123,8 @@ public class MenuTests
         Assert.Equal("Play", Selected(PlayerIndex.Three).name);
         Assert.Equal(Color.black, play.GetComponentInChildren<TMP_Text>().color);
         Assert.Equal(Color.white, options.GetComponentInChildren<TMP_Text>().color);
+        InGame.Run(Move(1, "0 -1") + Move(1, "1 0"));
+        Assert.Same(options, Selected(PlayerIndex.One));
     }
 
     [Fact]
@@ -127,6 +141,8 @@ public class MenuTests
         Assert.False(Click("wand 1 press A\nwand 1 press B"));
         Assert.False(Click("wand 1 trigger 0.4\nframes 1\nwand 1 trigger 0.5"));
         Assert.True(Click("wand 1 trigger 0.35\nframes 1\nwand 1 trigger 0.5"));
+        Object.FindObjectOfType<TiltFiveInputModule>().SubmitButtons = new TiltFive.Input.WandButton[0];
+        Assert.True(Click("wand 1 press B\nwand 1 trigger 0\nframes 1\nwand 1 trigger 1"));
     }
 
     [Fact]

@@ -102,7 +102,7 @@ public class OptionsStatisticsAndLeaderboardsTests
         Assert.Contains($"P1 menu Popup sel Ok \"OK\" #000000 | \"Error\" \"{message}\"", output);
         var closed = InGame.Run(A + "show");
         Assert.DoesNotContain("P1 menu Popup", closed);
-        Assert.Contains("P1 menu Main sel Play", closed);
+        Assert.Contains("P1 menu Main sel Scoreboards", closed);
         Assert.Contains("P4 menu Main sel Options", InGame.Run("wand 2 press A\nwand 3 press A\nwand 4 press A\nframes 2\nwand 4 stick 0 -1\nframes 2\nshow"));
     }
 

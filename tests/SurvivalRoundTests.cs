@@ -106,6 +106,14 @@ public class SurvivalRoundTests
         var other = HeroesManager.Instance.GetHero(1);
         Assert.Equal((GameState.Started, WeaponType.Shotgun), (Game.CurrentGameState, other.GetWeapon().Type));
 
+        // Both aim right; a zombie lies near hero 0's aim line alone, so only hero 0's aim turns to it.
+        SystemsManager.Instance.ZombiesSystem.GetDataArraysUnsafe(out ZombieArrayData zombies);
+        zombies.positions[0] = Hero.Position + MathTools.Rotate(Vector2.right, -20 * Mathf.Deg2Rad) * 8;
+        InGame.Run("axis AimHorizontal1 1\naxis AimHorizontal2 1\nframes 1\n");
+        Assert.InRange(Vector2.SignedAngle(Vector2.right, Hero.AimDirection), 22.3f, 22.7f);
+        Assert.InRange(Vector2.SignedAngle(Vector2.right, other.AimDirection), -0.2f, 0.2f);
+        InGame.Run("axis AimHorizontal1 0\nframes 1");
+
         InGame.Run("mouse 1900 540\nhold Shoot1 on\naxis AimHorizontal2 -1\nframes 30");
         Assert.True(Hero.AimDirection.x > 0.8f && other.AimDirection.x < -0.8f && Hero.GetWeapon().Ammo < 12 && other.GetWeapon().Ammo < 6);
         InGame.Run("hold Shoot1 off\naxis AimHorizontal2 0\npress Reload1\npress Reload2\nframes 1");
@@ -229,6 +237,11 @@ public class SurvivalRoundTests
         zombies.positions[0] = Hero.Position + MathTools.Rotate(Vector2.right, -zombieAngle * Mathf.Deg2Rad) * distance;
         InGame.Run("axis AimHorizontal1 1\nframes 1");
         Assert.InRange(Vector2.SignedAngle(Vector2.right, Hero.AimDirection), aimAngle - 0.2f, aimAngle + 0.2f);
+
+        // Standing still, the hero faces the aim it holds, spread included.
+        InGame.Run("frames 120");
+        SystemsManager.Instance.HeroesSystem.GetDataArraysUnsafe(out HeroArrayData heroes);
+        Assert.InRange(Vector2.Angle(heroes.headings[0], Hero.AimDirection), 0f, 0.01f);
     }
 
     [Fact]
@@ -281,9 +294,24 @@ public class SurvivalRoundTests
         InGame.Run("frames 2");
         SaveTools.SetInt(PrefsKey.Stats_HiscoreSurvival, GameStatisticManager.Instance.TotalScore + scoreOffset);
         SaveTools.SetInt(PrefsKey.Stats_WavesSurvival, wavesOffset);
-        foreach (var result in UnityEngine.Object.FindObjectsOfType<ResultMenuHandler>()) result.OnMenuActivated();
+        var badgeField = typeof(ResultMenuHandler).GetField("badgeIcon", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        foreach (var result in UnityEngine.Object.FindObjectsOfType<ResultMenuHandler>())
+        {
+            // A badge row may have no value field.
+            var badge = badgeField.GetValue(result);
+            badge.GetType().GetField("value2").SetValue(badge, null);
+            badgeField.SetValue(result, badge);
+            result.OnMenuActivated();
+        }
         var show = InGame.Run("frames 2\nshow");
         Assert.Equal((true, newHighScore), (show.Contains("music " + music), show.Contains("New high score!")));
+        var log = new System.IO.StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
+        show = InGame.Run("frames 600\nshow");
+        Console.SetOut(console);
+        Assert.Contains("\"Total score\" \"" + GameStatisticManager.Instance.TotalScore.ToString("#,0", CultureInfo.InvariantCulture) + "\"", show);
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     [Theory]

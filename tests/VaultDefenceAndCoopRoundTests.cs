@@ -94,6 +94,8 @@ public class VaultDefenceAndCoopRoundTests
             for (int i = 0; i < 4; i++) Assert.Equal(i == g && i < players ? 1 : 0, weights[g][i]);
         var monitors = new[] { "first", "second", "third", "fourth" }.Select(n => Field<CinemachineVirtualCamera>(n + "PlayerGameMonitorCamera").gameObject.activeSelf);
         Assert.Equal(Enumerable.Range(1, 4).Select(p => p == players), monitors);
+        var spectator = Field<CinemachineVirtualCamera>(new[] { "first", "second", "third", "fourth" }[players - 1] + "PlayerGameMonitorCamera");
+        Assert.Same(Field<CinemachineTargetGroup[]>("targetGroups")[players - 1].transform, spectator.Follow);
         o = InGame.Run("show");
         for (int i = 0; i < players; i++) Assert.Contains(System.FormattableString.Invariant($"P{i + 1} board {Hero(i).Position.x:0.00},{Hero(i).Position.y:0.00}"), o);
 

@@ -33,7 +33,9 @@ namespace VELTENOR
 
             public override void OnCreateManager(int capacitys)
             {
-
+                previousWandAimDirection = new Vector2[capacitys];
+                previousAimDirection = new Vector2[capacitys];
+                currentRandomSpread = new float[capacitys];
             }
 
             public override JobHandle OnUpdate(JobHandle inputDeps)
@@ -126,6 +128,7 @@ namespace VELTENOR
 
                         // Heading priority: polymorphic faces up, moving faces the move direction,
                         // otherwise it faces the assisted aim.
+                        Vector2 assistedAimDirection = DoAimAssist(hero, aimDirection);
                         if (hero.PolymorphicEnambled)
                         {
                             heroesData.headings[i] = Vector2.up;
@@ -136,15 +139,13 @@ namespace VELTENOR
                         }
                         else if (aimDirection != Vector2.zero)
                         {
-                            heroesData.headings[i] = DoAimAssist(hero, aimDirection.normalized);
+                            heroesData.headings[i] = assistedAimDirection.normalized;
                         }
                         heroesData.positions[i] = newHeroPosition;
                         heroesData.speeds[i] = heroSpeed;
 
                         hero.MoveDirection = moveDirection;
-                        // A second aim-assist call in the same frame; a nonzero aim equal to the
-                        // previous one only gets fresh spread.
-                        hero.AimDirection = DoAimAssist(hero, aimDirection);
+                        hero.AimDirection = assistedAimDirection;
                         hero.Speed = heroSpeed;
 
 
@@ -181,22 +182,22 @@ namespace VELTENOR
             }
 
             /// <summary>
-            /// Snaps aim toward a zombie near the aim line. Zero aim resets the stored state and
-            /// lowers spread; an unchanged aim reuses the last result, so the search runs only when
-            /// the aim changes.
+            /// Snaps aim toward a zombie near the aim line. Zero aim resets the hero's stored state
+            /// and lowers its spread; an unchanged aim reuses the hero's last result, so the search
+            /// runs only when the aim changes.
             /// </summary>
             private Vector2 DoAimAssist(HeroController hero, Vector2 wandAimDirection)
             {
                 if (wandAimDirection == Vector2.zero)
                 {
-                    previousWandAimDirection = wandAimDirection;
-                    previousAimDirection = wandAimDirection;
-                    return SpreadRandomly(wandAimDirection, true);
+                    previousWandAimDirection[hero.PlayerIndex] = wandAimDirection;
+                    previousAimDirection[hero.PlayerIndex] = wandAimDirection;
+                    return SpreadRandomly(hero, wandAimDirection, true);
                 }
-                if (wandAimDirection == previousWandAimDirection)
+                if (wandAimDirection == previousWandAimDirection[hero.PlayerIndex])
                 {
-                    previousWandAimDirection = wandAimDirection;
-                    return SpreadRandomly(previousAimDirection, false);
+                    previousWandAimDirection[hero.PlayerIndex] = wandAimDirection;
+                    return SpreadRandomly(hero, previousAimDirection[hero.PlayerIndex], false);
                 }
                 Vector2 finalAimDirection = wandAimDirection;
                 Vector2 playerPosition = hero.transform.localPosition.XZ();
@@ -210,9 +211,9 @@ namespace VELTENOR
                     !TryGetTargetZombie(playerPosition, wandAimDirection, distanceThreshold, observationAngleThreshold * 2, out zombiePosition) && 
                     !TryGetTargetZombie(playerPosition, wandAimDirection, distanceThreshold, observationAngleThreshold * 3, out zombiePosition))
                 {
-                    previousWandAimDirection = wandAimDirection;
-                    previousAimDirection = finalAimDirection;
-                    return SpreadRandomly(finalAimDirection, false);
+                    previousWandAimDirection[hero.PlayerIndex] = wandAimDirection;
+                    previousAimDirection[hero.PlayerIndex] = finalAimDirection;
+                    return SpreadRandomly(hero, finalAimDirection, false);
                 }
 
                 Vector2 zombieDirection = zombiePosition - playerPosition;
@@ -236,13 +237,14 @@ namespace VELTENOR
                         Mathf.Deg2Rad * (observationAngleThreshold * rotateFactor));
                 }
 
-                previousWandAimDirection = wandAimDirection;
-                previousAimDirection = finalAimDirection;
-                return SpreadRandomly(finalAimDirection, false);
+                previousWandAimDirection[hero.PlayerIndex] = wandAimDirection;
+                previousAimDirection[hero.PlayerIndex] = finalAimDirection;
+                return SpreadRandomly(hero, finalAimDirection, false);
             }
 
-            Vector2 previousWandAimDirection = Vector2.zero;
-            Vector2 previousAimDirection = Vector2.zero;
+            /// <summary>Per player hero, indexed by its player index.</summary>
+            Vector2[] previousWandAimDirection;
+            Vector2[] previousAimDirection;
 
             private bool TryGetTargetZombie(
                 Vector2 playerPosition, 
@@ -275,18 +277,18 @@ namespace VELTENOR
             }
 
             
-            private float currentRandomSpread = 0;
+            private float[] currentRandomSpread;
 
             /// <summary>
-            /// The offset uses the spread from before this call's update. Spread rises by 1 degree
-            /// per second while aiming and falls by 2 degrees per second on zero aim, kept between
-            /// 0 and 5 degrees.
+            /// The offset uses the hero's spread from before this call's update. Spread rises by 1
+            /// degree per second while aiming and falls by 2 degrees per second on zero aim, kept
+            /// between 0 and 5 degrees.
             /// </summary>
-            private Vector2 SpreadRandomly(Vector2 aimDirection, bool decay = false)
+            private Vector2 SpreadRandomly(HeroController hero, Vector2 aimDirection, bool decay = false)
             {
-                float spread = currentRandomSpread;
+                float spread = currentRandomSpread[hero.PlayerIndex];
                 float change = Time.deltaTime * RANDOM_SPREAD_RATE_OF_CHANGE * (decay ? -DECAY_BIAS : 1);
-                currentRandomSpread = Mathf.Clamp(currentRandomSpread + change, MIN_RANDOM_SPREAD, MAX_RANDOM_SPREAD);
+                currentRandomSpread[hero.PlayerIndex] = Mathf.Clamp(spread + change, MIN_RANDOM_SPREAD, MAX_RANDOM_SPREAD);
                 return MathTools.Rotate(aimDirection, Mathf.Deg2Rad * UnityEngine.Random.Range(-spread, spread));
             }
 
