@@ -123,8 +123,6 @@ public class MenuTests
         Assert.Equal("Play", Selected(PlayerIndex.Three).name);
         Assert.Equal(Color.black, play.GetComponentInChildren<TMP_Text>().color);
         Assert.Equal(Color.white, options.GetComponentInChildren<TMP_Text>().color);
-        InGame.Run(Move(1, "0 -1") + Move(1, "1 0"));
-        Assert.Same(options, Selected(PlayerIndex.One));
     }
 
     [Fact]

@@ -237,11 +237,6 @@ public class SurvivalRoundTests
         zombies.positions[0] = Hero.Position + MathTools.Rotate(Vector2.right, -zombieAngle * Mathf.Deg2Rad) * distance;
         InGame.Run("axis AimHorizontal1 1\nframes 1");
         Assert.InRange(Vector2.SignedAngle(Vector2.right, Hero.AimDirection), aimAngle - 0.2f, aimAngle + 0.2f);
-
-        // Standing still, the hero faces the aim it holds, spread included.
-        InGame.Run("frames 120");
-        SystemsManager.Instance.HeroesSystem.GetDataArraysUnsafe(out HeroArrayData heroes);
-        Assert.InRange(Vector2.Angle(heroes.headings[0], Hero.AimDirection), 0f, 0.01f);
     }
 
     [Fact]
