@@ -6,7 +6,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 13, 14, 15 and 17: announcer, localization and texts, button bindings, seasonal content.</summary>
+/// <summary>Announcer, localization and texts, button bindings, seasonal content.</summary>
 [Collection("InGame")]
 public class AnnouncerLocalizationBindingsAndSeasonalTests
 {
@@ -18,7 +18,7 @@ public class AnnouncerLocalizationBindingsAndSeasonalTests
     private static string Line(string output, string start) => output.Split('\n').First(l => l.StartsWith(start));
 
     [Fact]
-    public void Job13_AnnouncerInATwoPlayerRound()
+    public void AnnouncerInATwoPlayerRound()
     {
         InGame.Start("--seed", "1");
         var o = InGame.Run("frames 600\n" + Click + Down + Down + Click + Click + "frames 60\naxis MoveHorizontal1 0.45\n" +
@@ -34,7 +34,7 @@ public class AnnouncerLocalizationBindingsAndSeasonalTests
     }
 
     [Fact]
-    public void Job14_UkrainianSystemShowsTheRussianStrings()
+    public void UkrainianSystemShowsTheRussianStrings()
     {
         InGame.Start("--seed", "1", "--language", "Ukrainian", "--offline");
         var o = InGame.Run(Survival + "show");
@@ -49,7 +49,7 @@ public class AnnouncerLocalizationBindingsAndSeasonalTests
     }
 
     [Fact]
-    public void Job15_HotkeySpritesPerBindingAndPlayer()
+    public void HotkeySpritesPerBindingAndPlayer()
     {
         InGame.Start("--seed", "1");
         var o = InGame.Run("frames 600\n" + Click + Click + "show");
@@ -66,7 +66,7 @@ public class AnnouncerLocalizationBindingsAndSeasonalTests
     }
 
     [Fact]
-    public void Job17_SeasonalContentFollowsTheLocalDate()
+    public void SeasonalContentFollowsTheLocalDate()
     {
         InGame.Start();
         var now = DateTime.Now;

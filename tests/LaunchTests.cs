@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-/// <summary>Job 1: the launch, from the splash screens to the main menu.</summary>
+/// <summary>The launch, from the splash screens to the main menu.</summary>
 public class LaunchTests
 {
     [Fact]

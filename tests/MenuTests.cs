@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The launch (job 1), the menus with the wands (job 2) and the rules they rest on.</summary>
+/// <summary>The launch, the menus with the wands and the rules they rest on.</summary>
 [Collection("InGame")]
 public class MenuTests
 {
@@ -28,7 +28,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job1_SplashesInTurnASkipCutsOnlyItsHoldThenTheMainMenuForAll()
+    public void SplashesInTurnASkipCutsOnlyItsHoldThenTheMainMenuForAll()
     {
         InGame.Start("--seed", "1");
         var starts = new List<string>();
@@ -74,7 +74,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job2_PlayersOneAndThreeWalkTheMainMenuPagesWithTheWandsThenExit()
+    public void PlayersOneAndThreeWalkTheMainMenuPagesWithTheWandsThenExit()
     {
         string A(int p, int frames = 40) => $"wand {p} press A\nframes {frames}\nshow\n";
         var output = HostRunner.Run(Skip + "\n" + Move(1, "0 -1") + "show\nframes 20\n" + A(1, 1) + "frames 40\n" +

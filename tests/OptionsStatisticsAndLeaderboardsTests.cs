@@ -7,7 +7,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Options, statistics, leaderboards and popups (jobs 10-12), and the rules they rest on.</summary>
+/// <summary>Options, statistics, leaderboards and popups, and the rules they rest on.</summary>
 [Collection("InGame")]
 public class OptionsStatisticsAndLeaderboardsTests
 {
@@ -28,7 +28,7 @@ public class OptionsStatisticsAndLeaderboardsTests
     static JObject Saved => JObject.Parse(File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json")));
 
     [Fact]
-    public void Job10OptionsStepWrapFollowAndAreKept()
+    public void OptionsStepWrapFollowAndAreKept()
     {
         Open(1);
         Assert.Contains("sel MusicVolume \"Music volume\" \"0\"", P1(Tap(Right)));
@@ -54,7 +54,7 @@ public class OptionsStatisticsAndLeaderboardsTests
     }
 
     [Fact]
-    public void Job11StatisticsCountViewsScrollAndShowTheRound()
+    public void StatisticsCountViewsScrollAndShowTheRound()
     {
         Open(2);
         var line = P1("");
@@ -74,7 +74,7 @@ public class OptionsStatisticsAndLeaderboardsTests
     }
 
     [Fact]
-    public void Job12LeaderboardsPageSwitchAndScroll()
+    public void LeaderboardsPageSwitchAndScroll()
     {
         Open(3, "--seed", "1");
         Assert.Contains("ranks 50 #1 \"Player 1\" 34500 .. #50 \"Player 50\" 27150", P1(""));
@@ -93,7 +93,7 @@ public class OptionsStatisticsAndLeaderboardsTests
     [Theory]
     [InlineData("--offline", "No network connection. Check your connection and try again.")]
     [InlineData("--signed-out", "You are not signed in. Sign in to see the leaderboards.")]
-    public void Job12PopupsStayInTheMainMenuAndOkClosesThem(string option, string message)
+    public void PopupsStayInTheMainMenuAndOkClosesThem(string option, string message)
     {
         Open(3, option);
         var output = InGame.Run("show");

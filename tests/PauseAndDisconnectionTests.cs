@@ -3,7 +3,7 @@ using TiltFive;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 7 (pause) and 8 (a player disconnected), and the rules they rest on.</summary>
+/// <summary>The pause and a disconnected player, and the rules they rest on.</summary>
 [Collection("InGame")]
 public class PauseAndDisconnectionTests
 {

@@ -6,7 +6,7 @@ using Xunit;
 using static ModeType;
 using static PerkType;
 
-/// <summary>Job 9: perks; the rules of PerksManager/PerksController; the handlers.</summary>
+/// <summary>Perks; the rules of PerksManager/PerksController; the handlers.</summary>
 [Collection("InGame")]
 public class PerkTests
 {

@@ -6,7 +6,7 @@ using UnityEngine;
 using VELTENOR.Entities;
 using Xunit;
 
-/// <summary>The Survival round (job 3), hero control (job 6) and arena units (job 16), and the rules they rest on.</summary>
+/// <summary>The Survival round, hero control and arena units, and the rules they rest on.</summary>
 [Collection("InGame")]
 public class SurvivalRoundTests
 {
@@ -30,7 +30,7 @@ public class SurvivalRoundTests
         .Select(_ => InGame.Run("frames 10"))) + InGame.Run("show");
 
     [Fact]
-    public void Job3_SurvivalRound()
+    public void SurvivalRound()
     {
         Survival(false);
         Assert.Matches("state Prepare[^$]*unarmed at 0.00,1.67", InGame.Run("axis MoveVertical1 1\nframes 20\nshow"));
@@ -98,7 +98,7 @@ public class SurvivalRoundTests
     }
 
     [Fact]
-    public void Job6_TwoPlayersHeroControl()
+    public void TwoPlayersHeroControl()
     {
         InGame.Start("--seed", "1");
         InGame.Run("frames 600\n" + Click + "frames 30\n" + Down + Down + Click + "frames 10\n" + Click + "frames 30\n" +
@@ -130,7 +130,7 @@ public class SurvivalRoundTests
     }
 
     [Fact]
-    public void Job16_ArenaUnits()
+    public void ArenaUnits()
     {
         InGame.Start("--seed", "1");
         InGame.Run("frames 600");

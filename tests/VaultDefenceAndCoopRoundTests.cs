@@ -4,7 +4,7 @@ using UnityEngine;
 using VELTENOR.Entities;
 using Xunit;
 
-/// <summary>The vault defence (job 4) and co-op (job 5) rounds, and the rules they rest on.</summary>
+/// <summary>The vault defence and co-op rounds, and the rules they rest on.</summary>
 [Collection("InGame")]
 public class VaultDefenceAndCoopRoundTests
 {
