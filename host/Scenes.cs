@@ -44,8 +44,8 @@ internal static class Scenes
 
     private static void BuildGame()
     {
-        Prefabs p;
-        using (HostPlayer.PrefabScope()) p = Prefabs.Build();
+        Prefabs prefabs;
+        using (HostPlayer.PrefabScope()) prefabs = Prefabs.Build();
 
         // Players: menu root (Canvas, PlayerIdentifier, menu tag), announcer root, HUDs.
         var hudFields = new List<(string, object)>();
@@ -90,8 +90,8 @@ internal static class Scenes
         var gameManager = Json(Manager<GameManager>(), "{virtualCamerasRootTag:'" + VirtualCamerasTag + "',floors:[{type:'Rings'},{type:'Stripes'},{type:'Dots'},{type:'Flat'}]," +
             "menuWaveConfig:{speed:10,amplitude:0.3,width:2,duration:4},menuWaveRepeatTime:3,controlsWaveConfig:{speed:12,amplitude:0.2,width:1.5,duration:3}," +
             "controlsWaveRepeatTime:5,menuMusicAudioClip:[{name:'music_menu',length:95}],gameMusicAudioClip:[{name:'music_game_1',length:140},{name:'music_game_2',length:160}]}");
-        foreach (var (field, camera) in p.VirtualCameras) Set(gameManager, field, camera);
-        Set(gameManager, "targetGroupPrefab", p.TargetGroup);
+        foreach (var (field, camera) in prefabs.VirtualCameras) Set(gameManager, field, camera);
+        Set(gameManager, "targetGroupPrefab", prefabs.TargetGroup);
 
         // The menus are inactive templates in the scene, so their buttons can play the click through its AudioManager.
         var audio = Json(Manager<AudioManager>(), "{musicChannelsCount:2,soundSourcesCount:16}");
@@ -103,29 +103,29 @@ internal static class Scenes
             Set(menuManager, $"menuPrefabs[{i}].menu", menu.Value);
         }
 
-        Set(Json(Manager<AnnouncerManager>(), $"{{maxAnnouncementCount:3,announcerRootTag:'{AnnouncerRootTag}'}}"), "announcementPrefab", p.Announcement);
+        Set(Json(Manager<AnnouncerManager>(), $"{{maxAnnouncementCount:3,announcerRootTag:'{AnnouncerRootTag}'}}"), "announcementPrefab", prefabs.Announcement);
 
         var perks = Json(Manager<PerksManager>(), "{perksControllers:[" + string.Join(",", Enumerable.Range(1, 4).Select(i =>
             $"{{config:'ScriptableObjects/PerksConfig',maxActivePerks:2,hudTag:'{HudTag}',playerIndex:{i}," +
             "activateAudioClip:{name:'perk_activate',length:1},deactivateAudioClip:{name:'perk_deactivate',length:1}}")) + "]}");
-        for (int i = 0; i < 4; i++) Set(perks, $"perksControllers[{i}].hudPrefab", p.PerksHud);
+        for (int i = 0; i < 4; i++) Set(perks, $"perksControllers[{i}].hudPrefab", prefabs.PerksHud);
 
         var units = Json(Manager<ArenaUnitsManager>(), $"{{maxSpawnedUnits:5,maxUnitsToSpawn:2,spawnCooldown:8,fissureCooldown:10,unitsRootTag:'{UnitsRootTag}'," +
             "survivalWaveConfig:'ScriptableObjects/ArenaUnitsWavesSurvival',tdWaveConfig:'ScriptableObjects/ArenaUnitsWavesTd',coopWaveConfig:'ScriptableObjects/ArenaUnitsWavesCoop'," +
             "minKillUnitCooldownDuration:0.2,maxKillUnitCooldownDuration:0.6}");
-        Set(units, "unitsPrefabs", p.Units);
+        Set(units, "unitsPrefabs", prefabs.Units);
         Obj("Units").tag = UnitsRootTag;
 
         Set(Json(Manager<HeroesManager>(), "{defaultHeroPositions:[{x:0,y:0},{x:1,y:0},{x:-1,y:0},{x:0,y:1}]," +
-            "defaultCoopHeroPositions:[{x:-1,y:1},{x:1,y:1},{x:-1,y:-1},{x:1,y:-1}]}"), "heroPrefab", p.Hero);
+            "defaultCoopHeroPositions:[{x:-1,y:1},{x:1,y:1},{x:-1,y:-1},{x:1,y:-1}]}"), "heroPrefab", prefabs.Hero);
         var zombies = Manager<ZombiesManager>();
-        Set(zombies, "zombiesPrefabs", p.Zombies);
-        Set(zombies, "rhinoPrefab", p.Rhino);
+        Set(zombies, "zombiesPrefabs", prefabs.Zombies);
+        Set(zombies, "rhinoPrefab", prefabs.Rhino);
         Json(Manager<ZombiesWavesManager>(), "{survivalWavesConfig:'ScriptableObjects/ZombiesWavesSurvival',tdWavesConfig:'ScriptableObjects/ZombiesWavesTd',coopWavesConfig:'ScriptableObjects/ZombiesWavesCoop'}");
-        Set(Manager<BonusesManager>(), "bonusesPrefabs", p.Bonuses);
+        Set(Manager<BonusesManager>(), "bonusesPrefabs", prefabs.Bonuses);
         Json(Manager<ArsenalManager>(), "{pickupRadius:0.6,items:[{type:'Pistol',position:{x:0,y:3}},{type:'Shotgun',position:{x:2.6,y:1.5}},{type:'Uzi',position:{x:2.6,y:-1.5}}," +
             "{type:'Revolver',position:{x:0,y:-3}},{type:'Crossbow',position:{x:-2.6,y:-1.5}},{type:'M16',position:{x:-2.6,y:1.5}}]}");
-        Set(Json(Manager<TdManager>(), "{config:'ScriptableObjects/TdConfig'}"), "turretPrefab", p.Turret);
+        Set(Json(Manager<TdManager>(), "{config:'ScriptableObjects/TdConfig'}"), "turretPrefab", prefabs.Turret);
         Json(Manager<GameStatisticManager>(), "{config:'ScriptableObjects/GameStatisticConfig'}");
         var hudManager = Json(Manager<HudManager>(), "{pauseButtonName:'Pause',pauseWandButton:'T5'}");
         foreach (var (field, value) in hudFields) Set(hudManager, field, value);

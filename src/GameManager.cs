@@ -312,8 +312,8 @@ public sealed class GameManager : SceneSingletonBehaviour<GameManager>
             },
             () =>
             {
-                var isAnyHeroWithoutWeapon = true;
-                var isAnyHeroNearSpawn = true;
+                var allHeroesArmed = true;
+                var allHeroesAwayFromSpawn = true;
                 // In tower-defence mode a hero counts as away from spawn only beyond the bunker
                 // radius rounded down plus 0.514, compared squared: a radius of 2.7 gives (2 +
                 // 0.514)² ≈ 6.32. Other modes use -1, which any squared length passes, so only the
@@ -324,16 +324,14 @@ public sealed class GameManager : SceneSingletonBehaviour<GameManager>
 
                 foreach (var hero in SceneSingletonBehaviour<HeroesManager>.Instance.AlivePlayerHeroes)
                 {
-                    // Despite its name, this flag stays true only while every alive hero holds a
-                    // weapon. The next flag stays true only while every hero stands outside the
-                    // radius. With no alive heroes, both stay true and the round starts.
-                    isAnyHeroWithoutWeapon &= hero.GetWeapon() != null;
-                    isAnyHeroNearSpawn &= MathTools.XZ(hero.transform.localPosition).sqrMagnitude > outsideRadiusSqrMag;
+                    // With no alive heroes, both stay true and the round starts.
+                    allHeroesArmed &= hero.GetWeapon() != null;
+                    allHeroesAwayFromSpawn &= MathTools.XZ(hero.transform.localPosition).sqrMagnitude > outsideRadiusSqrMag;
                 }
 
                 // The round starts only when every alive hero is armed and has left the spawn
                 // area.
-                if (isAnyHeroWithoutWeapon && isAnyHeroNearSpawn)
+                if (allHeroesArmed && allHeroesAwayFromSpawn)
                 {
                     CurrentGameState = GameState.Started;
                 }

@@ -4,7 +4,7 @@ public static class InputTools
     public static string MoveHorizontalName(int playerIndex) => Name("MoveHorizontal", playerIndex);
     public static string MoveVerticalName(int playerIndex) => Name("MoveVertical", playerIndex);
     public static string AimHorizontalName(int playerIndex) => Name("AimHorizontal", playerIndex);
-    public static string AimVerticalVerticalName(int playerIndex) => Name("AimVertical", playerIndex);
+    public static string AimVerticalName(int playerIndex) => Name("AimVertical", playerIndex);
     public static string ShowPerksName(int playerIndex) => Name("ShowPerks", playerIndex);
     public static string MeleeName(int playerIndex) => Name("Melee", playerIndex);
     public static string RelaodName(int playerIndex) => Name("Reload", playerIndex);

@@ -221,11 +221,11 @@ public sealed class MenuManager : SceneSingletonBehaviour<MenuManager>
                 PlayerIndex playerIndex = playerIdentifier.PlayerIndex;
                 foreach (MenuItem item in menuPrefabs)
                 {
-                    var menuGO = Instantiate(item.menu, menuRoot.transform, false);
-                    menuGO.Init();
-                    playerMenus.Add(new Tuple<PlayerIndex, MenuType>(playerIndex, item.type), menuGO);
+                    var menu = Instantiate(item.menu, menuRoot.transform, false);
+                    menu.Init();
+                    playerMenus.Add(new Tuple<PlayerIndex, MenuType>(playerIndex, item.type), menu);
 
-                    var images = menuGO.GetComponentsInChildren<UnityEngine.UI.Image>(true);
+                    var images = menu.GetComponentsInChildren<UnityEngine.UI.Image>(true);
                     foreach (var image in images)
                     {
                         // Replaces every Image material, including on inactive children.

@@ -30,7 +30,7 @@ public class OnscreenCameraLayers : MonoBehaviour
         PlayerIndex playerTiltFiveIndex = TiltFiveManager2.spectatorSettings.spectatedPlayer;
         // PlayerIndex is one-based while allPlayerSettings is zero-based, so player 1 reads entry
         // 0. A spectatedPlayer of None would index -1.
-        GlassesSettings playerCullingMask = TiltFiveManager2.allPlayerSettings[((int)playerTiltFiveIndex) -1 ].glassesSettings;
-        camera.cullingMask = (int)playerCullingMask.cullingMask;
+        GlassesSettings glassesSettings = TiltFiveManager2.allPlayerSettings[((int)playerTiltFiveIndex) -1 ].glassesSettings;
+        camera.cullingMask = (int)glassesSettings.cullingMask;
     }
 }

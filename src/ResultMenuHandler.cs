@@ -237,18 +237,18 @@ public class ResultMenuHandler : MenuHandler
 	/// </summary>
 	private void InitHighScoreAndBadge(HighLine line)
 	{
-		var a = new Vector2(0, badgeHeight);
+		var hiddenPosition = new Vector2(0, badgeHeight);
 		if (line.value2 != null)
-			line.value2.GetComponent<RectTransform>().anchoredPosition = a;
+			line.value2.GetComponent<RectTransform>().anchoredPosition = hiddenPosition;
 		if (line.header != null)
 		{
-			line.header.anchoredPosition = a;
+			line.header.anchoredPosition = hiddenPosition;
 			var parent = line.header.GetComponentInParent<CanvasGroup>();
 			if (parent != null)
 				parent.enabled = false;
 		}
 
-		line.highSelector.anchoredPosition = a;
+		line.highSelector.anchoredPosition = hiddenPosition;
 	}
 
 	/// <summary>

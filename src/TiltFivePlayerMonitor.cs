@@ -17,7 +17,7 @@ public class TiltFivePlayerMonitor : SceneSingletonBehaviour<TiltFivePlayerMonit
 
     protected override void Init() { }
 
-    public void MonitorPlayer(PlayerIndex p) => monitoredPlayers[(int)p - 1] = true;
+    public void MonitorPlayer(PlayerIndex player) => monitoredPlayers[(int)player - 1] = true;
 
     public void ClearMonitoredPlayers() => Array.Clear(monitoredPlayers, 0, PlayersCount);
 
@@ -28,9 +28,9 @@ public class TiltFivePlayerMonitor : SceneSingletonBehaviour<TiltFivePlayerMonit
     public int GetMonitoredPlayerCount() => monitoredPlayers.Count(monitored => monitored);
 
     /// <summary>None (a present player in GetMissingPlayers) counts as monitored whenever any player is.</summary>
-    public bool IsPlayerMonitored(PlayerIndex p)
+    public bool IsPlayerMonitored(PlayerIndex player)
     {
-        return p == PlayerIndex.None ? GetMonitoredPlayerCount() > 0 : monitoredPlayers[(int)p - 1];
+        return player == PlayerIndex.None ? GetMonitoredPlayerCount() > 0 : monitoredPlayers[(int)player - 1];
     }
 
     /// <summary>Per player: None for a monitored player who is present, else the player's own index.</summary>

@@ -9,9 +9,9 @@ namespace PerkHandlers
 
         public void OnStart(HeroController hero, PerkConfig info)
         {
-            XpStateInfo info_ = GameStatisticManager.Instance.XpStateInfo;
+            XpStateInfo xpStateInfo = GameStatisticManager.Instance.XpStateInfo;
             // The grant is 18 percent of current experience. Example: 1000 xp gives 180 more.
-            info_.AddXp(info_.Xp * 0.18f, true);
+            xpStateInfo.AddXp(xpStateInfo.Xp * 0.18f, true);
 
             hero.Kill();
         }

@@ -17,7 +17,7 @@ namespace VELTENOR
 
             public Vector2 AimDirection(int playerIndex)
             {
-                return new Vector2(Input.GetAxis(InputTools.AimHorizontalName(playerIndex)), Input.GetAxis(InputTools.AimVerticalVerticalName(playerIndex)));
+                return new Vector2(Input.GetAxis(InputTools.AimHorizontalName(playerIndex)), Input.GetAxis(InputTools.AimVerticalName(playerIndex)));
             }
 
             public Bool UsePerk(int playerIndex)

@@ -107,7 +107,7 @@ namespace VELTENOR
                 }
                 else
                 {
-                    aimDirection = new Vector2(Input.GetAxis(InputTools.AimHorizontalName(playerIndex)), Input.GetAxis(InputTools.AimVerticalVerticalName(playerIndex)));
+                    aimDirection = new Vector2(Input.GetAxis(InputTools.AimHorizontalName(playerIndex)), Input.GetAxis(InputTools.AimVerticalName(playerIndex)));
                 }
             }
         }

@@ -367,13 +367,13 @@ namespace VELTENOR
             private Vector2 GetHeroesCenter(HeroArrayData aliveHeroesData, HeroArrayData deadHeroesData)
             {
                 Vector2 result = Vector2.zero;
-                int aliveHeroCount = 0;
+                int heroCount = 0;
                 for (int i = 0; i < aliveHeroesData.count; i++)
                 {
                     if (aliveHeroesData.heroes[i].PlayerIndex >= 0)
                     {
                         result += aliveHeroesData.positions[i];
-                        aliveHeroCount++;
+                        heroCount++;
                     }
                 }
                 for (int i = 0; i < deadHeroesData.count; i++)
@@ -381,12 +381,12 @@ namespace VELTENOR
                     if (deadHeroesData.heroes[i].PlayerIndex >= 0)
                     {
                         result += deadHeroesData.positions[i];
-                        aliveHeroCount++;
+                        heroCount++;
                     }
                 }
-                if (aliveHeroCount > 0)
+                if (heroCount > 0)
                 {
-                    result /= aliveHeroCount;
+                    result /= heroCount;
                 }
                 return result;
             }

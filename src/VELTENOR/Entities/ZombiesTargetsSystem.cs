@@ -81,7 +81,7 @@ namespace VELTENOR.Entities
             public NativeArray<int> hashes;
             public NativeArray<DamageData> damageDatas;
 
-            #region IZombiesArrayData
+            #region IZombiesTargetsArrayData
             public int Count { get { return count; } }
             public NativeArray<Vector2> Positions { get { return positions; } }
             public NativeArray<Vector2> Headings { get { return headings; } }
