@@ -166,7 +166,7 @@ public sealed class AnnouncerManager : SceneSingletonBehaviour<AnnouncerManager>
             
             // Starts only when both slots are idle, or one slot is fading and the other is free;
             // otherwise the fade event calls back here.
-            if (playingCount == 0 || (playingCount < 2 && fadingCount == 1))
+            if (playingCount == 0 || (playingCount < simultaneouslyCount && fadingCount == 1))
             {
                 for (int i = 0; i < simultaneouslyCount; ++i)
                 {

@@ -37,8 +37,7 @@ public class ArenaUnitsWavesConfig : ScriptableObject, ISerializationCallbackRec
                 {
                     // Example with weights 1, 1, 2: totals 4, cumulative values 0.25, 0.5, then
                     // 1.0.
-                    float prob = waves[waveIndex].Weights[weightIndex].Weight / totalWeights;
-                    probability += prob;
+                    probability += waves[waveIndex].Weights[weightIndex].Weight / totalWeights;
                     waves[waveIndex].Weights[weightIndex] = new ArenaUnitsWaveInfo.WeightInfo(
                         waves[waveIndex].Weights[weightIndex].Type,
                         waves[waveIndex].Weights[weightIndex].Weight,

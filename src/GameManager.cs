@@ -254,7 +254,7 @@ public sealed class GameManager : SceneSingletonBehaviour<GameManager>
                 }
 
                 // Only co-op uses coopPlayerCount. Every other mode spawns exactly one hero.
-                heroesCount = (uint)(CurrentGameMode == ModeType.Coop ? coopPlayerCount : 1);
+                heroesCount = CurrentGameMode == ModeType.Coop ? coopPlayerCount : 1;
                 for (PlayerIndex i = PlayerIndex.One; i <= (PlayerIndex)heroesCount; i++)
                 {
                     SceneSingletonBehaviour<TiltFivePlayerMonitor>.Instance.MonitorPlayer(i);

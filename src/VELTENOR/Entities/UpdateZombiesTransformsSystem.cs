@@ -97,9 +97,9 @@ namespace VELTENOR.Entities
 
                 // Heights cover an 81 by 81 hex grid; positions outside it keep height 0. Example:
                 // cell (2, 5) reads index 2 * 81 + 5 = 167.
-                if (pathPos.x >= 0 && pathPos.y >= 0 && pathPos.x < 81 && pathPos.y < 81)
+                if (pathPos.x >= 0 && pathPos.y >= 0 && pathPos.x < HexTools.GridSize && pathPos.y < HexTools.GridSize)
                 {
-                    newHeight = hexHeights[(int)pathPos.x * 81 + (int)pathPos.y];
+                    newHeight = hexHeights[(int)pathPos.x * HexTools.GridSize + (int)pathPos.y];
                 }
 
                 transform.localPosition = MathTools.XAY(pos, newHeight);
